@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using SYNEDOR.ViewModels;
 using Microsoft.Win32;
-using SYNEDOR.Properties;
 
 namespace SYNEDOR
 {

@@ -6,7 +6,6 @@ using IZAddOn;
 using IZControl.IZTaskDialog;
 using System.Windows.Forms.DataVisualization.Charting;
 using Microsoft.Win32;
-using static SYNEDOR.SYNEDORBasis;
 using System.Xml.Xsl;
 using Color = System.Windows.Media.Color;
 using ComboBox = System.Windows.Controls.ComboBox;

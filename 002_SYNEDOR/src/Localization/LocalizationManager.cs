@@ -14,7 +14,7 @@ namespace SYNEDOR.Localization
             var resourceDictionary = dicts.FirstOrDefault(d => d.Source.LocalPath == requestedCulture);
             if (resourceDictionary == null)
             {
-                requestedCulture = @"Localization/Resources.de-DE.xaml";
+                requestedCulture = @"/Localization/Resources.de-DE.xaml";
                 resourceDictionary = dicts.FirstOrDefault(d => d.Source.LocalPath == requestedCulture);
             }
 
