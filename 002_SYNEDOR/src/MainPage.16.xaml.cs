@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using IZControl;

@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using IZLib;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Media;
 using SYNEDOR.ViewModels;
 using System.Linq;
-using IZ;
 using System.Windows.Threading;
 namespace SYNEDOR
 {

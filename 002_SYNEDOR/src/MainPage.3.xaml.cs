@@ -15,7 +15,6 @@ using Microsoft.Win32;
 using System.Management;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using IzControls;
 using IZControl;
 using Label = System.Windows.Controls.Label;
 using ListBox = System.Windows.Controls.ListBox;

@@ -1,12 +1,10 @@
 using IZControl;
-using IZControl.Forms;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data.SqlClient;
 using Microsoft.Win32;
 using System.Linq;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Drawing;
 using System.Collections.Generic;

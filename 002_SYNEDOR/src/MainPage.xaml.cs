@@ -10,7 +10,6 @@ using System.Data;
 using System.Windows.Media.Animation;
 using System.Management;
 using System.Xml.Schema;
-using System.Windows.Controls.DataVisualization.Charting;
 
 namespace SYNEDOR
 {
