@@ -31,7 +31,7 @@ namespace SYNEDOR
                 using (SqlConnection connection = new SqlConnection(ConnectionString.ConnectionStringSynedor))
                 {
                     connection.Open();
-                    SqlCommand command = new SqlCommand("INSERT INTO Logging ([Log_Date], [Text], [Typ], [Modul], [Referenz], [Stufe], [Detail]) VALUES (@logDate, @text, @typ, @modul, @referenz, @stufe, @detail)", connection);
+                    SqlCommand command = new SqlCommand("INSERT INTO Logging ([Log_Date], [Text], [Type], [Modul], [Reference], [Level], [Detail]) VALUES (@logDate, @text, @typ, @modul, @referenz, @stufe, @detail)", connection);
                     command.Parameters.AddWithValue("@logDate", DateTime.Now);
                     command.Parameters.AddWithValue("@text", text ?? "");
                     command.Parameters.AddWithValue("@typ", typ ?? "");
