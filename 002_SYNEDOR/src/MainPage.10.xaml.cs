@@ -472,6 +472,7 @@ namespace SYNEDOR
                             sqlCommand.Dispose();
 
                             Logging.Log_DB("Regel angelegt.", "INSERT", "RULES", "ANALYSIS", 0, statementInformation);
+                            di.Id = id;
 
                             // Regel im Verlauf anlegen
                             id = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
