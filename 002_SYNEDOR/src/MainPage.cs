@@ -353,7 +353,7 @@ namespace SYNEDOR
                                     Value_Create = dread[4].ToString();
                                     Index_Create = dread[5].ToString();
 
-                                    if (dread[1].ToString() != "")
+                                    if (dread[6].ToString() != "")
                                     {
                                         txtdat.WriteLine(ConnectionString.WorkingDir + "Parameter.txt", 1, dread[6].ToString(), true);
                                     }
