@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Data;
 
 namespace SYNEDOR
 {
@@ -10,6 +11,12 @@ namespace SYNEDOR
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             args = e.Args;
+
+            // Hauptfenster mit der MainPage als Inhalt; MainPage setzt den Titel (Page.Title) nach dem Laden
+            MainPage seite = new MainPage();
+            Window fenster = new Window { Content = seite, Width = 1280, Height = 860, WindowStartupLocation = WindowStartupLocation.CenterScreen };
+            fenster.SetBinding(Window.TitleProperty, new Binding("Title") { Source = seite, TargetNullValue = "SYNEDOR" });
+            fenster.Show();
         }
     }
 }

@@ -365,6 +365,185 @@ namespace SYNEDOR
             lb_dataset_features.IsEnabled = true;
         }
 
+        private void bu_dataset_feature_add_Click(object sender, RoutedEventArgs e)
+        {
+            // Ausprägung zum gewählten Merkmal anlegen
+
+            dgr_Dataset_Overview.Visibility = Visibility.Hidden;
+            if (lb_dataset_attributes.SelectedIndex == -1)
+            {
+                MessageBox.Show(Application.Current.MainWindow, "Bitte wählen Sie ein Merkmal aus.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                return;
+            }
+
+            string attributeId = attribute_id(lb_dataset_attributes.SelectedValue.ToString(), la_dataset_table.Content.ToString());
+            var dialog = new Category("FEA:" + attributeId, Parent as Window);
+            if (dialog.ShowDialog() == true)
+            {
+                string request = "INSERT INTO Features (Feature_Id, Attribute_Id, Name) VALUES (@featureId, @attributeId, @name)";
+                var connLibQuery = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                try
+                {
+                    connLibQuery.Open();
+                    var mycommand = new SqlCommand(request, connLibQuery) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                    mycommand.Parameters.AddWithValue("@featureId", DateTime.UtcNow.ToString("yyyyMMddHHmmssffff"));
+                    mycommand.Parameters.AddWithValue("@attributeId", attributeId);
+                    mycommand.Parameters.AddWithValue("@name", dialog.DefinitionsInfoCat.Name.Replace("'", "`"));
+                    mycommand.ExecuteNonQuery();
+                    mycommand.Dispose();
+                    Logging.Log_DB("Ausprägung angelegt.", "INSERT", "FEATURES", dialog.DefinitionsInfoCat.Name, 0, request);
+                }
+                catch (Exception ex)
+                {
+                    Logging.Log("ERROR: Can not open connection: " + ex + " : " + request);
+                    MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
+                connLibQuery.Close();
+                connLibQuery.Dispose();
+                liste_dataset_merkmale();
+            }
+        }
+
+        private void lb_dataset_attributes_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Ausprägungen des gewählten Merkmals zum Datensatz anzeigen: Freitext, Datei oder Auswahlliste.
+            // Während des Ladens speichern weder die Ausprägungsauswahl noch die Datei-Optionen (_flag1).
+            _flag1 = false;
+            tb_dataset_featuretext.TextChanged -= tb_dataset_featuretext_TextChanged;
+            lb_dataset_features.Items.Clear();
+            tb_dataset_featuretext.Text = "";
+            tb_dataset_file.Text = "";
+            cb_dataset_file_link.IsChecked = false;
+            cb_dataset_file_show.IsChecked = false;
+            im_dataset_file_show.Source = null;
+            im_dataset_file_show.Visibility = Visibility.Hidden;
+            lb_dataset_features.Visibility = Visibility.Hidden;
+            tb_dataset_featuretext.Visibility = Visibility.Hidden;
+            tb_dataset_file.Visibility = Visibility.Hidden;
+            bu_dataset_file.Visibility = Visibility.Hidden;
+            cb_dataset_file_link.Visibility = Visibility.Hidden;
+            cb_dataset_file_show.Visibility = Visibility.Hidden;
+            bu_dataset_browser.Visibility = Visibility.Hidden;
+
+            bool gewaehlt = lb_dataset_attributes.SelectedIndex > -1;
+            bu_dataset_attribute_change.IsEnabled = gewaehlt;
+            bu_dataset_attribute_delete.IsEnabled = gewaehlt;
+            bu_dataset_feature_delete.IsEnabled = gewaehlt;
+            bu_dataset_feature_add.IsEnabled = false;
+            bu_dataset_feature_change.IsEnabled = false;
+
+            if (gewaehlt)
+            {
+                string merkmal = lb_dataset_attributes.SelectedValue.ToString();
+                string tabelle = la_dataset_table.Content.ToString();
+                string attributeId = attribute_id(merkmal, tabelle);
+                string referenz = Convert.ToString(la_dataset_reference.Content);
+                if (referenz != "")
+                {
+                    referenz = referenz.Substring(1, referenz.Length - 2);
+                }
+
+                string art;
+                string request;
+                if (attribute_freitext(merkmal, tabelle))
+                {
+                    art = "Freitext";
+                    tb_dataset_featuretext.Visibility = Visibility.Visible;
+                    request = "SELECT [Features].[Name] FROM [Features] INNER JOIN [Features_Dataset] ON [Features].[Feature_Id] = [Features_Dataset].[Feature_Id] WHERE [Features].[Attribute_Id] = @attributeId AND [Features_Dataset].[Reference] = @reference";
+                }
+                else if (attribute_datei(merkmal, tabelle))
+                {
+                    art = "Datei";
+                    tb_dataset_file.Visibility = Visibility.Visible;
+                    bu_dataset_file.Visibility = Visibility.Visible;
+                    cb_dataset_file_link.Visibility = Visibility.Visible;
+                    cb_dataset_file_show.Visibility = Visibility.Visible;
+                    tb_dataset_file_id.Text = "";
+                    request = "SELECT [Templates].[Template_Id], [Templates].[Name], [Templates].[Owner] FROM [Templates] INNER JOIN [Features] ON [Templates].[Template_Id] = [Features].[Feature_Id] INNER JOIN [Features_Dataset] ON [Features].[Feature_Id] = [Features_Dataset].[Feature_Id] WHERE [Features].[Attribute_Id] = @attributeId AND [Features].[Name] = '*FILE*' AND [Features_Dataset].[Reference] = @reference";
+                }
+                else
+                {
+                    art = "Auswahl";
+                    lb_dataset_features.Visibility = Visibility.Visible;
+                    bu_dataset_feature_add.IsEnabled = true;
+                    bu_dataset_feature_change.IsEnabled = true;
+                    request = "SELECT [Features].[Name], (SELECT COUNT(*) FROM [Features_Dataset] WHERE [Features_Dataset].[Feature_Id] = [Features].[Feature_Id] AND [Features_Dataset].[Reference] = @reference) FROM [Features] WHERE [Features].[Attribute_Id] = @attributeId ORDER BY [Features].[Name]";
+                }
+
+                string owner = "";
+                var connLibQuery = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                try
+                {
+                    connLibQuery.Open();
+                    var connLibcommand = new SqlCommand(request, connLibQuery) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                    connLibcommand.Parameters.AddWithValue("@attributeId", attributeId ?? "");
+                    connLibcommand.Parameters.AddWithValue("@reference", referenz);
+                    using (var connLibreader = connLibcommand.ExecuteReader())
+                    {
+                        while (connLibreader.Read())
+                        {
+                            if (art == "Freitext")
+                            {
+                                tb_dataset_featuretext.Text = connLibreader[0].ToString();
+                            }
+                            else if (art == "Datei")
+                            {
+                                tb_dataset_file_id.Text = connLibreader[0].ToString();
+                                tb_dataset_file.Text = connLibreader[1].ToString();
+                                owner = connLibreader[2].ToString();
+                            }
+                            else
+                            {
+                                // zugeordnete Ausprägungen sind selektiert
+                                lb_dataset_features.Items.Add(connLibreader[0].ToString());
+                                if (Convert.ToInt32(connLibreader[1]) > 0)
+                                {
+                                    lb_dataset_features.SelectedItems.Add(connLibreader[0].ToString());
+                                }
+                            }
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Logging.Log("ERROR: Can not open connection: " + ex + " : " + request);
+                    MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
+                connLibQuery.Close();
+                connLibQuery.Dispose();
+
+                if (art == "Datei")
+                {
+                    cb_dataset_file_link.IsEnabled = tb_dataset_file_id.Text != "";
+                    cb_dataset_file_show.IsEnabled = tb_dataset_file_id.Text != "";
+                    cb_dataset_file_link.IsChecked = owner == "1";
+                    cb_dataset_file_show.IsChecked = owner == "2";
+                    if (owner == "2")
+                    {
+                        show_image(tb_dataset_file_id.Text);
+                    }
+                }
+
+                // Web-Inhalt bzw. Datei zur Referenz eines einzelnen Datensatzes
+                if (art != "Auswahl" && referenz != "")
+                {
+                    bu_dataset_browser.Visibility = Visibility.Visible;
+                }
+            }
+
+            tb_dataset_featuretext.TextChanged += tb_dataset_featuretext_TextChanged;
+            _flag1 = true;
+        }
+
+        private void lb_dataset_features_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Die selektierten Ausprägungen dem Datensatz zuordnen (nicht beim Laden des Merkmals)
+            if (_flag1)
+            {
+                allocate_dataset_feature();
+            }
+        }
+
         /// <summary>
         /// FeatureId für ein Merkmal und Attribut abfragen
         /// </summary>

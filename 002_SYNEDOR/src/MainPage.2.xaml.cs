@@ -398,6 +398,15 @@ namespace SYNEDOR
         }
 
         /// <summary>
+        /// Checks whether another SYNEDOR process is running.
+        /// </summary>
+        private static bool AlreadyRunning()
+        {
+            System.Diagnostics.Process current = System.Diagnostics.Process.GetCurrentProcess();
+            return System.Diagnostics.Process.GetProcessesByName(current.ProcessName).Length > 1;
+        }
+
+        /// <summary>
         /// Disables all tabs except the configuration.
         /// </summary>
         private void DisableWorkTabs()

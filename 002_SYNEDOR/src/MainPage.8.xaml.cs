@@ -495,6 +495,95 @@ namespace SYNEDOR
 		#region Tabellen
 
 		/// <summary>
+		/// Selektion einer Tabelle: Felder und Statistik der Tabelle anzeigen
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void lb_Tabellen_Tabellen_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			lb_Tabellen_Felder.Items.Clear();
+			lb_tabellen_werte.Items.Clear();
+			Tabelle_Statistik_leeren();
+
+			bool gewaehlt = lb_Tabellen_Tabellen.SelectedIndex > -1;
+			bool datentabelle = gewaehlt && lb_Tabellen_Tabellen.SelectedValue.ToString() != "Logging" && lb_Tabellen_Tabellen.SelectedValue.ToString() != "Overview";
+			bu_table_table_view.IsEnabled = gewaehlt;
+			bu_table_table_empty.IsEnabled = datentabelle;
+			bu_table_table_delete.IsEnabled = datentabelle;
+			bu_table_table_template.IsEnabled = datentabelle;
+			lb_table_tools.IsEnabled = datentabelle;
+			bu_table_tools.IsEnabled = datentabelle;
+			bu_table_column_calculateMA.IsEnabled = false;
+			if (!gewaehlt)
+				return;
+
+			string tabelle = lb_Tabellen_Tabellen.SelectedValue.ToString();
+			string sql = "SELECT COLUMN_NAME FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @table ORDER BY ORDINAL_POSITION";
+			SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+			try
+			{
+				conn.Open();
+				SqlCommand command = new SqlCommand(sql, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+				command.Parameters.AddWithValue("@table", tabelle);
+				using (SqlDataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						lb_Tabellen_Felder.Items.Add(reader[0].ToString());
+					}
+				}
+
+				// Statistik: Datensätze, Regelverletzungen, Featureeinträge und Analyse-Vorlage der Tabelle
+				sql = "SELECT COUNT(*) FROM [" + tabelle.Replace("]", "]]") + "];" +
+				      "SELECT COUNT(*) FROM Rule_Dq WHERE Table_Name=@table;" +
+				      "SELECT COUNT(*) FROM UID_Feature WHERE Table_Name=@table;" +
+				      "SELECT Filename FROM Templates WHERE Type='TableTemplate' AND Table_Name=@table";
+				command = new SqlCommand(sql, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+				command.Parameters.AddWithValue("@table", tabelle);
+				using (SqlDataReader reader = command.ExecuteReader())
+				{
+					reader.Read();
+					la_Tabellen_Count.Content = "Datensätze: " + reader[0];
+					reader.NextResult();
+					reader.Read();
+					la_Tabellen_Rule_DQ.Content = "Regelverletzungen: " + reader[0];
+					reader.NextResult();
+					reader.Read();
+					la_Tabellen_UID_Feature.Content = "Featureeinträge: " + reader[0];
+					reader.NextResult();
+					if (reader.Read())
+					{
+						la_Tabellen_Statistik_Vorlage.Content = "Vorlage: " + reader[0];
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
+				MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+			}
+			conn.Close();
+			conn.Dispose();
+		}
+
+		/// <summary>
+		/// Statistik der Tabelle leeren (Wechsel der Tabelle, gelöschte Tabelle)
+		/// </summary>
+		private void Tabelle_Statistik_leeren()
+		{
+			la_Tabellen_Count.Content = "";
+			la_Tabellen_Rule_DQ.Content = "";
+			la_Tabellen_UID_Feature.Content = "";
+			la_Tabellen_Statistik_Vorlage.Content = "";
+			la_Tabellen_Statistik_Pattern.Visibility = Visibility.Hidden;
+			la_Tabellen_Statistik_Pattern_Group.Visibility = Visibility.Hidden;
+			la_Tabellen_Statistik_Age.Visibility = Visibility.Hidden;
+			gr_tables_Chart_Pattern.Visibility = Visibility.Hidden;
+			gr_tables_Chart_Pattern_Group.Visibility = Visibility.Hidden;
+			gr_tables_Chart_Age.Visibility = Visibility.Hidden;
+		}
+
+		/// <summary>
 		/// Selektion der Attribute einer Tabelle
 		/// </summary>
 		/// <param name="sender"></param>

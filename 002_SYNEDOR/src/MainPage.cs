@@ -310,6 +310,136 @@ namespace SYNEDOR
 
         #endregion
 
+        #region Regel umdefinieren
+
+        private void SelektierteRegelUmdefinieren()
+        {
+            try
+            {
+                if (dgr_Regeln_Regeln.SelectedIndex == -1)
+                {
+                    MessageBox.Show(Application.Current.MainWindow, "Bitte wählen Sie eine Regel zum Umdefinieren aus.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    return;
+                }
+
+                DefinitionsInfo definitionszeile = dgr_Regeln_Regeln.SelectedItem as DefinitionsInfo;
+                if (definitionszeile == null)
+                    return;
+
+                string rule_id = definitionszeile.Id;
+                DefinitionsInfo regel = null;
+                string qry = "SELECT Name, Table_Name, Description, Table_Field, Definition, Type, Indexing, Weight, Active, Basis, Security, Undefined_Zero, Th_Low, Th_High, Origin, Specification, History, History_Base, Dist_Group, Dependent_Rule, Dist_List, Flag_1, Flag_2, Flag_3, Alert, Client_Field, Valid_From, Valid_To, Multitable FROM Rules WHERE Rule_Id=@Rule_Id";
+                using (SqlConnection sqlCon = new SqlConnection(ConnectionString.ConnectionStringSynedor))
+                {
+                    sqlCon.Open();
+                    using (SqlCommand ruleComm = new SqlCommand(qry, sqlCon) { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                    {
+                        ruleComm.Parameters.AddWithValue("@Rule_Id", (object)rule_id ?? "");
+                        using (SqlDataReader dr = ruleComm.ExecuteReader())
+                        {
+                            if (dr.Read())
+                            {
+                                regel = new DefinitionsInfo()
+                                {
+                                    Id = rule_id,
+                                    Name = dr[0].ToString(),
+                                    NameDb = dr[3].ToString(),
+                                    Tabelle = dr[1].ToString(),
+                                    Beschreibung = dr[2].ToString(),
+                                    Definition = dr[4].ToString(),
+                                    Typ = dr[5].ToString(),
+                                    Index = dr[6].ToString(),
+                                    Gewichtung = Convert.ToInt32(dr[7].ToString()),
+                                    Aktiv = dr[8].ToString(),
+                                    Bezug = dr[9].ToString(),
+                                    Security = dr[10].ToString(),
+                                    UndefinedZero = dr[11].ToString(),
+                                    ThLow = dr[12].ToString() == "" ? 0 : Convert.ToDecimal(dr[12]),
+                                    ThHigh = dr[13].ToString() == "" ? 0 : Convert.ToDecimal(dr[13]),
+                                    From = dr[26].ToString(),
+                                    To = dr[27].ToString(),
+                                    Origin = dr[14].ToString(),
+                                    Specification = dr[15].ToString(),
+                                    HistoryEbene = dr[16].ToString(),
+                                    HistoryBasis = dr[17].ToString(),
+                                    DistGroup = dr[18].ToString(),
+                                    DependentRule = dr[19].ToString(),
+                                    DistributionList = dr[20].ToString(),
+                                    Multitable = dr[28].ToString(),
+                                    Flag1 = dr[21].ToString(),
+                                    Flag2 = dr[22].ToString(),
+                                    Flag3 = dr[23].ToString(),
+                                    Alert = dr[24].ToString(),
+                                    ClientField = dr[25].ToString()
+                                };
+                            }
+                        }
+                    }
+                }
+                if (regel == null)
+                    return;
+
+                // Bei Export-Regeln, Formeln und SQL stehen die Hochkommas maskiert in der Tabelle.
+                if (regel.Typ == "Export" || regel.Typ == "Formel" || regel.Typ == "SQL")
+                {
+                    regel.Definition = regel.Definition.Replace(Convert.ToChar(208), '\'');
+                }
+
+                Rules regelDialog = new Rules(Parent as Window, regel, "U", _ctimeout);
+                if (regelDialog.ShowDialog() == true)
+                {
+                    if (regel.Typ == "Export" || regel.Typ == "Formel" || regel.Typ == "SQL")
+                    {
+                        regel.Definition = regel.Definition.Replace(Convert.ToChar(39), Convert.ToChar(208));
+                    }
+
+                    string date = DateTime.Today.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
+                    string dependent_rule_id = "";
+                    if (!string.IsNullOrEmpty(regel.DependentRule))
+                    {
+                        dependent_rule_id = regel.DependentRule.Substring(regel.DependentRule.Length - 19, 18);
+                    }
+
+                    // Regel ändern und den neuen Stand in die Historie schreiben
+                    qry = "SET LANGUAGE German;UPDATE Rules SET Name=@Name, Table_Name=@Table_Name, Table_Field=@Table_Field, Description=@Description, Definition=@Definition, Type=@Type, Indexing=@Indexing, Weight=@Weight, Active=@Active, Basis=@Basis, Security=@Security, Update_Date=@Create_Date, Update_User=@Create_User, Undefined_Zero=@Undefined_Zero, Th_Low=@Th_Low, Th_High=@Th_High, Valid_From=@Valid_From, Valid_To=@Valid_To, Origin=@Origin, Specification=@Specification, History=@History, History_Base=@History_Base, Dist_Group=@Dist_Group, Dependent_Rule=@Dependent_Rule, Dist_List=@Dist_List, Multitable=@Multitable, Flag_1=@Flag_1, Flag_2=@Flag_2, Flag_3=@Flag_3, Alert=@Alert, Client_Field=@Client_Field WHERE Rule_Id=@Rule_Id;" +
+                          "INSERT INTO Rules_History ([Rule_Hist_Id],[Rule_Id],[Name],[Table_Name],[Table_Field],[Description],[Definition],[Type],[Indexing],[Weight],[Active],[Basis],[Security],[Undefined_Zero],[Create_Date],[Create_User],[Th_Low],[Th_High],[Valid_From],[Valid_To],[Origin],[Specification],[History],[History_Base],[Dist_Group],[Dependent_Rule],[Dist_List],[Multitable],[Flag_1],[Flag_2],[Flag_3],[Alert],[Client_Field]) VALUES (@Rule_Hist_Id, @Rule_Id, @Name, @Table_Name, @Table_Field, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, @Undefined_Zero, @Create_Date, @Create_User, @Th_Low, @Th_High, @Valid_From, @Valid_To, @Origin, @Specification, @History, @History_Base, @Dist_Group, @Dependent_Rule, @Dist_List, @Multitable, @Flag_1, @Flag_2, @Flag_3, @Alert, @Client_Field)";
+                    try
+                    {
+                        using (SqlConnection sqlCon = new SqlConnection(ConnectionString.ConnectionStringSynedor))
+                        {
+                            sqlCon.Open();
+                            using (SqlCommand comm = new SqlCommand(qry, sqlCon) { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                            {
+                                comm.Parameters.AddWithValue("@Rule_Id", rule_id);
+                                comm.Parameters.AddWithValue("@Rule_Hist_Id", DateTime.UtcNow.ToString("yyyyMMddHHmmssffff"));
+                                AddRuleParameters(comm, regel, date, dependent_rule_id);
+                                comm.Parameters.AddWithValue("@Valid_From", string.IsNullOrEmpty(regel.From) ? (object)DBNull.Value : regel.From);
+                                comm.Parameters.AddWithValue("@Valid_To", string.IsNullOrEmpty(regel.To) ? (object)DBNull.Value : regel.To);
+                                comm.Parameters.AddWithValue("@Multitable", regel.Multitable ?? "");
+                                comm.ExecuteNonQuery();
+                            }
+                        }
+                        Logging.Log_DB("Regel wurde umdefiniert.", "UPDATE", "RULES", rule_id, 0, regel.Name);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logging.Log("ERROR: Can not open connection: " + ex + " : " + qry);
+                        MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
+
+                    Liste_Regeln();
+                    calculate_rule_order(regel.Tabelle);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(Application.Current.MainWindow, "Operation Error.\rError: " + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Logging.Log("ERROR:" + ex);
+            }
+        }
+
+        #endregion
+
         #region Batch Job starten
 
         private void Start_Batch(string job, string getdate, string com_timeout, string cstring_synedor, string cstring_rep)

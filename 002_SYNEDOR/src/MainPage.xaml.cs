@@ -10,6 +10,9 @@ using System.Data;
 using System.Windows.Media.Animation;
 using System.Management;
 using System.Xml.Schema;
+using System.ComponentModel;
+using System.Windows.Forms.Integration;
+using IZControl;
 
 namespace SYNEDOR
 {
@@ -18,6 +21,82 @@ namespace SYNEDOR
     /// </summary>
     public partial class MainPage : Page
     {
+        #region Felder
+
+        // Befehls- und Verbindungs-Timeout in Sekunden (/C:, /O:)
+        private string _ctimeout = "120";
+        private string timeout = "30";
+
+        // Format der SYNEDOR.INI (Zeile 1) und Registry-Schlüssel; Version = _Version + "." + _release
+        private readonly string _Version = "2025";
+        private string _release = "1";
+
+        // Startparameter: Batch-Modus, Profil (/P:), Job (/J:), Zusatzwert (/X:), Debug (/D), Arbeitsverzeichnis (/M:)
+        private string _mode = "";
+        private string _profil = "";
+        private string _job = "";
+        private string _xValue = "";
+        private bool debug;
+        private bool manual;
+
+        private bool connectionPossible;
+        private DateTime _enddatum;
+        private string _tmpReferenz = "";
+        private string tableMode = "";
+
+        // Anzeige eines Merkmals abgeschlossen: erst dann speichern die Datei-Optionen und die Ausprägungsauswahl
+        private bool _flag1;
+
+        private readonly BackgroundWorker _worker = new BackgroundWorker();
+        private InfoZoomAxControl _libraryInfoZoomAxControl;
+
+        // Hosts für InfoZoom (gr_analyse) und die Diagramme der Übersicht und der Tabellen
+        private readonly WindowsFormsHost Host = new WindowsFormsHost();
+        private readonly WindowsFormsHost Dashboard1 = new WindowsFormsHost();
+        private readonly WindowsFormsHost Dashboard2 = new WindowsFormsHost();
+        private readonly WindowsFormsHost HostChart = new WindowsFormsHost();
+        private readonly WindowsFormsHost HostChart2 = new WindowsFormsHost();
+        private readonly WindowsFormsHost HostChart3 = new WindowsFormsHost();
+        private System.Windows.Forms.DataVisualization.Charting.Chart _chart1;
+        private System.Windows.Forms.DataVisualization.Charting.Chart _chart2;
+        private System.Windows.Forms.DataVisualization.Charting.Chart _chart3;
+
+        // Einstellungen der fünf Profile (SYNEDOR.INI)
+        private readonly string[] _aCbKonfigurationProfile = new string[5];
+        private readonly string[] _aTbKonfigurationRoot = new string[5];
+        private readonly string[] _aTbKonfigurationServer = new string[5];
+        private readonly string[] _aTbKonfigurationBenutzer = new string[5];
+        private readonly string[] _aTbKonfigurationPasswort = new string[5];
+        private readonly string[] _aTbKonfigurationLizenznehmer = new string[5];
+        private readonly string[] _aTbKonfigurationLizenz = new string[5];
+        private readonly string[] _aIzLizenz = new string[5];
+        private readonly string[] _aCbKonfigurationWbs = new string[5];
+        private readonly string[] _aCpLow = new string[5];
+        private readonly string[] _aCpHigh = new string[5];
+        private readonly string[] _aTbKonfigurationPdiRepository = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationMailserver = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationMailuser = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationMailpassword = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationMailsender = new string[5];
+        private readonly string[] _aCbKonfigurationKonfigurationMailsecurity = new string[5];
+        private readonly string[] _aTbKonfigurationProfileName = new string[5];
+        private readonly string[] _aCbKonfigurationKonfigurationLanguage = new string[5];
+        private readonly string[] _aCbKonfigurationKonfigurationLogging = new string[5];
+        private readonly string[] _aTbKonfigurationDatabase = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationFlag1 = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationFlag2 = new string[5];
+        private readonly string[] _aTbKonfigurationKonfigurationFlag3 = new string[5];
+
+        #endregion
+
+        public MainPage()
+        {
+            InitializeComponent();
+            DataContext = new ViewModels.MainPageViewModel();
+
+            // Mehrfachauswahl: die gewählten Ausprägungen sind die dem Datensatz zugeordneten (allocate_dataset_feature)
+            lb_dataset_features.SelectionMode = SelectionMode.Multiple;
+        }
 
         private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<Object> e)
         {
