@@ -1,8 +1,15 @@
 #region Using Directives
 
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Shapes;
+using SYNEDOR.Converters;
+using SYNEDOR.ViewModels;
 
 #endregion
 
@@ -477,6 +484,7 @@ namespace SYNEDOR
             filterButton.Click += Button_Click;
             bu_clear_Filter.Click += bu_clear_Filter_Click;
             tb_jobs_rules_filter.TextChanged += text_changed_filter_rules;
+            JobsAnbinden();
 
             // Kategorien
             ti_Categories.Content = gr_Categories;
@@ -663,6 +671,102 @@ namespace SYNEDOR
             bu_admin_erstellen_tabellenscript.Click += bu_admin_erstellen_tabellenscript_Click;
             bu_admin_ansicht_paket.Click += bu_admin_ansicht_paket_Click;
             bu_admin_textvorlagen_package.Click += bu_admin_textvorlagen_package_Click;
+        }
+
+        /// <summary>
+        ///     Listen, Baum und Befehle der Jobs-Seite an das MainPageViewModel binden.
+        /// </summary>
+        private void JobsAnbinden()
+        {
+            var changeJob = new RelayCommand(OnChangeJobCommandExecuted, OnIsJobCommandCanExecute);
+            var deleteJob = new RelayCommand(OnDeleteJobCommandExecuted, OnIsJobCommandCanExecute);
+            var testJob = new RelayCommand(OnTestJobCommandExecuted, OnTestJobCommandCanExecute);
+            var startJob = new RelayCommand(OnStartJobCommandExecuted, OnIsJobCommandCanExecute);
+            var batchJob = new RelayCommand(OnBatchJobCommandExecuted, OnIsJobCommandCanExecute);
+            var jobSelectAllRules = new RelayCommand(OnJobSelectAllRulesCommandExecuted, OnJobSelectAllRulesCommandCanExecuted);
+            var jobDeselectAllRules = new RelayCommand(OnJobDeselectAllRulesCommandExecuted, OnJobDeselectAllRulesCommandCanExecuted);
+            var jobDeselectAllCategories = new RelayCommand(OnJobDeselectAllCategoriesCommandExecuted, OnJobDeselectAllCategoriesCommandCanExecuted);
+            var assignRules = new RelayCommand(OnAssignRulesCommandExecuted, OnAssignRulesCommandCanExecute);
+            var releaseRules = new RelayCommand(OnReleaseRulesCommandExecuted, OnReleaseRulesCommandCanExecute);
+
+            // Bilder: Klick mit dem ausgewählten Job bzw. ohne Parameter
+            BildBefehl(bu_jobs_job_redefine, changeJob, true);
+            BildBefehl(bu_jobs_job_delete, deleteJob, true);
+            BildBefehl(bu_jobs_job_test, testJob, true);
+            BildBefehl(bu_jobs_rules_selectall, jobSelectAllRules, false);
+            BildBefehl(bu_jobs_rules_deselectall, jobDeselectAllRules, false);
+            BildBefehl(bu_jobs_categories_deselectall, jobDeselectAllCategories, false);
+            bu_jobs_job_start.Command = startJob;
+            bu_jobs_job_start.SetBinding(ButtonBase.CommandParameterProperty, new Binding("SelectedItem") { Source = tv_jobs_jobs });
+            bu_jobs_job_batch.Command = batchJob;
+            bu_jobs_job_batch.SetBinding(ButtonBase.CommandParameterProperty, new Binding("SelectedItem") { Source = tv_jobs_jobs });
+            bu_jobs_adjust_rules.Command = assignRules;
+            lb_jobs_rules.SelectionChanged += (sender, e) =>
+                bu_jobs_adjust_rules.CommandParameter = new ObservableCollection<object>(lb_jobs_rules.SelectedItems.Cast<object>());
+
+            // Baum: Jobtypen -> Jobs -> Regeln (Regel mit Knopf zum Lösen aus dem Job)
+            var regelText = new FrameworkElementFactory(typeof(TextBlock));
+            regelText.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            var regelLoesen = new FrameworkElementFactory(typeof(Button));
+            regelLoesen.SetValue(ContentControl.ContentProperty, "x");
+            regelLoesen.SetValue(FrameworkElement.MarginProperty, new Thickness(5, 0, 0, 0));
+            regelLoesen.SetValue(ButtonBase.CommandProperty, releaseRules);
+            regelLoesen.SetBinding(ButtonBase.CommandParameterProperty, new Binding());
+            var regelZeile = new FrameworkElementFactory(typeof(StackPanel));
+            regelZeile.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            regelZeile.AppendChild(regelText);
+            regelZeile.AppendChild(regelLoesen);
+            var jobText = new FrameworkElementFactory(typeof(TextBlock));
+            jobText.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            var jobTypText = new FrameworkElementFactory(typeof(TextBlock));
+            jobTypText.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            var jobVorlage = new HierarchicalDataTemplate(typeof(JobViewModel))
+            {
+                ItemsSource = new Binding { Converter = new JobToRulesConverter() },
+                VisualTree = jobText,
+                ItemTemplate = new DataTemplate(typeof(RuleViewModel)) { VisualTree = regelZeile }
+            };
+            tv_jobs_jobs.ItemTemplate = new HierarchicalDataTemplate(typeof(JobTypeViewModel))
+            {
+                ItemsSource = new Binding("Jobs"),
+                VisualTree = jobTypText,
+                ItemTemplate = jobVorlage
+            };
+            var knoten = new Style(typeof(TreeViewItem));
+            knoten.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new Binding("IsSelected") { Mode = BindingMode.TwoWay }));
+            knoten.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new Binding("IsExpanded") { Mode = BindingMode.TwoWay }));
+            tv_jobs_jobs.ItemContainerStyle = knoten;
+            tv_jobs_jobs.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("JobTypes"));
+
+            // Nicht zugeordnete Regeln (mehrfach wählbar, gefärbt) und Kategorien
+            var freieRegelText = new FrameworkElementFactory(typeof(TextBlock));
+            freieRegelText.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            freieRegelText.SetBinding(TextBlock.ForegroundProperty, new Binding("UnassignedRuleColor"));
+            lb_jobs_rules.ItemTemplate = new DataTemplate(typeof(RuleViewModel)) { VisualTree = freieRegelText };
+            lb_jobs_rules.SelectionMode = SelectionMode.Extended;
+            VirtualizingPanel.SetIsVirtualizing(lb_jobs_rules, false);
+            lb_jobs_rules.ItemContainerStyle = AuswahlStil();
+            lb_jobs_rules.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("UnassignedRules"));
+            lb_jobs_categories.DisplayMemberPath = "Name";
+            lb_jobs_categories.SelectionMode = SelectionMode.Extended;
+            VirtualizingPanel.SetIsVirtualizing(lb_jobs_categories, false);
+            lb_jobs_categories.ItemContainerStyle = AuswahlStil();
+            lb_jobs_categories.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Categories"));
+        }
+
+        private void BildBefehl(Image bild, ICommand befehl, bool mitJob)
+        {
+            var klick = new MouseBinding(befehl, new MouseGesture(MouseAction.LeftClick));
+            if (mitJob)
+                BindingOperations.SetBinding(klick, InputBinding.CommandParameterProperty, new Binding("SelectedItem") { Source = tv_jobs_jobs });
+            bild.InputBindings.Add(klick);
+        }
+
+        private static Style AuswahlStil()
+        {
+            var stil = new Style(typeof(ListBoxItem));
+            stil.Setters.Add(new Setter(ListBoxItem.IsSelectedProperty, new Binding("IsSelected") { Mode = BindingMode.TwoWay }));
+            return stil;
         }
 
         private static void AddChildren(Panel panel, params UIElement[] children)
