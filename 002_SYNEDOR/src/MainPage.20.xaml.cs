@@ -403,31 +403,7 @@ namespace SYNEDOR
         /// <returns></returns>
         private string attribute_id(string attributeName, string table)
         {
-            string retvalue = "0";
-            var conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            string sql = "SELECT [Attribute_Id] FROM [Attributes] WHERE [Name] = @name AND [Table_Name] = @table";
-            try
-            {
-                conn.Open();
-                var command = new SqlCommand(sql, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) };
-                command.Parameters.AddWithValue("@name", attributeName ?? "");
-                command.Parameters.AddWithValue("@table", table ?? "");
-                using (var reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        retvalue = reader[0].ToString();
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
-                MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-            }
-            conn.Close();
-            conn.Dispose();
-            return retvalue;
+            return attribute_wert("Attribute_Id", attributeName, table) ?? "0";
         }
 
         /// <summary>
@@ -435,7 +411,7 @@ namespace SYNEDOR
         /// </summary>
         private bool attribute_freitext(string attributeName, string table)
         {
-            return attribute_typ(attributeName, table) == "true";
+            return attribute_wert("Type", attributeName, table) == "true";
         }
 
         /// <summary>
@@ -443,17 +419,17 @@ namespace SYNEDOR
         /// </summary>
         private bool attribute_datei(string attributeName, string table)
         {
-            return attribute_typ(attributeName, table) == "File";
+            return attribute_wert("Type", attributeName, table) == "File";
         }
 
         /// <summary>
-        /// Typ eines Merkmals: 'false' (Ausprägungen), 'true' (Freitext) oder 'File' (Datei)
+        /// Spalte eines Merkmals der Tabelle: Attribute_Id oder Type ('false' Ausprägungen, 'true' Freitext, 'File' Datei); null wenn es fehlt
         /// </summary>
-        private string attribute_typ(string attributeName, string table)
+        private string attribute_wert(string spalte, string attributeName, string table)
         {
-            string retvalue = "";
+            string retvalue = null;
             var conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            string sql = "SELECT [Type] FROM [Attributes] WHERE [Name] = @name AND [Table_Name] = @table";
+            string sql = "SELECT [" + spalte + "] FROM [Attributes] WHERE [Name] = @name AND [Table_Name] = @table";
             try
             {
                 conn.Open();
