@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Threading;
@@ -79,6 +80,65 @@ namespace SYNEDOR
             }
             conn.Close();
             conn.Dispose();
+        }
+
+        // Felder der Tabelle: die Liste der Felder und die Auswahl für Bezug und History-Basis
+        private void Liste_Felder(string table)
+        {
+            lv_Regel_Felder.Items.Clear();
+            cb_Bezug.Items.Clear();
+            cb_Regeln_History_Basis.Items.Clear();
+            cb_Bezug.Items.Add("");
+            foreach (string feld in Spalten(table))
+            {
+                lv_Regel_Felder.Items.Add(feld);
+                cb_Bezug.Items.Add(feld);
+                cb_Regeln_History_Basis.Items.Add(feld);
+            }
+        }
+
+        // Tabellen (DQ, DS) der SYNEDOR-Datenbank
+        private List<string> Tabellen()
+        {
+            return Namen_lesen("SELECT sobjects.name FROM sysobjects sobjects WHERE (sobjects.xtype = 'U' or sobjects.xtype = 'V') and (sobjects.name like 'DQ%' or sobjects.name like 'DS%') order by 1");
+        }
+
+        private List<string> Spalten(string table)
+        {
+            return Namen_lesen("SELECT [COLUMN_NAME] FROM [INFORMATION_SCHEMA].[COLUMNS] WHERE [TABLE_NAME] = @wert0 ORDER BY [ORDINAL_POSITION]", table);
+        }
+
+        // Erste Spalte einer Abfrage; die Werte sind die Parameter @wert0, @wert1, ...
+        private List<string> Namen_lesen(string strsql, params string[] werte)
+        {
+            var namen = new List<string>();
+            SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            conn.Open();
+            try
+            {
+                var objCmd = new SqlCommand(strsql, conn)
+                {
+                    CommandTimeout = Convert.ToInt32(_ctimeout)
+                };
+                for (int i = 0; i < werte.Length; i++)
+                {
+                    objCmd.Parameters.AddWithValue("@wert" + i, (object)werte[i] ?? "");
+                }
+                using (SqlDataReader rdr = objCmd.ExecuteReader())
+                {
+                    while (rdr.Read())
+                    {
+                        namen.Add(rdr[0].ToString());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logging.Log("Can not open connection: " + ex + @" : " + strsql);
+            }
+            conn.Close();
+            conn.Dispose();
+            return namen;
         }
         #endregion Tabelle
 

@@ -151,6 +151,162 @@ namespace SYNEDOR
             dp_Rules_validity_to.IsEnabled = false;
         }
 
+        // Gewichtung, Schwellwerte und Alarm gelten für indexierte Regeln
+        private void cb_Regeln_Index_Checked(object sender, RoutedEventArgs e)
+        {
+            cb_Regeln_Gewichtung.IsEnabled = true;
+            gb_Rule_threshhold.IsEnabled = true;
+        }
+
+        private void cb_Regeln_Index_Unchecked(object sender, RoutedEventArgs e)
+        {
+            cb_Regeln_Gewichtung.IsEnabled = false;
+            gb_Rule_threshhold.IsEnabled = false;
+        }
+
+        // Eine Regel, von der andere abhängen, nur nach Rückfrage deaktivieren
+        private void cb_Rules_Active_Unchecked(object sender, RoutedEventArgs e)
+        {
+            if (hasDependencies(DefinitionsInfo.Id)
+                && MessageBox.Show(this, "Von dieser Regel hängen andere Regeln ab.\r\nMöchten Sie die Regel trotzdem deaktivieren?", "Frage", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+            {
+                cb_Rules_Active.IsChecked = true;
+            }
+        }
+
+        // Quelle der Import-Regel: Datei, ODBC-Verbindung oder Tabelle
+        private void bu_Regel_Select_FOX_File_Click(object sender, RoutedEventArgs e)
+        {
+            string art = Convert.ToString(cb_Rule_Export_Type.SelectedValue);
+            switch (art)
+            {
+                case "ODBC":
+                    var auswahl = new WSelection("ODBC", this, null, new DefinitionsInfoCat());
+                    auswahl.ShowDialog();
+                    if (auswahl.DefinitionsInfoCat.Aktiv == "ja")
+                    {
+                        tb_Regel_FOX_File.Text = auswahl.DefinitionsInfoCat.Name;
+                    }
+                    break;
+                case "DQ-Tabelle":
+                case "DQ-Attributsplit":
+                    Tabellen_Menue(bu_Regel_Select_FOX_File, new[] { tb_Regel_FOX_File.Text }, (tabelle, gewaehlt) =>
+                    {
+                        tb_Regel_FOX_File.Text = tabelle;
+                        if (art == "DQ-Attributsplit")
+                        {
+                            Attributsplit_Felder(tabelle);
+                        }
+                    });
+                    break;
+                default:
+                    var datei = art == "InfoZoom FOX"
+                        ? new Microsoft.Win32.OpenFileDialog { DefaultExt = ".fox", Filter = "InfoZoom-Datei (.fox)|*.fox" }
+                        : new Microsoft.Win32.OpenFileDialog { DefaultExt = ".csv", Filter = "CSV-Datei (.csv)|*.csv" };
+                    if (datei.ShowDialog(this) == true)
+                    {
+                        tb_Regel_FOX_File.Text = datei.FileName;
+                    }
+                    break;
+            }
+        }
+
+        // Merkmale der Quelltabelle, nach denen der Attributsplit teilt
+        private void Attributsplit_Felder(string tabelle)
+        {
+            cb_Rule_Export_Format.Items.Clear();
+            foreach (string feld in Spalten(tabelle))
+            {
+                cb_Rule_Export_Format.Items.Add(feld);
+            }
+        }
+
+        // Zieldatei des Exports, Anhang der Mail oder Tabellen der Regelverletzungen
+        private void bu_Regel_SQL_Zieldatei_Click(object sender, RoutedEventArgs e)
+        {
+            string art = Convert.ToString(cb_Rule_Export_Type.SelectedValue);
+            switch (art)
+            {
+                case "Regelverletzungen":
+                    var tabellen = tb_Regel_SQL_Zieldatei.Text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                    Tabellen_Menue(bu_Regel_SQL_Zieldatei, tabellen.ToArray(), (tabelle, gewaehlt) =>
+                    {
+                        if (gewaehlt)
+                            tabellen.Add(tabelle);
+                        else
+                            tabellen.Remove(tabelle);
+                        tb_Regel_SQL_Zieldatei.Text = string.Join(";", tabellen);
+                    });
+                    break;
+                case "Standard":
+                    var anhang = new Microsoft.Win32.OpenFileDialog { Filter = "Alle Dateien (.*)|*.*" };
+                    if (anhang.ShowDialog(this) == true)
+                    {
+                        tb_Regel_SQL_Zieldatei.Text = anhang.FileName;
+                    }
+                    break;
+                default:
+                    var ziel = new Microsoft.Win32.SaveFileDialog { DefaultExt = ".fox", Filter = "InfoZoom-Datei (.fox)|*.fox" };
+                    if (art == "CSV Textdatei")
+                    {
+                        ziel.DefaultExt = ".csv";
+                        ziel.Filter = "CSV-Datei (.csv)|*.csv";
+                    }
+                    if (art == "XLS Exceldatei")
+                    {
+                        ziel.DefaultExt = ".xls";
+                        ziel.Filter = "Excel-Datei (.xls)|*.xls";
+                    }
+                    if (ziel.ShowDialog(this) == true)
+                    {
+                        tb_Regel_SQL_Zieldatei.Text = ziel.FileName;
+                    }
+                    break;
+            }
+        }
+
+        // Vorlage des FOX-Exports
+        private void bu_Regel_SQL_Vorlage_Click(object sender, RoutedEventArgs e)
+        {
+            var vorlage = new Microsoft.Win32.OpenFileDialog { DefaultExt = ".fot", Filter = "InfoZoom Vorlage (.fot)|*.fot" };
+            if (vorlage.ShowDialog(this) == true)
+            {
+                tb_Regel_SQL_Vorlage.Text = vorlage.FileName;
+            }
+        }
+
+        private void bu_Regel_SQL_Vorlage_Delete_Click(object sender, RoutedEventArgs e)
+        {
+            tb_Regel_SQL_Vorlage.Text = "";
+        }
+
+        // Menü der Tabellen am Button; die gewählten sind abgehakt
+        private void Tabellen_Menue(Button button, string[] gewaehlt, Action<string, bool> klick)
+        {
+            var menue = new ContextMenu { PlacementTarget = button };
+            foreach (string tabelle in Tabellen())
+            {
+                var eintrag = new MenuItem { Header = tabelle, IsCheckable = true, IsChecked = gewaehlt.Contains(tabelle) };
+                eintrag.Click += (o, args) => klick(tabelle, eintrag.IsChecked);
+                menue.Items.Add(eintrag);
+            }
+            menue.IsOpen = true;
+        }
+
+        // Wert der Auswahl wählen; fehlt er in der Liste, wird er ergänzt
+        private static void Auswahl_setzen(ComboBox auswahl, string wert)
+        {
+            if (string.IsNullOrEmpty(wert))
+            {
+                return;
+            }
+            if (!auswahl.Items.Contains(wert))
+            {
+                auswahl.Items.Add(wert);
+            }
+            auswahl.SelectedItem = wert;
+        }
+
 
         // lade existierende Verantwortung
         private void load_origin_specifications(string table)
@@ -209,7 +365,7 @@ namespace SYNEDOR
                     break;
                 case "DQ-Attributsplit":
                 {
-                    var exportFormat = Regex.Replace(cb_Rule_Export_Format.SelectedValue.ToString(), "[/ .:!?;]", "");
+                    var exportFormat = Regex.Replace(Convert.ToString(cb_Rule_Export_Format.SelectedValue), "[/ .:!?;]", "");
                     tb_FOX_Table.Text = tb_Regel_FOX_File.Text + "_" + exportFormat;
                     break;
                 }
@@ -264,6 +420,22 @@ namespace SYNEDOR
                 work2 += work1[i] + ";";
             gb_Rules_Metadata_fill(work2, ";");
             lv_Rules_Metadata.SelectedValue = selectrow;
+        }
+
+        // Einträge der Metadaten-Liste, verbunden mit dem Trennzeichen
+        private string get_lv_Rules_Metadata(string separator)
+        {
+            return string.Join(separator, lv_Rules_Metadata.Items.Cast<object>());
+        }
+
+        // Metadaten-Liste aus der getrennten Aufzählung füllen
+        private void gb_Rules_Metadata_fill(string items, string separator)
+        {
+            lv_Rules_Metadata.Items.Clear();
+            foreach (string item in items.Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                lv_Rules_Metadata.Items.Add(item);
+            }
         }
 
         // Auswahl andere Regel für Zwischenspeicher Abhängigkeit
@@ -386,6 +558,23 @@ namespace SYNEDOR
 
             set_alert();
             Background = Brushes.White;
+        }
+
+        // Alarm anzeigen: keiner, an den Adressaten der Regel oder an eine Adresse
+        private void set_alert()
+        {
+            switch (tb_Alert.Text)
+            {
+                case "":
+                    tb_Alert.ToolTip = "Kein Alarm";
+                    break;
+                case "#rule#":
+                    tb_Alert.ToolTip = "Alarm an den Adressaten der Regel";
+                    break;
+                default:
+                    tb_Alert.ToolTip = "Alarm an " + tb_Alert.Text;
+                    break;
+            }
         }
 
         private void Dgr_Regeln_History_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -353,10 +353,10 @@ namespace SYNEDOR {
                 this.DefinitionsInfo.ClientField = this.la_Client.Content.ToString();
             } else {
                 this.DefinitionsInfo.Tabelle = "DQ" + this.tb_FOX_Table.Text;
-                InfoZoomTable.ITable j;
+                AxTable.ITable j;
                 switch (this.cb_Rule_Export_Type.SelectedValue.ToString()) {
                     case "InfoZoom FOX":
-                        j = ((Table2COM.IManager)(System.Activator.CreateInstance(System.Type.GetTypeFromProgID(Rules._TableManager)))).CreateNew("");
+                        j = (AxTable.ITable)((Table2COM.IManager)(System.Activator.CreateInstance(System.Type.GetTypeFromProgID(Rules._TableManager)))).CreateNew("");
                         if (SYNEDOR.ConnectionString.RegistryPfad.Contains("\\")) {
                             j.SetRegistryPath(SYNEDOR.ConnectionString.RegistryPfad);
                         } else {
@@ -380,9 +380,9 @@ namespace SYNEDOR {
                         felder1 = -1;
                         int a = 0;
                         for (int k = 0; k < j.CountAttributes; k++) {
-                            if (j.GetAttributeAtIndex(k).BaseType.ToString() == "attrLeaf") {
+                            if (j.GetAttributeAtIndex(k) is AxTable.IAttribute leaf && leaf.BaseType.ToString() == "attrLeaf") {
                                 felder1 = felder1 + 1;
-                                InfoZoomTable.IAttribute attribut = (InfoZoomTable.IAttribute)j.GetAttributeAtIndex(k);
+                                AxTable.IAttribute attribut = (AxTable.IAttribute)j.GetAttributeAtIndex(k);
                                 felderstring[felder1] = attribut.Name;
                                 bool test = false;
                                 for (int i = 0; i <= felder1 - 1; i++) {
@@ -409,6 +409,68 @@ namespace SYNEDOR {
                 Exceptions Exceptions_ = new SYNEDOR.Exceptions(this.Owner, felderstring, this.DefinitionsInfo.Id, this.DefinitionsInfo.Tabelle, (this.cb_Regel_Typ.SelectedValue?.ToString() + ExceptionsType), this._ctimeout, this.DefinitionsInfo.ClientField);
                 Exceptions_.ShowDialog();
             }
+        }
+
+        private void cb_Rules_Mapping_Checked(object sender, System.Windows.RoutedEventArgs e) {
+            this.bu_Rules_Mapping.IsEnabled = true;
+        }
+
+        private void cb_Rules_Mapping_UnChecked(object sender, System.Windows.RoutedEventArgs e) {
+            this.bu_Rules_Mapping.IsEnabled = false;
+        }
+
+        private void bu_Rules_Mapping_Click(object sender, System.Windows.RoutedEventArgs e) {
+            System.Collections.Generic.List<string> quelle = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> kommentar = new System.Collections.Generic.List<string>();
+            try {
+                switch (this.cb_Rule_Export_Type.SelectedValue?.ToString()) {
+                    case "DQ-Tabelle":
+                        quelle = this.Spalten(this.tb_Regel_FOX_File.Text);
+                        break;
+                    case "ODBC":
+                        using (System.Data.Odbc.OdbcConnection odbc = new System.Data.Odbc.OdbcConnection(@"Dsn=" + this.tb_Regel_FOX_File.Text + ";Uid=" + this.tb_Rule_User.Text + ";Pwd=" + this.pb_Rule_password.Password + ";")) {
+                            odbc.Open();
+                            using (System.Data.Odbc.OdbcDataReader reader = new System.Data.Odbc.OdbcCommand(this.tb_Regel_SQL.Text, odbc).ExecuteReader(System.Data.CommandBehavior.SchemaOnly)) {
+                                for (int i = 0; i < reader.FieldCount; i++) {
+                                    quelle.Add(reader.GetName(i));
+                                }
+                            }
+                        }
+                        break;
+                    default:
+                        // InfoZoom FOX, CSV Import: die Merkmale der Datei mit ihren Kommentaren
+                        AxTable.ITable j = (AxTable.ITable)((Table2COM.IManager)(System.Activator.CreateInstance(System.Type.GetTypeFromProgID(Rules._TableManager)))).CreateNew("");
+                        if (SYNEDOR.ConnectionString.RegistryPfad.Contains("\\")) {
+                            j.SetRegistryPath(SYNEDOR.ConnectionString.RegistryPfad);
+                        } else {
+                            j.SetLicenseCode(SYNEDOR.ConnectionString.RegistryPfad);
+                        }
+                        if (this.cb_Rule_Export_Type.SelectedValue?.ToString() == "CSV Import") {
+                            string text = this.cb_Rule_Export_Format.Text;
+                            j.ImportDelimiter = this.tb_Rules_Export_Format_Sep.Text;
+                            j.ImportQuote = text.Substring(text.IndexOf("(") + 1, 1).Replace(")", "");
+                        }
+                        j.LoadFile(this.tb_Regel_FOX_File.Text, false, true, false, false);
+                        j.Refresh();
+                        for (int k = 0; k < j.CountAttributes; k++) {
+                            if (j.GetAttributeAtIndex(k) is AxTable.IAttribute attribut && attribut.BaseType.ToString() == "attrLeaf") {
+                                quelle.Add(attribut.Name);
+                                kommentar.Add(attribut.Comment ?? "");
+                            }
+                        }
+                        break;
+                }
+            } catch (System.Exception err) {
+                quelle.Clear();
+                Logging.Log_DB("Quelle für das Mapping nicht lesbar.", "ERROR", "RULES", "MAPPING", 1, "Quelle: " + this.tb_Regel_FOX_File.Text + " Fehler: " + err.Message);
+            }
+            while (kommentar.Count < quelle.Count) {
+                kommentar.Add("");
+            }
+            // Ziel: die Felder der Zieltabelle; ohne Quelle oder Ziel meldet Mapping den Fehler selbst
+            string[] ziel = this.Spalten(this.la_FOX_DQ.Content + this.tb_FOX_Table.Text).ToArray();
+            Mapping mapping = new SYNEDOR.Mapping(this, (quelle.Count > 0) ? quelle.ToArray() : null, kommentar.ToArray(), (ziel.Length > 0) ? ziel : null, this.DefinitionsInfo.Id);
+            mapping.ShowDialog();
         }
 
         private void bu_Rules_Threshhold_low_up_Click(object sender, System.Windows.RoutedEventArgs e) {
