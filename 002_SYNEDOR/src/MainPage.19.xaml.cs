@@ -1,5 +1,6 @@
 #region Using Directives
 
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -7,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using SYNEDOR.Converters;
 using SYNEDOR.ViewModels;
@@ -374,7 +376,8 @@ namespace SYNEDOR
             Loaded += Window_Loaded;
 
             Content = gr_MainGrid;
-            AddChildren(gr_MainGrid, tc_Main, bu_help);
+            DockPanel.SetDock(bu_help, Dock.Top);
+            gr_MainGrid.Children.Add(new DockPanel { Children = { bu_help, tc_Main } });
             bu_help.Click += bu_help_Click_1;
 
             tc_Main.Items.Add(ti_Uebersicht);
@@ -389,6 +392,7 @@ namespace SYNEDOR
 
             // Übersicht
             ti_Uebersicht.Content = gr_uebersicht;
+            ti_Uebersicht.Header = "Übersicht";
             AddChildren(gr_uebersicht,
                 la_Uebersicht_Anzahl_Tabellen, la_Uebersicht_anz_Tabellen,
                 la_Uebersicht_Anzahl_Regeln, la_Uebersicht_anz_Regeln,
@@ -396,9 +400,12 @@ namespace SYNEDOR
                 la_Overview_Logging, tb_uebersicht_info, image1,
                 la_Uebersicht_anzahl_Kategorien, la_Uebersicht_anz_Kategorien,
                 rtb_Uebersicht_Logging, gr_dashboard1, gr_dashboard2);
+            gr_dashboard1.Width = gr_dashboard2.Width = 600;
+            gr_dashboard1.Height = gr_dashboard2.Height = 350;
 
             // Tabellen
             ti_tabellen.Content = gr_tabellen;
+            ti_tabellen.Header = "Tabellen";
             AddChildren(gr_tabellen,
                 lb_Tabellen_Tabellen, la_tabellen, lb_Tabellen_Felder, la_felder, la_Tabellen_Count,
                 gr_tables_buttons,
@@ -407,6 +414,8 @@ namespace SYNEDOR
                 gr_tables_Chart_Pattern, la_Tabellen_Statistik_Pattern,
                 gr_tables_Chart_Pattern_Group, la_Tabellen_Statistik_Pattern_Group,
                 la_Tabellen_Statistik_Age, gr_tables_Chart_Age);
+            gr_tables_Chart_Pattern.Width = gr_tables_Chart_Pattern_Group.Width = gr_tables_Chart_Age.Width = 400;
+            gr_tables_Chart_Pattern.Height = gr_tables_Chart_Pattern_Group.Height = gr_tables_Chart_Age.Height = 250;
             AddChildren(gr_tables_buttons,
                 re_tables_table, re_tables_tables,
                 bu_table_table_delete, la_tables_table_delete,
@@ -433,6 +442,7 @@ namespace SYNEDOR
 
             // Regeln
             ti_regeln.Content = gr_regeln;
+            ti_regeln.Header = "Regeln";
             AddChildren(gr_regeln,
                 dgr_Regeln_Regeln, la_Regeln_Regeln, lv_Regeln_Kategorien, la_Regeln_Kategorien,
                 gr_rules_buttons, la_Regeln_Statistik, tb_rules_statistic);
@@ -469,6 +479,7 @@ namespace SYNEDOR
             Button jobAddButton = new Button { Content = bu_jobs_job_add };
             Button filterButton = new Button();
             ti_jobs.Content = jobsGrid;
+            ti_jobs.Header = "Jobs";
             bu_jobs_job_start.Content = bu_jobs_job_start1;
             bu_jobs_job_batch.Content = bu_jobs_job_batch1;
             AddChildren(jobsGrid,
@@ -488,6 +499,7 @@ namespace SYNEDOR
 
             // Kategorien
             ti_Categories.Content = gr_Categories;
+            ti_Categories.Header = "Kategorien";
             AddChildren(gr_Categories, la_Kategorien, dgr_Kategorien_Kategorien, gr_categories_buttons);
             AddChildren(gr_categories_buttons,
                 rectangle5, la_categories_category,
@@ -503,7 +515,10 @@ namespace SYNEDOR
 
             // Analyse
             ti_Analyse.Content = gr_analyse_all;
+            ti_Analyse.Header = "Analyse";
             AddChildren(gr_analyse_all, gr_analyse, gr_analysis_buttons, la_analyse_changes);
+            gr_analyse.Width = 1200;
+            gr_analyse.Height = 600;
             bu_analyse_export_iz.DropDownContent = lb_analyse_export_iz;
             AddChildren(gr_analysis_buttons,
                 re_analysis_export, la_analyse_export, bu_analyse_export_fox, la_analyse_export_fox,
@@ -560,6 +575,7 @@ namespace SYNEDOR
 
             // Dataset
             ti_dataset.Content = gr_dataset;
+            ti_dataset.Header = "Dataset";
             AddChildren(gr_dataset,
                 gr_dataset_buttons,
                 lb_dataset_attributes, la_dataset_attributes,
@@ -602,6 +618,7 @@ namespace SYNEDOR
 
             // Konfiguration
             ti_konfiguration.Content = gr_konfiguration;
+            ti_konfiguration.Header = "Konfiguration";
             AddChildren(gr_konfiguration,
                 tb_konfiguration_root, tb_konfiguration_server, tb_konfiguration_passwort,
                 bu_konfiguration_auswaehlen, la_konfiguration_kennwort, la_konfiguration_root, la_konfiguration_server,
@@ -651,6 +668,7 @@ namespace SYNEDOR
 
             // Administration
             ti_admin.Content = gr_admin;
+            ti_admin.Header = "Administration";
             AddChildren(gr_admin,
                 gr_admin_buttons,
                 lb_admin_tabellen, la_admin_tables, la_admin_kategorien, lb_admin_kategorien,
@@ -756,6 +774,7 @@ namespace SYNEDOR
 
         private void BildBefehl(Image bild, ICommand befehl, bool mitJob)
         {
+            bild.Source = new BitmapImage(new Uri("pack://application:,,,/Images/Platzhalter.png"));
             var klick = new MouseBinding(befehl, new MouseGesture(MouseAction.LeftClick));
             if (mitJob)
                 BindingOperations.SetBinding(klick, InputBinding.CommandParameterProperty, new Binding("SelectedItem") { Source = tv_jobs_jobs });
@@ -769,12 +788,15 @@ namespace SYNEDOR
             return stil;
         }
 
+        // Die Kinder eines Bereichs stehen nacheinander in einem WrapPanel, eine Registerkarte rollt senkrecht
         private static void AddChildren(Panel panel, params UIElement[] children)
         {
+            var reihe = new WrapPanel();
             foreach (UIElement child in children)
             {
-                panel.Children.Add(child);
+                reihe.Children.Add(child);
             }
+            panel.Children.Add(panel.Parent is TabItem ? new ScrollViewer { Content = reihe, VerticalScrollBarVisibility = ScrollBarVisibility.Auto } : reihe);
         }
 
         #endregion

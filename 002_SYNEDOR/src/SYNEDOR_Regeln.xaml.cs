@@ -195,9 +195,21 @@ namespace SYNEDOR
         internal TextBox tb_h_specifikation;
         internal Button bu_rules_clipboard;
 
+        // Die Elemente eines Bereichs stehen nacheinander in einem WrapPanel, eine Registerkarte rollt senkrecht
         private static T Add<T>(Panel parent, T element) where T : UIElement
         {
-            parent.Children.Add(element);
+            if (parent.Parent is Window)
+            {
+                parent.Children.Add(element);
+                return element;
+            }
+            if (parent.Children.Count == 0)
+            {
+                var reihe = new WrapPanel();
+                parent.Children.Add(parent.Parent is TabItem ? new ScrollViewer { Content = reihe, VerticalScrollBarVisibility = ScrollBarVisibility.Auto } : (UIElement)reihe);
+            }
+            var ziel = parent.Children[0] is ScrollViewer rolle ? (Panel)rolle.Content : (Panel)parent.Children[0];
+            ziel.Children.Add(element);
             return element;
         }
 
@@ -212,6 +224,7 @@ namespace SYNEDOR
 
             // Definition
             ti_Definition = new TabItem();
+            ti_Definition.Header = "Definition";
             tc_Rules.Items.Add(ti_Definition);
             gr_Definition = new Grid();
             ti_Definition.Content = gr_Definition;
@@ -368,6 +381,7 @@ namespace SYNEDOR
 
             // Options
             ti_Rules_Options = new TabItem();
+            ti_Rules_Options.Header = "Optionen";
             tc_Rules.Items.Add(ti_Rules_Options);
             gr_Rules_Options = new Grid();
             ti_Rules_Options.Content = gr_Rules_Options;
@@ -414,12 +428,14 @@ namespace SYNEDOR
 
             // Analyse
             ti_Rules_Analyse = new TabItem();
+            ti_Rules_Analyse.Header = "Analyse";
             tc_Rules.Items.Add(ti_Rules_Analyse);
             gr_Regel_Analyse = new Grid();
             ti_Rules_Analyse.Content = gr_Regel_Analyse;
 
             // History
             ti_Rules_History = new TabItem();
+            ti_Rules_History.Header = "Historie";
             tc_Rules.Items.Add(ti_Rules_History);
             gr_Regel_History = new Grid();
             ti_Rules_History.Content = gr_Regel_History;
