@@ -49,6 +49,7 @@ namespace SYNEDOR {
           } else {
             cb_Kategorie_Active.IsChecked = false;
           }
+          cb_Kategorie_File.IsChecked = definitionsInfoCat.Aktiv == "File";
 
           tb_Kategorie.Header = "Merkmal";
           wi_category.Title = "Merkmale";

@@ -558,12 +558,13 @@ namespace SYNEDOR
             connLibQuery.Open();
 
             request =
-                "SELECT [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name] = @merkm and [Features].[Name] = @ausp";
+                "SELECT [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name] = @merkm and [Attributes].[Table_Name] = @table and [Features].[Name] = @ausp";
 
             try
             {
                 var connLibcommand = new SqlCommand(request, connLibQuery) {CommandTimeout = Convert.ToInt32(_ctimeout)};
                 connLibcommand.Parameters.AddWithValue("@merkm", merkm ?? "");
+                connLibcommand.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
                 connLibcommand.Parameters.AddWithValue("@ausp", ausp.Replace("'", "`"));
                 using (var connLibreader = connLibcommand.ExecuteReader())
                 {

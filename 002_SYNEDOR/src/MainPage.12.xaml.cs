@@ -96,6 +96,7 @@ namespace SYNEDOR
             {
                 string sqlFile = "";
                 string fileReference = "";
+                bool auswahl = false;
                 var data = new DefinitionsInfoCat { Id = "0", Name = "", Beschreibung = "", Aktiv = "nein" };
 
                 if (attribute_freitext(lb_dataset_attributes.SelectedValue.ToString(), la_dataset_table.Content.ToString()))
@@ -119,6 +120,7 @@ namespace SYNEDOR
                 }
                 else
                 {
+                    auswahl = true;
                     var dialog = new WSelection("FEADEL", Parent as Window, lb_dataset_features.Items, data);
                     dialog.ShowDialog();
                 }
@@ -138,9 +140,9 @@ namespace SYNEDOR
                         string featureId = null;
                         string reference = "";
 
-                        if ((string)la_dataset_reference.Content == "")
+                        if ((string)la_dataset_reference.Content == "" || auswahl)
                         {
-                            sql = "SELECT DISTINCT [Feature_Id] FROM [Features_Dataset] WHERE [Features_Dataset].[Feature_Id] IN (SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN ([Features_Dataset] LEFT JOIN [Features] ON [Features_Dataset].[Feature_Id] = [Features].[Feature_Id]) ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table and [Features].[Name]=@feature)";
+                            sql = "SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table and [Features].[Name]=@feature";
                         }
                         else
                         {

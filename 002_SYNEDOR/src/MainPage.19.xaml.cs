@@ -724,7 +724,8 @@ namespace SYNEDOR
             {
                 ItemsSource = new Binding { Converter = new JobToRulesConverter() },
                 VisualTree = jobText,
-                ItemTemplate = new DataTemplate(typeof(RuleViewModel)) { VisualTree = regelZeile }
+                ItemTemplate = new DataTemplate(typeof(RuleViewModel)) { VisualTree = regelZeile },
+                ItemContainerStyle = new Style(typeof(TreeViewItem)) // Regeln ohne IsSelected/IsExpanded-Bindung; sonst reicht WPF den Knotenstil bis zu ihnen weiter
             };
             tv_jobs_jobs.ItemTemplate = new HierarchicalDataTemplate(typeof(JobTypeViewModel))
             {

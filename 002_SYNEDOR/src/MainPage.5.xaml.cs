@@ -410,7 +410,7 @@ namespace SYNEDOR
                     {
                         a = a + ";DELETE FROM Information WHERE Table_Name=@table";
                     }
-                    if (def.Name.Substring(4, 1) == "1")
+                    if (def.Name.Substring(5, 1) == "1")
                     {
                         a = a + ";DELETE FROM Templates WHERE Type='TableTemplate' AND Table_Name=@table";
                     }

@@ -109,6 +109,7 @@ namespace SYNEDOR
 								tc_Main.SelectedItem = ti_Analyse;
 								ti_Analyse.Focus();
 
+								la_analyse_table.Content = jobType;
 								break;
 						}
 						if (tabelle != "Error")
