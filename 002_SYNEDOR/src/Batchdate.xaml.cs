@@ -30,8 +30,8 @@ namespace SYNEDOR
                 MessageBox.Show(Application.Current.MainWindow, "Bitte geben Sie ein gültiges Startdatum ein.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
-            // Verbindungs-Timeout darf leer bleiben (Vorgabe der Verbindung), Befehls-Timeout nicht
-            if ((tb_batchdate_connection.Text.Trim() != "" && !int.TryParse(tb_batchdate_connection.Text, out timeout)) || !int.TryParse(tb_batchdate_command.Text, out timeout))
+            // Beide Timeouts in ganzen Sekunden: der Batch setzt den Verbindungs-Timeout in die Verbindungszeichenfolge
+            if (!int.TryParse(tb_batchdate_connection.Text, out timeout) || !int.TryParse(tb_batchdate_command.Text, out timeout))
             {
                 MessageBox.Show(Application.Current.MainWindow, "Bitte geben Sie die Timeouts in Sekunden ein.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;

@@ -1,5 +1,6 @@
 using IZControl;
 using System;
+using System.Data.SqlClient;
 using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Controls;
@@ -195,7 +196,65 @@ namespace SYNEDOR
                 bu_Rules_Mapping.IsEnabled = false;
             }
             set_alert();
+            if (!string.IsNullOrEmpty(DefinitionsInfo.Id) && DefinitionsInfo.Id != "0")
+            {
+                Historie_laden();
+            }
             Aktiv2 = "Ja";
+        }
+
+        // Die Stände der Regel aus Rules_History, der neueste zuerst: Dgr_Regeln_History_SelectionChanged vergleicht jeden Stand mit dem nächstälteren
+        private void Historie_laden()
+        {
+            string strsql = "SELECT [Definition], [Description], [Indexing], [Th_Low], [Th_High], [Alert], [Weight], [Valid_From], [Valid_To], [History_Base], [History], [Basis], [Dist_Group], [Origin], [Specification], [Dist_List], [Type], [Name], [Create_Date], [Create_User] FROM [Rules_History] WHERE [Rule_Id] = @id ORDER BY [Create_Date] DESC, [Rule_Hist_Id] DESC";
+            try
+            {
+                using (SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor))
+                {
+                    conn.Open();
+                    using (SqlCommand objCmd = new SqlCommand(strsql, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                    {
+                        objCmd.Parameters.AddWithValue("@id", DefinitionsInfo.Id);
+                        using (SqlDataReader rdr = objCmd.ExecuteReader())
+                        {
+                            while (rdr.Read())
+                            {
+                                DateTime erstellt;
+                                DateTime.TryParse(rdr[18].ToString(), out erstellt);
+                                string typ = rdr[16].ToString();
+                                dgr_Regeln_History.Items.Add(new DefinitionsInfo
+                                {
+                                    // Bei Export-Regeln, Formeln und SQL sind die Hochkommas in der Tabelle ersetzt.
+                                    Definition = typ == "Export" || typ == "Formel" || typ == "SQL" ? rdr[0].ToString().Replace(Convert.ToChar(208), '\'') : rdr[0].ToString(),
+                                    Beschreibung = rdr[1].ToString(),
+                                    Index = rdr[2].ToString(),
+                                    ThLow = rdr[3].ToString() == "" ? 0 : Convert.ToDecimal(rdr[3]),
+                                    ThHigh = rdr[4].ToString() == "" ? 0 : Convert.ToDecimal(rdr[4]),
+                                    Alert = rdr[5].ToString(),
+                                    Gewichtung = rdr[6].ToString() == "" ? 0 : Convert.ToInt32(rdr[6]),
+                                    From = rdr[7].ToString(),
+                                    To = rdr[8].ToString(),
+                                    HistoryBasis = rdr[9].ToString(),
+                                    HistoryEbene = rdr[10].ToString(),
+                                    Bezug = rdr[11].ToString(),
+                                    DistGroup = rdr[12].ToString(),
+                                    Origin = rdr[13].ToString(),
+                                    Specification = rdr[14].ToString(),
+                                    DistributionList = rdr[15].ToString(),
+                                    Typ = typ,
+                                    Name = rdr[17].ToString(),
+                                    Update_Date = erstellt,
+                                    Update_User = rdr[19].ToString()
+                                });
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logging.Log("Can not open connection: " + ex + @" : " + strsql);
+            }
         }
 
         // Die übergebene Regel in die Felder (Duplikat, Import, Umdefinieren).
@@ -288,7 +347,7 @@ namespace SYNEDOR
             cb_Rules_Active.IsChecked = DefinitionsInfo.Aktiv == "true";
             cb_Rules_Index.IsChecked = DefinitionsInfo.Index == "true";
             cb_Rules_undefined_zero.IsChecked = DefinitionsInfo.UndefinedZero == "true";
-            cb_Rules_Multitable.IsChecked = DefinitionsInfo.Multitable == "true";
+            cb_Rules_Multitable.IsChecked = DefinitionsInfo.Multitable == "yes";
             Auswahl_setzen(cb_Regeln_Gewichtung, DefinitionsInfo.Gewichtung.ToString());
             string komma = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
             tb_Rules_Threshold_low.Text = DefinitionsInfo.ThLow.ToString("0.00").Replace(komma, ",");
@@ -432,7 +491,7 @@ namespace SYNEDOR
             DefinitionsInfo.Aktiv = (cb_Rules_Active.IsChecked == true).ToString().ToLower();
             DefinitionsInfo.Index = (cb_Rules_Index.IsChecked == true).ToString().ToLower();
             DefinitionsInfo.UndefinedZero = (cb_Rules_undefined_zero.IsChecked == true).ToString().ToLower();
-            DefinitionsInfo.Multitable = (cb_Rules_Multitable.IsChecked == true).ToString().ToLower();
+            DefinitionsInfo.Multitable = cb_Rules_Multitable.IsChecked == true ? "yes" : "no";
             int.TryParse(cb_Regeln_Gewichtung.Text, out int gewichtung);
             DefinitionsInfo.Gewichtung = gewichtung;
             DefinitionsInfo.ThLow = thLow;

@@ -425,6 +425,7 @@ namespace SYNEDOR {
             try {
                 switch (this.cb_Rule_Export_Type.SelectedValue?.ToString()) {
                     case "DQ-Tabelle":
+                    case "DQ-Attributsplit":
                         quelle = this.Spalten(this.tb_Regel_FOX_File.Text);
                         break;
                     case "ODBC":
