@@ -519,11 +519,7 @@ namespace SYNEDOR
                                 }
                             }
 
-                            if (_aCbKonfigurationWbs[ikonfiguration_selectedindex] != null)
-                            {
-                                if (_aCbKonfigurationWbs[ikonfiguration_selectedindex].ToUpper() == "FALSE")
-                                { cb_konfiguration_WBS.IsChecked = false; }
-                            }
+                            cb_konfiguration_WBS.IsChecked = _aCbKonfigurationWbs[ikonfiguration_selectedindex]?.ToUpper() != "FALSE";
                             // Schwellwerte
                             // ColorCode holen
                             var pcc = new System.Windows.Media.ColorConverter();
@@ -594,14 +590,14 @@ namespace SYNEDOR
                                                                     ";Initial Catalog=" + tb_konfiguration_db.Text +
                                                                     ";User ID=" + tb_konfiguration_benutzer.Text +
                                                                     ";Password=" + tb_konfiguration_passwort.Password +
-                                                                    ";Connection Timeout=30";
+                                                                    ";Connection Timeout=" + timeout;
                         }
                         else
                         {
                             // WBS
                             ConnectionString.ConnectionStringSynedor = "Data Source=" + tb_konfiguration_server.Text +
                                                                     ";Initial Catalog=" + tb_konfiguration_db.Text +
-                                                                    ";Integrated Security=SSPI;Connection Timeout=30";
+                                                                    ";Integrated Security=SSPI;Connection Timeout=" + timeout;
                         }
 
                         ConnectionString.ConnectionStringRepository = "Data Source=" + tb_konfiguration_server.Text +
@@ -625,6 +621,8 @@ namespace SYNEDOR
                         ti_regeln.IsEnabled = true;
                         ti_tabellen.IsEnabled = true;
                         ti_Categories.IsEnabled = true;
+                        if (_lizenzAbgelehnt)
+                            DisableWorkTabs();
 
                         connectionPossible = true;
 
@@ -715,14 +713,14 @@ namespace SYNEDOR
                                                                     ";Initial Catalog=" + tb_konfiguration_db.Text +
                                                                     ";User ID=" + tb_konfiguration_benutzer.Text +
                                                                     ";Password=" + tb_konfiguration_passwort.Password +
-                                                                    ";Connection Timeout=30";
+                                                                    ";Connection Timeout=" + timeout;
                         }
                         else
                         {
                             // WBS
                             ConnectionString.ConnectionStringSynedor = "Data Source=" + tb_konfiguration_server.Text +
                                                                     ";Initial Catalog=" + tb_konfiguration_db.Text +
-                                                                    ";Integrated Security=SSPI;Connection Timeout=30";
+                                                                    ";Integrated Security=SSPI;Connection Timeout=" + timeout;
                         }
 
                         ConnectionString.ConnectionStringRepository = "Data Source=" + tb_konfiguration_server.Text +

@@ -301,6 +301,7 @@ namespace SYNEDOR
                             else
                             {
                                 DisableWorkTabs();
+                                _lizenzAbgelehnt = true;
                                 ti_konfiguration.Focus();
                                 ReportStartupMessage("Programm kann nicht gestartet werden: InfoZoom-Lizenz inaktiv.",
                                     "Programm kann nicht gestartet werden: InfoZoom - Lizenz inaktiv.",
@@ -310,6 +311,7 @@ namespace SYNEDOR
                         else
                         {
                             DisableWorkTabs();
+                            _lizenzAbgelehnt = true;
                             ti_konfiguration.Focus();
                             ReportStartupMessage("Programm kann nicht gestartet werden: Lizenz abgelaufen (" + _enddatum.ToShortDateString() + ").",
                                 "Programm kann nicht gestartet werden: Lizenz abgelaufen (" + _enddatum.ToShortDateString() + ").",
@@ -357,6 +359,7 @@ namespace SYNEDOR
             else
             {
                 DisableWorkTabs();
+                _lizenzAbgelehnt = licenseCheck == "";
                 ti_konfiguration.Focus();
             }
 

@@ -67,7 +67,7 @@ namespace SYNEDOR
 					command.CommandTimeout = Convert.ToInt32(_ctimeout);
 					using (SqlDataReader reader = command.ExecuteReader())
 					{
-						System.IO.File.Delete("Parameter.txt");
+						System.IO.File.Delete(ConnectionString.WorkingDir + "Parameter.txt");
 						TextDatei parameter = new TextDatei();
 						while (reader.Read())
 						{
@@ -184,7 +184,7 @@ namespace SYNEDOR
 					command.CommandTimeout = Convert.ToInt32(_ctimeout);
 					using (SqlDataReader reader = command.ExecuteReader())
 					{
-						System.IO.File.Delete("Parameter.txt");
+						System.IO.File.Delete(ConnectionString.WorkingDir + "Parameter.txt");
 						TextDatei parameter = new TextDatei();
 						while (reader.Read())
 						{

@@ -257,6 +257,26 @@ namespace SYNEDOR
                 Logging.Log("ERROR: Can not open connection: " + ex + " : " + query);
                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
+
+            // Protokoll der Tabelle Logging, neueste Einträge zuerst
+            query = "SELECT [Log_Date], [Type], [Modul], [Text] FROM Logging ORDER BY [Log_Date] DESC";
+            try
+            {
+                SqlCommand cmd = new SqlCommand(query, cnn);
+                cmd.CommandTimeout = Convert.ToInt32(_ctimeout);
+                System.Text.StringBuilder logEintraege = new System.Text.StringBuilder();
+                using (SqlDataReader reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                        logEintraege.AppendLine(reader[0] + " | " + reader[1] + " | " + reader[2] + " | " + reader[3]);
+                }
+                rtb_Uebersicht_Logging.AppendText(logEintraege.ToString());
+            }
+            catch (Exception ex)
+            {
+                Logging.Log("ERROR: Can not open connection: " + ex + " : " + query);
+                MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
             cnn.Close();
             cnn.Dispose();
         }

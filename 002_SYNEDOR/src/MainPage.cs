@@ -467,12 +467,12 @@ namespace SYNEDOR
                     {
                         using (SqlCommand comm = new SqlCommand(qry, sqlCon))
                         {
-                            comm.CommandTimeout = Convert.ToInt32(_ctimeout);
+                            comm.CommandTimeout = Convert.ToInt32(com_timeout);
                             comm.Parameters.AddWithValue("@Job_Id", (object)job ?? "");
 
                             using (SqlDataReader dread = comm.ExecuteReader())
                             {
-                                File.Delete("Parameter.txt");
+                                File.Delete(ConnectionString.WorkingDir + "Parameter.txt");
                                 TextDatei txtdat = new TextDatei();
                                 while (dread.Read())
                                 {
@@ -506,7 +506,7 @@ namespace SYNEDOR
                                 {
                                     qry = "DELETE FROM Rule_Dq WHERE Table_Name=@Table_Name";
                                     using (SqlCommand comm = new SqlCommand(qry, sqlCon)
-                                    { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                                    { CommandTimeout = Convert.ToInt32(com_timeout) })
                                     {
                                         comm.Parameters.AddWithValue("@Table_Name", dtable);
                                         comm.ExecuteNonQuery();
@@ -526,7 +526,7 @@ namespace SYNEDOR
                                 {
                                     qry = "DELETE FROM UID_Feature WHERE Table_Name=@Table_Name";
                                     using (SqlCommand comm = new SqlCommand(qry, sqlCon)
-                                    { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                                    { CommandTimeout = Convert.ToInt32(com_timeout) })
                                     {
                                         comm.Parameters.AddWithValue("@Table_Name", dtable);
                                         comm.ExecuteNonQuery();
@@ -544,7 +544,7 @@ namespace SYNEDOR
                         string _batch_rc = null;
                         if (dtable == "ETL" && File.Exists(ConnectionString.PdiPath + "\\kitchen.bat") || dtable != "ETL")
                         {
-                            _libraryInfoZoomAxControl = new InfoZoomAxControl(cstring_synedor, cstring_rep, ConnectionString.PdiPath, ConnectionString.RegistryPfad, ConnectionString.User, ConnectionString.Password, ConnectionString.LowColor, ConnectionString.HighColor, ConnectionString.Repository, ConnectionString.PVersion, ConnectionString.DebugMode, ConnectionString.WorkingDir, _xValue, ConnectionString.Version, _ctimeout);
+                            _libraryInfoZoomAxControl = new InfoZoomAxControl(cstring_synedor, cstring_rep, ConnectionString.PdiPath, ConnectionString.RegistryPfad, ConnectionString.User, ConnectionString.Password, ConnectionString.LowColor, ConnectionString.HighColor, ConnectionString.Repository, ConnectionString.PVersion, ConnectionString.DebugMode, ConnectionString.WorkingDir, _xValue, ConnectionString.Version, com_timeout);
                             _batch_rc = _libraryInfoZoomAxControl.Job_Batch(job, dtable, "", ConnectionString.Version, getdate, ConnectionString.Mail, Feature_Create, Value_Create, Index_Create);
                         }
                         else

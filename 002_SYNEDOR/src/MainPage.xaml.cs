@@ -40,6 +40,8 @@ namespace SYNEDOR
         private bool manual;
 
         private bool connectionPossible;
+        // Lizenz beim Start abgelehnt: ein Profilwechsel gibt die Arbeitsreiter nicht frei
+        private bool _lizenzAbgelehnt;
         private DateTime _enddatum;
         private string _tmpReferenz = "";
         private string tableMode = "";
@@ -62,30 +64,30 @@ namespace SYNEDOR
         private System.Windows.Forms.DataVisualization.Charting.Chart _chart3;
 
         // Einstellungen der fünf Profile (SYNEDOR.INI)
-        private readonly string[] _aCbKonfigurationProfile = new string[5];
-        private readonly string[] _aTbKonfigurationRoot = new string[5];
-        private readonly string[] _aTbKonfigurationServer = new string[5];
-        private readonly string[] _aTbKonfigurationBenutzer = new string[5];
-        private readonly string[] _aTbKonfigurationPasswort = new string[5];
-        private readonly string[] _aTbKonfigurationLizenznehmer = new string[5];
-        private readonly string[] _aTbKonfigurationLizenz = new string[5];
-        private readonly string[] _aIzLizenz = new string[5];
-        private readonly string[] _aCbKonfigurationWbs = new string[5];
-        private readonly string[] _aCpLow = new string[5];
-        private readonly string[] _aCpHigh = new string[5];
-        private readonly string[] _aTbKonfigurationPdiRepository = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationMailserver = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationMailuser = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationMailpassword = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationMailsender = new string[5];
-        private readonly string[] _aCbKonfigurationKonfigurationMailsecurity = new string[5];
-        private readonly string[] _aTbKonfigurationProfileName = new string[5];
-        private readonly string[] _aCbKonfigurationKonfigurationLanguage = new string[5];
-        private readonly string[] _aCbKonfigurationKonfigurationLogging = new string[5];
-        private readonly string[] _aTbKonfigurationDatabase = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationFlag1 = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationFlag2 = new string[5];
-        private readonly string[] _aTbKonfigurationKonfigurationFlag3 = new string[5];
+        private readonly string[] _aCbKonfigurationProfile = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationRoot = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationServer = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationBenutzer = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationPasswort = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationLizenznehmer = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationLizenz = { "", "", "", "", "" };
+        private readonly string[] _aIzLizenz = { "", "", "", "", "" };
+        private readonly string[] _aCbKonfigurationWbs = { "", "", "", "", "" };
+        private readonly string[] _aCpLow = { "", "", "", "", "" };
+        private readonly string[] _aCpHigh = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationPdiRepository = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationMailserver = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationMailuser = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationMailpassword = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationMailsender = { "", "", "", "", "" };
+        private readonly string[] _aCbKonfigurationKonfigurationMailsecurity = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationProfileName = { "", "", "", "", "" };
+        private readonly string[] _aCbKonfigurationKonfigurationLanguage = { "", "", "", "", "" };
+        private readonly string[] _aCbKonfigurationKonfigurationLogging = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationDatabase = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationFlag1 = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationFlag2 = { "", "", "", "", "" };
+        private readonly string[] _aTbKonfigurationKonfigurationFlag3 = { "", "", "", "", "" };
 
         #endregion
 
