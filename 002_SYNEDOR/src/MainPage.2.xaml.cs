@@ -320,6 +320,7 @@ namespace SYNEDOR
                     }
                     catch (Exception)
                     {
+                        _lizenzAbgelehnt = true;
                         ReportStartupMessage("Programm kann nicht gestartet werden: Ungültige Lizenznummer.",
                             "Programm kann nicht gestartet werden: Ungültige Lizenznummer.",
                             "Hinweis", MessageBoxImage.Error);
