@@ -318,8 +318,6 @@ namespace SYNEDOR
                 if (dialogResult == true)
                 {
                     DefinitionsInfoCat dialogData = dialog.DefinitionsInfoCat;
-                    // liste leeren
-                    dgr_Kategorien_Kategorien.Items.Clear();
 
                     var con = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 

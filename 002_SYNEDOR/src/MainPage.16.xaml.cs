@@ -477,6 +477,7 @@ namespace SYNEDOR
                 if (cb_konfiguration_profil.SelectedIndex > -1)
                 {
                     int profil = cb_konfiguration_profil.SelectedIndex + 1;
+                    ConnectionString.Profile = profil.ToString();
 
                     int ikonfiguration_selectedindex = -1;
                     for (int i = 0; i < 5; i++)

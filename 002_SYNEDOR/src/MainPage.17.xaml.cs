@@ -394,6 +394,8 @@ namespace SYNEDOR
 
                     ConnectionString.WorkingDir = browseFolderDialog.SelectedPath;
                     key_pfad.SetValue("WorkingDir", ConnectionString.WorkingDir);
+                    if (!ConnectionString.WorkingDir.EndsWith("\\"))
+                        ConnectionString.WorkingDir += "\\";
 
                     MessageBox.Show(Application.Current.MainWindow, "Die Einstellungen wurden gespeichert.", "Einstellungen", MessageBoxButton.OK, MessageBoxImage.Information);
                     this.tb_konfiguration_konfiguration_WorkingDir.BorderBrush = Brushes.LightGray;

@@ -85,6 +85,7 @@ namespace SYNEDOR
                 DisableWorkTabs();
                 ti_admin.Visibility = Visibility.Hidden;
                 _release = versionString;
+                GetIzLizenzen();
                 InitConfigurationChoices();
                 InitProfileChoices();
                 ti_konfiguration.Focus();

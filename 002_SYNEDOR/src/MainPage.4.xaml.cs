@@ -110,7 +110,9 @@ namespace SYNEDOR
                             zaehler = zaehler + 1; textfile.WriteLine(ConnectionString.WorkingDir + "SYNEDOR.INI", zaehler, _aCbKonfigurationKonfigurationLanguage[i], true);
                             zaehler = zaehler + 1; textfile.WriteLine(ConnectionString.WorkingDir + "SYNEDOR.INI", zaehler, _aCbKonfigurationKonfigurationLogging[i], true);
                             zaehler = zaehler + 1; textfile.WriteLine(ConnectionString.WorkingDir + "SYNEDOR.INI", zaehler, _aTbKonfigurationDatabase[i], true);
-                            var connectionConfig = new SqlConnection("Data Source=" + _aTbKonfigurationServer[i] + ";Initial Catalog=" + tb_konfiguration_db.Text + ";Integrated Security=SSPI;Connection Timeout=5");
+                            if (_aTbKonfigurationServer[i] == "")
+                                continue;
+                            var connectionConfig = new SqlConnection("Data Source=" + _aTbKonfigurationServer[i] + ";Initial Catalog=" + _aTbKonfigurationDatabase[i] + ";Integrated Security=SSPI;Connection Timeout=5");
                             var sqlConfig = "SET LANGUAGE German;DELETE FROM [Configuration] WHERE [Profile]=@profile;INSERT INTO Configuration ([Profile],[Flag_1_Name],[Flag_2_Name],[Flag_3_Name]) VALUES (@profile,@flag1,@flag2,@flag3)";
                             try
                             {

@@ -88,10 +88,10 @@ namespace SYNEDOR
                             var specification = definitionsInfo.Specification.Replace("'", "Ð");
 
                             // Insert  
-                            string cmdText = "SET LANGUAGE German;INSERT INTO Rules (Rule_Id, Name, Table_Name, Table_Field, Description, Definition, Type, Indexing, Weight, Active, Basis, Security, Create_Date, Create_User, Update_Date, Update_User, Undefined_Zero, Th_Low, Th_High, Valid_From, Valid_To, Origin, Specification, History, History_Base, Dist_Group, Dependent_Rule, Flag_1, Flag_2, Flag_3, Alert, CLient_Field) VALUES (" 
+                            string cmdText = "SET LANGUAGE German;INSERT INTO Rules (Rule_Id, Name, Table_Name, Table_Field, Description, Definition, Type, Indexing, Weight, Active, Basis, Security, Create_Date, Create_User, Update_Date, Update_User, Undefined_Zero, Th_Low, Th_High, Valid_From, Valid_To, Origin, Specification, History, History_Base, Dist_Group, Dependent_Rule, Dist_List, Multitable, Flag_1, Flag_2, Flag_3, Alert, CLient_Field) VALUES (" 
                                              + "@RuleId, @Name, @TableName, @TableField, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, "
                                              + "@CreateDate, @CreateUser, @UpdateDate, @UpdateUser, @UndefinedZero, @ThLow, @ThHigh, @ValidFrom, @ValidTo, "
-                                             + "@Origin, @Specification, @History, @HistoryBase, @DistGroup, @DependentRule, @Flag1, @Flag2, @Flag3, @Alert, @ClientField)";
+                                             + "@Origin, @Specification, @History, @HistoryBase, @DistGroup, @DependentRule, @DistList, @Multitable, @Flag1, @Flag2, @Flag3, @Alert, @ClientField)";
 
                             conn.Open();
                             try
@@ -157,6 +157,8 @@ namespace SYNEDOR
                                     ", [History_Base]" +
                                     ", [Dist_Group]" +
                                     ", [Dependent_Rule]" +
+                                    ", [Dist_List]" +
+                                    ", [Multitable]" +
                                     ", [Flag_1]" +
                                     ", [Flag_2]" +
                                     ", [Flag_3]" +
@@ -165,7 +167,7 @@ namespace SYNEDOR
                                     ") VALUES ("
                                     + "@RuleHistId, @RuleId, @Name, @TableName, @TableField, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, @UndefinedZero, "
                                     + "@CreateDate, @CreateUser, @ThLow, @ThHigh, @ValidFrom, @ValidTo, "
-                                    + "@Origin, @Specification, @History, @HistoryBase, @DistGroup, @DependentRule, @Flag1, @Flag2, @Flag3, @Alert, @ClientField)";
+                                    + "@Origin, @Specification, @History, @HistoryBase, @DistGroup, @DependentRule, @DistList, @Multitable, @Flag1, @Flag2, @Flag3, @Alert, @ClientField)";
 
                                 // Eintrag schreiben
                                 var cmd4SH = new SqlCommand(cmdText, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) };
@@ -751,6 +753,8 @@ namespace SYNEDOR
             AddSqlParameter(command, "@HistoryBase", definitionsInfo.HistoryBasis);
             AddSqlParameter(command, "@DistGroup", definitionsInfo.DistGroup);
             AddSqlParameter(command, "@DependentRule", dependentRule);
+            AddSqlParameter(command, "@DistList", definitionsInfo.DistributionList);
+            AddSqlParameter(command, "@Multitable", definitionsInfo.Multitable);
             AddSqlParameter(command, "@Flag1", definitionsInfo.Flag1);
             AddSqlParameter(command, "@Flag2", definitionsInfo.Flag2);
             AddSqlParameter(command, "@Flag3", definitionsInfo.Flag3);
