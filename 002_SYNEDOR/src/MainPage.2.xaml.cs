@@ -372,11 +372,11 @@ namespace SYNEDOR
             {
                 Logging.Log_DB("Start Usersession.", "START", "SYNEDOR", "", 0, ConnectionString.Version + " | " + versionString + " | " + tb_gb_Info_BS.Text);
                 DateTime purgeBefore = DateTime.Today.AddDays(-Convert.ToInt32(cb_konfiguration_konfiguration_logging.SelectedValue));
-                SqlConnection connection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                using SqlConnection connection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                 string sql = "SET LANGUAGE German;DELETE FROM Logging WHERE [Log_Date]<@logDate and [Modul] != 'DATA DELETE' and [Modul] != 'DATA ADD' and [Modul] != 'DATA UPDATE' and [Modul] != 'DATA UPDATE (PRE)' and [Text] NOT LIKE 'Datenimport abgeschlossen.'";
-                connection.Open();
                 try
                 {
+                    connection.Open();
                     SqlCommand command = new SqlCommand(sql, connection) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                     command.Parameters.Add("@logDate", SqlDbType.DateTime).Value = purgeBefore;
                     command.ExecuteNonQuery();
@@ -523,6 +523,8 @@ namespace SYNEDOR
             _aCbKonfigurationKonfigurationLanguage[index] = reader.ReadLine();
             _aCbKonfigurationKonfigurationLogging[index] = iniVersion >= 2018 ? reader.ReadLine() : "30";
             _aTbKonfigurationDatabase[index] = iniVersion >= 2022 ? reader.ReadLine() : "SYNEDOR";
+            if (iniVersion >= 2022 && _aTbKonfigurationDatabase[index] == "")
+                _aTbKonfigurationDatabase[index] = "SYNEDOR";
 
             if (iniVersion < 2020)
             {
@@ -533,8 +535,6 @@ namespace SYNEDOR
             }
 
             LoadIniProfileFlags(index, iniVersion == 2020 ? 10 : 5, iniVersion == 2020);
-            if (iniVersion >= 2022 && _aTbKonfigurationDatabase[index] == "")
-                _aTbKonfigurationDatabase[index] = "SYNEDOR";
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace SYNEDOR
             {
                 if (_aTbKonfigurationServer[index] != "")
                 {
-                    SqlConnection connection = new SqlConnection("Data Source=" + _aTbKonfigurationServer[index] + ";Initial Catalog=" + _aTbKonfigurationDatabase[index] + ";Integrated Security=SSPI;Connection Timeout=" + connectionTimeout);
+                    using SqlConnection connection = new SqlConnection("Data Source=" + _aTbKonfigurationServer[index] + ";Initial Catalog=" + _aTbKonfigurationDatabase[index] + ";Integrated Security=SSPI;Connection Timeout=" + connectionTimeout);
                     connection.Open();
                     SqlCommand command = new SqlCommand(query, connection);
                     command.CommandTimeout = Convert.ToInt32(_ctimeout);

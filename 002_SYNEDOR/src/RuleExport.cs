@@ -118,7 +118,7 @@ namespace SYNEDOR
             text_klartext = "Regel-Name;Regel-Nummer;";
 
             // Anzeige der letzten 12 Monate
-            for (int monat = 11; monat > 0; monat--)
+            for (int monat = 11; monat >= 0; monat--)
             {
                 text_klartext = text_klartext + monat_zeit[monat] + ";";
             }
@@ -128,7 +128,7 @@ namespace SYNEDOR
             for (int Nr_rule = 0; Nr_rule < anzahl_Regeln; Nr_rule++)
             {
                 text_klartext = text_klartext + rule_name[Nr_rule] + ";" + rule_id[Nr_rule] + ";";
-                for (int monat = 11; monat > 0; monat--)
+                for (int monat = 11; monat >= 0; monat--)
                 {
                     text_klartext = text_klartext + value_mtx[Nr_rule, monat] + ";";
                 }

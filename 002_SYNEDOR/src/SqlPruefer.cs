@@ -1,11 +1,13 @@
 using System;
+using System.Text.RegularExpressions;
 
 #region Zusammenfassung
 // Tool zur Überprüfung von Konfigurationsdateien auf SQL-Injections
 //
 // aktueller Stand:
 // ---
-// Prüfung auf ";", "DROP ", "UPDATE ", "TRUNCATE ", "INSERT ", "ALTER ", "CREATE "
+// Prüfung auf ";", "DROP ", "UPDATE ", "TRUNCATE ", "INSERT ", "ALTER ", "CREATE ", "EXEC ", "EXECUTE "
+// (Tabulator und Zeilenumbruch zählen als Leerzeichen)
 // ---
 #endregion
 namespace SYNEDOR
@@ -19,13 +21,14 @@ namespace SYNEDOR
             if (statement != null & statement != "")
             {
                 // deklarieren und befüllen: Liste von SQL-Statements, die im String nix zu suchen haben
-                String[] ungute = { ";", "DROP ", "UPDATE ", "TRUNCATE ", "INSERT ", "ALTER ", "CREATE " };
+                String[] ungute = { ";", "DROP ", "UPDATE ", "TRUNCATE ", "INSERT ", "ALTER ", "CREATE ", "EXEC ", "EXECUTE " };
                 int quantity = ungute.Length + 1;
+                string gross = Regex.Replace(statement.ToUpper(), @"\s", " ");
                     
                 // dann suchen wir nach bösen Strings!
                 for (int i = 0; i < quantity - 1; i++)
                 {
-                    if (statement.ToUpper().IndexOf(ungute[i], StringComparison.Ordinal) != -1)
+                    if (gross.IndexOf(ungute[i], StringComparison.Ordinal) != -1)
                     {
                         // böser String: Rückgabe "false"
                         ergebnis = false;

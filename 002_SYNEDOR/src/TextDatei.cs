@@ -35,10 +35,17 @@ namespace SYNEDOR
             File.WriteAllLines(datei, zeilen, Encoding.UTF8);
         }
 
-        // Hängt text als neue Zeile an das Ende der Datei
+        // Hängt text als neue Zeile an das Ende der Datei, in der Kodierung, mit der ReadLine die Datei liest
         public void Append(string datei, string text)
         {
-            File.AppendAllText(datei, text + System.Environment.NewLine, Encoding.UTF8);
+            Encoding kodierung = Encoding.UTF8;
+            if (File.Exists(datei) && new FileInfo(datei).Length > 0)
+                using (var reader = new StreamReader(datei, Encoding.Default, true))
+                {
+                    reader.Peek();
+                    kodierung = reader.CurrentEncoding;
+                }
+            File.AppendAllText(datei, text + System.Environment.NewLine, kodierung);
         }
     }
 }

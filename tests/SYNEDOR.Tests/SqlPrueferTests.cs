@@ -18,6 +18,8 @@ namespace SYNEDOR.Tests
         [InlineData("insert into Kunden VALUES (1)")]
         [InlineData("ALTER table Kunden ADD x int")]
         [InlineData("Create table Kunden (x int)")]
+        [InlineData("Drop\r\ntable Kunden")]
+        [InlineData("EXEC sp_who")]
         public void VerbotenerBestandteilWirdAbgelehnt(string statement)
         {
             Assert.False(SqlPruefer.IstSqlErlaubt(statement));
