@@ -165,15 +165,24 @@ namespace SYNEDOR
                             la_dataset_table.Content.ToString());
                         request =
                             "DELETE FROM Features_Dataset WHERE Feature_Id IN (SELECT [Features_Dataset].[Feature_Id] FROM [Attributes] RIGHT JOIN  ([Features_Dataset] LEFT JOIN [Features] ON [Features_Dataset].[Feature_Id] = [Features].[Feature_Id]) ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE ([Attributes].[Attribute_Id] = @attributeId or  [Attributes].[Attribute_Id] IS NULL) and [Features_Dataset].[Reference]=@reference)";
-                        var deleteCommand = new SqlCommand(request, connLibQuery)
+                        try
                         {
-                            CommandTimeout = Convert.ToInt32(_ctimeout)
-                        };
-                        deleteCommand.Parameters.AddWithValue("@attributeId", attributeId);
-                        deleteCommand.Parameters.AddWithValue("@reference", reference);
-                        deleteCommand.ExecuteNonQuery();
-                        deleteCommand.Dispose();
-                        Logging.Log_DB("Ausprägungszuordnung gelöscht.", "INSERT", "FEATURES_DATASET", "", 0, request);
+                            var deleteCommand = new SqlCommand(request, connLibQuery)
+                            {
+                                CommandTimeout = Convert.ToInt32(_ctimeout)
+                            };
+                            deleteCommand.Parameters.AddWithValue("@attributeId", attributeId);
+                            deleteCommand.Parameters.AddWithValue("@reference", reference);
+                            deleteCommand.ExecuteNonQuery();
+                            deleteCommand.Dispose();
+                            Logging.Log_DB("Ausprägungszuordnung gelöscht.", "INSERT", "FEATURES_DATASET", "", 0, request);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logging.Log("ERROR: Can not open connection: " + ex + " : " + request);
+                            MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler",
+                                MessageBoxButton.OK, MessageBoxImage.Error);
+                        }
                         request =
                             "INSERT INTO Features_Dataset (Feature_Id, Reference) VALUES (@featureId, @reference)";
                                     //Feature_Id of the new feature id

@@ -38,6 +38,9 @@ namespace SYNEDOR
 
 		private void la_Tabellen_Rule_DQ_Click(object sender, MouseButtonEventArgs e)
 		{
+			if (lb_Tabellen_Tabellen.SelectedValue == null)
+				return;
+
 			la_analyse_changes.Content = "";
 
 			gr_dataset.Visibility = Visibility.Hidden;

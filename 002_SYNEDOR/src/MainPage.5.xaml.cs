@@ -38,10 +38,10 @@ namespace SYNEDOR
         {
             SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             String strSql = "SELECT DISTINCT COUNT (*) FROM Rule_Dq WHERE Rule_Id=@rule";
-            conn.Open();
 
             try
             {
+                conn.Open();
                 SqlCommand Command1 = new SqlCommand(strSql, conn);
                 Command1.CommandTimeout = Convert.ToInt32(_ctimeout);
                 Command1.Parameters.AddWithValue("@rule", rule ?? "");
@@ -57,6 +57,8 @@ namespace SYNEDOR
             {
                 Logging.Log("ERROR: Can not open connection: " + ex + " : " + strSql);
                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                conn.Close();
+                return;
             }
             strSql = "SELECT DISTINCT COUNT (*) FROM UID_Feature WHERE Rule_Id=@rule AND [Feature] = 'Tupel'";
             try
@@ -215,6 +217,7 @@ namespace SYNEDOR
             try
             {
                 string p;
+                bool fehler = false;
 
                 // connection to SyneDor Database
                 SqlConnection con = new SqlConnection(ConnectionString.ConnectionStringSynedor);
@@ -259,6 +262,7 @@ namespace SYNEDOR
 
                     con.Open();
 
+                    if (p != "") // nothing to run if only the attributes are to be deleted
                     try
                     {
                         SqlCommand dbcmd = new SqlCommand(p, con);
@@ -278,9 +282,10 @@ namespace SYNEDOR
                         System.Windows.MessageBox.Show(Application.Current.MainWindow, "Fehler beim Leeren der Tabelle: " + ex.Message, "Fehler", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                         Logging.Log("ERROR: Can not open connection: " + ex + " : " + p);
                         MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                        fehler = true;
                     };
 
-                    if (def.Name.Substring(1, 1) == "1")
+                    if (def.Name.Substring(1, 1) == "1" & !fehler)
                     {
                         p = "SELECT distinct Name FROM Attributes WHERE Table_Name = @table";
                         try
@@ -336,6 +341,7 @@ namespace SYNEDOR
                                         Logging.Log("Fehler beim Löschen der Merkmale: " + ex.Message + " : " + a);
                                         Logging.Log_DB("Fehler beim Löschen der Merkmale.", "DELETE", "TABLE", ex.ToString(), 1, a);
                                         System.Windows.MessageBox.Show(Application.Current.MainWindow, "Fehler beim Löschen der Merkmale: " + ex.Message, "Fehler", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                                        fehler = true;
                                     }
                                 }
                                 conn.Close();
@@ -345,12 +351,14 @@ namespace SYNEDOR
                         {
                             Logging.Log("ERROR: Can not open connection: " + ex + " : " + p);
                             MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                            fehler = true;
                         }
                     }
 
                     con.Close();
                     con.Dispose();
-                    System.Windows.MessageBox.Show("Die entsprechenden Inhalte der Tabelle wurden gelöscht.", "Hinweis", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
+                    if (!fehler)
+                        System.Windows.MessageBox.Show("Die entsprechenden Inhalte der Tabelle wurden gelöscht.", "Hinweis", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
                     bu_table_table_view.IsEnabled = false;
                     bu_table_table_empty.IsEnabled = false;
                     bu_table_table_delete.IsEnabled = false;
@@ -418,13 +426,15 @@ namespace SYNEDOR
                     if (System.Windows.MessageBox.Show(Application.Current.MainWindow, "Wollen Sie die Tabelle " + lb_Tabellen_Tabellen.SelectedValue?.ToString() + " wirklich löschen?", "Frage", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                     {
                         conn.Open();
+                        SqlTransaction trans = conn.BeginTransaction();
                         try
                         {
-                            SqlCommand dbcmd = new SqlCommand(a, conn);
+                            SqlCommand dbcmd = new SqlCommand(a, conn, trans);
                             // command timeout
                             dbcmd.CommandTimeout = Convert.ToInt32(_ctimeout);
                             dbcmd.Parameters.AddWithValue("@table", table);
                             dbcmd.ExecuteNonQuery();
+                            trans.Commit();
 
                             dbcmd.Dispose();
                             Logging.Log_DB("Tabelle gelöscht.", "DELETE", "TABLE", lb_Tabellen_Tabellen.SelectedValue.ToString(), 0, a);
@@ -432,9 +442,14 @@ namespace SYNEDOR
                         }
                         catch (Exception ex)
                         {
+                            trans.Rollback();
                             Logging.Log("Fehler beim Löschen der Tabelle: " + ex.Message + " : " + a);
                             Logging.Log_DB("Fehler beim Löschen der Tabelle.", "DELETE", "TABLE", ex.ToString(), 1, a);
                             System.Windows.MessageBox.Show(Application.Current.MainWindow, "Fehler beim Löschen der Tabelle: " + ex.Message, "Fehler", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                            conn.Close();
+                            conn.Dispose();
+                            this.Background = System.Windows.Media.Brushes.White;
+                            return;
                         };
                         if (def.Name.Substring(1, 1) == "1")
                         {

@@ -270,6 +270,7 @@ namespace SYNEDOR
                     while (reader.Read())
                         logEintraege.AppendLine(reader[0] + " | " + reader[1] + " | " + reader[2] + " | " + reader[3]);
                 }
+                rtb_Uebersicht_Logging.Document.Blocks.Clear();
                 rtb_Uebersicht_Logging.AppendText(logEintraege.ToString());
             }
             catch (Exception ex)
@@ -296,7 +297,6 @@ namespace SYNEDOR
             {
                 gr_tables_Chart_Pattern.Children.Remove(HostChart);
                 HostChart.Child.Dispose();
-                _chart1.Dispose();
             }
             gr_tables_Chart_Pattern.Visibility = Visibility.Visible;
             _chart1 = new Chart();
@@ -364,7 +364,6 @@ namespace SYNEDOR
             {
                 gr_tables_Chart_Pattern_Group.Children.Remove(HostChart2);
                 HostChart2.Child.Dispose();
-                _chart2.Dispose();
             }
             gr_tables_Chart_Pattern_Group.Visibility = Visibility.Visible;
             _chart2 = new Chart();
