@@ -49,19 +49,21 @@ public partial class MainPage
                     var fileN = "";
 
                     var connection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                    connection.Open();
-                    var transaction = connection.BeginTransaction();
+                    SqlTransaction transaction = null;
 
                     sqlGetFileStreams = "SELECT [File].PathName(), GET_FILESTREAM_TRANSACTION_CONTEXT(), [Filename], [Template_Id], [Filename_Long] " +
                                         "FROM Templates " +
-                                        "WHERE [Name]=@name and [Table_Name]=@tableName";
+                                        "WHERE [Name]=@name and [Table_Name]=@tableName and (Type='True' or [Create_User]=@createUser) and [Owner] !='0' and [Owner] != '1' and [Owner] != '2'";
 
                     try
                     {
+                        connection.Open();
+                        transaction = connection.BeginTransaction();
                         var cmdGetFileStreams = new SqlCommand(sqlGetFileStreams, connection, transaction);
                         cmdGetFileStreams.CommandTimeout = Convert.ToInt32(_ctimeout);
                         cmdGetFileStreams.Parameters.AddWithValue("@name", Convert.ToString(lb_analyse_export_iz.SelectedValue));
                         cmdGetFileStreams.Parameters.AddWithValue("@tableName", Convert.ToString(la_analyse_table.Content));
+                        cmdGetFileStreams.Parameters.AddWithValue("@createUser", Environment.UserName);
 
                         using (var reader = cmdGetFileStreams.ExecuteReader())
                         {
@@ -75,13 +77,14 @@ public partial class MainPage
                                 SqlFileStream sqlFileStream = new SqlFileStream(path, txnContext, FileAccess.Read);
 
                                 byte[] dbFile = new byte[sqlFileStream.Length];
-                                int readCnt = sqlFileStream.Read(dbFile, 0, dbFile.Length);
+                                int readCnt = 0, n;
+                                while ((n = sqlFileStream.Read(dbFile, readCnt, dbFile.Length - readCnt)) > 0) readCnt += n;
                                 sqlFileStream.Close();
 
                                 fileN = Environment.GetEnvironmentVariable("TEMP") + "\\SYNEDOR\\" + fileName;
 
                                 var writeStream = new FileStream(fileN, FileMode.Create, FileAccess.Write, FileShare.Write);
-                                writeStream.Write(dbFile, 0, dbFile.Length);
+                                writeStream.Write(dbFile, 0, readCnt);
                                 writeStream.Flush();
                                 writeStream.Close();
                             }
@@ -114,13 +117,14 @@ public partial class MainPage
                                 SqlFileStream sqlFileStream = new SqlFileStream(path, txnContext, FileAccess.Read);
 
                                 byte[] dbFile = new byte[sqlFileStream.Length];
-                                int readCnt = sqlFileStream.Read(dbFile, 0, dbFile.Length);
+                                int readCnt = 0, n;
+                                while ((n = sqlFileStream.Read(dbFile, readCnt, dbFile.Length - readCnt)) > 0) readCnt += n;
                                 sqlFileStream.Close();
 
                                 FileStream writeStream =
                                     new FileStream(Environment.GetEnvironmentVariable("TEMP") + "\\SYNEDOR\\" + fileName, FileMode.Create,
                                         FileAccess.Write, FileShare.Write);
-                                writeStream.Write(dbFile, 0, dbFile.Length);
+                                writeStream.Write(dbFile, 0, readCnt);
                                 writeStream.Flush();
                                 writeStream.Close();
                             }

@@ -77,7 +77,6 @@ namespace SYNEDOR
                     {
                         string sqlstr = null;
                         SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                        myConnection.Open();
 
                         string date = DateTime.Today.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
 
@@ -171,6 +170,7 @@ namespace SYNEDOR
 
                         try
                         {
+                            myConnection.Open();
                             //SQL Daten einlesen
                             SqlCommand myCommand1 = new SqlCommand(sqlstr, myConnection);
 
@@ -293,11 +293,11 @@ namespace SYNEDOR
             }
 
 
-            myConnection1.Open();
 
 
             try
             {
+                myConnection1.Open();
                 using (SqlCommand cmd = new SqlCommand(sqlstr, myConnection1))
                 {
                     cmd.Parameters.Add("@User", SqlDbType.NVarChar).Value = Environment.UserName;
@@ -327,10 +327,10 @@ namespace SYNEDOR
 
             string sqlstr = "SELECT [Filename] FROM Templates WHERE [Owner]=@Owner";
 
-            myConnection.Open();
 
             try
             {
+                myConnection.Open();
                 using (SqlCommand cmd = new SqlCommand(sqlstr, myConnection))
                 {
                     cmd.Parameters.Add("@Owner", SqlDbType.NVarChar).Value = tb_templates_available_id.Text;
@@ -361,11 +361,11 @@ namespace SYNEDOR
                     MessageBoxResult.Yes)
                 {
                     SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                    string sqlstr = "DELETE FROM Templates WHERE [Name]=@Name" +
-                                    "; DELETE FROM Templates WHERE [Owner]=@Owner";
-                    myConnection.Open();
+                    string sqlstr = "DELETE FROM Templates WHERE [Template_Id]=@Owner and [Name]=@Name" +
+                                    "; IF @@ROWCOUNT > 0 DELETE FROM Templates WHERE [Owner]=@Owner";
                     try
                     {
+                        myConnection.Open();
                         SqlCommand cmd = new SqlCommand(sqlstr, myConnection);
                         cmd.Parameters.Add("@Name", SqlDbType.NVarChar).Value =
                             Convert.ToString(lb_templates_available.SelectedValue);
@@ -381,7 +381,7 @@ namespace SYNEDOR
                     myConnection.Close();
                     myConnection.Dispose();
 
-                    liste_vorlagen("");
+                    liste_vorlagen(_tabelle);
 
                     lb_templates_files.Items.Clear();
                     bu_templates_available_delete.IsEnabled = false;
@@ -411,14 +411,17 @@ namespace SYNEDOR
                 tb_templates_available_name.Text = lb_templates_available.SelectedValue.ToString();
 
                 SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                string sqlstr = "SELECT [Type], [Filename], [Template_Id], [Filename_Long] FROM Templates WHERE [Name]=@Name";
-                myConnection.Open();
+                string sqlstr = "SELECT [Type], [Filename], [Template_Id], [Filename_Long] FROM Templates WHERE [Name]=@Name and " +
+                                (_tabelle == "*Template*" ? "Type='Template'" : "(Type='True' or [Create_User]=@User) and [Table_Name]=@Table and [Owner] !='0' and [Owner] != '1' and [Owner] != '2'");
                 try
                 {
+                    myConnection.Open();
                     using (SqlCommand cmd = new SqlCommand(sqlstr, myConnection))
                     {
                         cmd.Parameters.Add("@Name", SqlDbType.NVarChar).Value =
                             Convert.ToString(lb_templates_available.SelectedValue);
+                        cmd.Parameters.Add("@User", SqlDbType.NVarChar).Value = Environment.UserName;
+                        cmd.Parameters.Add("@Table", SqlDbType.NVarChar).Value = tb_templates_available_table.Text;
                         using (SqlDataReader read = cmd.ExecuteReader())
                         {
                             while (read.Read())
@@ -491,10 +494,10 @@ namespace SYNEDOR
                     "SET LANGUAGE German;INSERT INTO Templates ([Template_Id],[Name],[File],[RowGuid],[Table_Name],[Create_Date],[Create_User],[Update_Date],[Update_User],[Type],[Owner],[Filename],[Filename_Long]) VALUES ('" +
                     tvorlage + "',@Name, @Data, default,'','" + date + "',@User,'" + date +
                     "',@User,'',@Owner,@Filename,@FilenameLong)";
-                myConnection.Open();
 
                 try
                 {
+                    myConnection.Open();
                     //SQL Daten einlesen
                     SqlCommand myCommand = new SqlCommand(sqlstr, myConnection);
                     myCommand.Parameters.Add("@Data", SqlDbType.Image, fileData.Length).Value = fileData;
@@ -535,9 +538,9 @@ namespace SYNEDOR
                 SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                 string sqlstr = "DELETE FROM Templates WHERE [Name]=@Name" +
                                 " and [Owner] = @Owner";
-                myConnection.Open();
                 try
                 {
+                    myConnection.Open();
                     SqlCommand cmd = new SqlCommand(sqlstr, myConnection);
                     cmd.Parameters.Add("@Name", SqlDbType.NVarChar).Value =
                         Convert.ToString(lb_templates_files.SelectedValue);

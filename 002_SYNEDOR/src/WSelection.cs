@@ -152,10 +152,11 @@ namespace SYNEDOR
                                         // Create the SqlFileStream
                                         var filestream = new SqlFileStream(filePath, tx, FileAccess.Read);
                                         var output = new byte[filestream.Length];
-                                        filestream.Read(output, 0, output.Length);
+                                        int readCnt = 0, n;
+                                        while ((n = filestream.Read(output, readCnt, output.Length - readCnt)) > 0) readCnt += n;
                                         filestream.Close();
                                         var fs = new FileStream(Environment.GetEnvironmentVariable("TEMP") + @"\IZDQ\SYNEDOR_TT.FOT", FileMode.Create, FileAccess.Write, FileShare.Write);
-                                        fs.Write(output, 0, output.Length);
+                                        fs.Write(output, 0, readCnt);
                                         fs.Flush();
                                         fs.Close();
                                         tb_text.Text = "Der Tabelle ist bereits eine Analyse-Vorlage zugeordnet: " + reader[2];
@@ -175,6 +176,8 @@ namespace SYNEDOR
                         {
                             Logging.Log_DB("Can not open connection: " + ex, "SELECT", "TEMPLATE", "ERROR", 1, strSql);
                         }
+                        conStrSynedor.Close();
+                        conStrSynedor.Dispose();
 
                         break;
                     //

@@ -138,15 +138,14 @@ namespace SYNEDOR
                             sqlQuery = "SET LANGUAGE German;" +
                                        "UPDATE [Templates] SET [Filename_Long]=@statement, [Name]=@description," +
                                        "[Update_Date]=@datum," +
-                                       "[Update_User]=@user WHERE [Filename]=@name";
+                                       "[Update_User]=@user WHERE [Type]='SQLTemplate' AND [Filename]=@name";
                         }
 
                         if (result == System.Windows.Forms.DialogResult.Yes)
                         {
-                            sqlConn.Open();
-
                             try
                             {
+                                sqlConn.Open();
                                 var cmd = new SqlCommand(sqlQuery, sqlConn);
                                 cmd.Parameters.AddWithValue("@id", id);
                                 cmd.Parameters.AddWithValue("@name", tb_sqlw_name.Text);
@@ -161,6 +160,8 @@ namespace SYNEDOR
                             {
                                 Logging.Log("ERROR: Can not open connection: " + ex + " : " + sqlQuery);
                                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                                sqlConn.Close();
+                                return;
                             }
 
                             sqlConn.Close();
@@ -180,11 +181,11 @@ namespace SYNEDOR
                     sqlQuery = "SET LANGUAGE German;" +
                                "UPDATE [Templates] SET [Filename]=@name,[Filename_Long]=@statement, [Name]=@description," +
                                "[Update_Date]=@datum," +
-                               "[Update_User]=@user WHERE [Filename]=@oldName";
+                               "[Update_User]=@user WHERE [Type]='SQLTemplate' AND [Filename]=@oldName";
                     var oldName = lb_sqlw_templates.SelectedValue.ToString();
-                    sqlConn.Open();
                     try
                     {
+                        sqlConn.Open();
                         var cmd = new SqlCommand(sqlQuery, sqlConn);
                         cmd.Parameters.AddWithValue("@name", tb_sqlw_name.Text);
                         cmd.Parameters.AddWithValue("@statement", tb_sqlw_statement.Text.Replace("'", "Ð"));
@@ -199,6 +200,8 @@ namespace SYNEDOR
                     {
                         Logging.Log("ERROR: Can not open connection: " + ex + " : " + sqlQuery);
                         MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                        sqlConn.Close();
+                        return;
                     }
                     sqlConn.Close();
                     tb_sqlw_statement.Text = "<Statement>";
@@ -297,9 +300,9 @@ namespace SYNEDOR
                 var sqlQuery = "DELETE FROM [Templates] WHERE [Type]='SQLTemplate' AND [Filename]=@name";
                 var template = lb_sqlw_templates.SelectedValue.ToString();
 
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     var cmd = new SqlCommand(sqlQuery, conn);
                     cmd.Parameters.AddWithValue("@name", template);
 
@@ -310,6 +313,8 @@ namespace SYNEDOR
                 {
                     Logging.Log("ERROR: Can not open connection: " + ex + " : " + sqlQuery);
                     MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                    conn.Close();
+                    return;
                 }
 
                 conn.Close();
