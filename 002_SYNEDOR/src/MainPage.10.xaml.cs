@@ -432,9 +432,10 @@ namespace SYNEDOR
                                                         "@UndefinedZero, @ThLow, @ThHigh, @ValidFrom, @ValidTo, @Origin, @Specification, @History, @HistoryBase, @DistGroup, @DependentRule, @DistList, @Multitable, @Flag1, @Flag2, @Flag3, @ClientField)";
 
                         sqlConnection.Open();
+                        SqlTransaction sqlTransaction = sqlConnection.BeginTransaction();
                         try
                         {
-                            SqlCommand sqlCommand = new SqlCommand(statementInformation, sqlConnection) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                            SqlCommand sqlCommand = new SqlCommand(statementInformation, sqlConnection, sqlTransaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                             AddText(sqlCommand, "@RuleId", id);
                             AddText(sqlCommand, "@Name", di.Name);
                             AddText(sqlCommand, "@TableName", di.Tabelle);
@@ -480,7 +481,7 @@ namespace SYNEDOR
                                 "SET LANGUAGE German;INSERT INTO Rules_History ([Rule_Hist_Id],[Rule_Id],[Name],[Table_Name],[Table_Field],[Description],[Definition],[Type],[Indexing],[Weight],[Active],[Basis],[Security],[Undefined_Zero],[Create_Date],[Create_User], [Th_Low], [Th_High], [Valid_From], [Valid_To], [Origin], [Specification], [History], [History_Base], [Dist_Group], [Dependent_Rule], [Client_Field]) VALUES (@RuleHistId, @RuleId, @Name, @TableName, @TableField, @Description, @Definition, " +
                                 "@Type, @Indexing, @Weight, @Active, @Basis, @Security, @UndefinedZero, @CreateDate, @CreateUser, @ThLow, @ThHigh, @ValidFrom, @ValidTo, @Origin, @Specification, @History, @HistoryBase, @DistGroup, @DependentRule, @ClientField)";
 
-                            sqlCommand = new SqlCommand(statementInformation, sqlConnection) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                            sqlCommand = new SqlCommand(statementInformation, sqlConnection, sqlTransaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                             AddText(sqlCommand, "@RuleHistId", id);
                             AddText(sqlCommand, "@RuleId", di.Id);
                             AddText(sqlCommand, "@Name", di.Name);
@@ -510,13 +511,18 @@ namespace SYNEDOR
                             AddText(sqlCommand, "@ClientField", di.ClientField);
                             sqlCommand.ExecuteNonQuery();
                             sqlCommand.Dispose();
+                            sqlTransaction.Commit();
 
                             Logging.Log_DB("Regel Historie angelegt.", "INSERT", "RULES_HISTORY", "ANALYSIS", 0, statementInformation);
                         }
                         catch (Exception innerException)
                         {
                             Logging.Log("ERROR: Can not open connection: " + innerException + " : " + statementInformation);
+                            sqlTransaction.Rollback();
                             MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + innerException, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                            sqlConnection.Close();
+                            sqlConnection.Dispose();
+                            return;
                         }
                         sqlConnection.Close();
                         sqlConnection.Dispose();
@@ -555,8 +561,8 @@ namespace SYNEDOR
                         break;
                 }
 
-                string fileName = System.IO.Path.GetTempPath() + "\\SYNEDOR\\" + la_analyse_table.Content + ".fox";
-                fileName = Regex.Replace(fileName, "[/ !?;]", "");
+                string fileName = Regex.Replace(Convert.ToString(la_analyse_table.Content), "[/ !?;]", "");
+                fileName = System.IO.Path.GetTempPath() + "\\SYNEDOR\\" + fileName + ".fox";
                 bool semanticCache = false;
                 if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
                 {

@@ -23,7 +23,7 @@ namespace SYNEDOR
                 {
                     string dSeperator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
                     string tableScript = create_table_script(lb_admin_tabellen.SelectedValue.ToString());
-                    tableScript = tableScript.Replace(lb_admin_tabellen.SelectedValue.ToString(), "<<table>>");
+                    tableScript = tableScript.Replace("CREATE TABLE [" + lb_admin_tabellen.SelectedValue.ToString() + "]", "CREATE TABLE [<<table>>]");
                     string sql = "";
                     string filterValue;
 
@@ -42,10 +42,10 @@ namespace SYNEDOR
                     int count = 0;
 
                     var cnSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                    cnSynedor.Open();
 
                     try
                     {
+                        cnSynedor.Open();
                         SqlCommand cmdSynedor = new SqlCommand(sql, cnSynedor);
                         cmdSynedor.CommandTimeout = Convert.ToInt32(_ctimeout);
                         cmdSynedor.Parameters.AddWithValue("@filter", filterValue);
@@ -62,6 +62,9 @@ namespace SYNEDOR
                     {
                         Logging.Log("ERROR: Can not open connection: " + ex + " : "  + sql);
                         MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                        cnSynedor.Close();
+                        cnSynedor.Dispose();
+                        return;
                     }
 
                     cnSynedor.Close();
@@ -161,15 +164,14 @@ namespace SYNEDOR
             var cnSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var cnSynedor2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-            cmdText1 = "SELECT COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, IS_NULLABLE, NUMERIC_PRECISION FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @table";
-
-            cnSynedor.Open();
-            cnSynedor2.Open();
+            cmdText1 = "SELECT COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, IS_NULLABLE, NUMERIC_PRECISION, NUMERIC_SCALE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @table";
 
             result = "CREATE TABLE [" + table + "]( \r\n";
 
             try
             {
+                cnSynedor.Open();
+                cnSynedor2.Open();
                 SqlCommand cmdSynedor1 = new SqlCommand(cmdText1, cnSynedor){CommandTimeout = Convert.ToInt32(_ctimeout)};
                 cmdSynedor1.Parameters.AddWithValue("@table", (object) table ?? DBNull.Value);
 
@@ -204,10 +206,18 @@ namespace SYNEDOR
                         switch (reader[1].ToString().ToUpper())
                         {
                             case "VARCHAR":
-                                result = result + "(" + reader[2]?.ToString() + ") ";
+                            case "CHAR":
+                            case "VARBINARY":
+                            case "BINARY":
+                                result = result + "(" + (reader[2]?.ToString() == "-1" ? "max" : reader[2]?.ToString()) + ") ";
                                 break;
                             case "NVARCHAR":
-                                result = result + "(" + reader[2]?.ToString() + ") ";
+                            case "NCHAR":
+                                result = result + "(" + (reader[2]?.ToString() == "-1" ? "max" : reader[2]?.ToString()) + ") ";
+                                break;
+                            case "DECIMAL":
+                            case "NUMERIC":
+                                result = result + "(" + reader[4]?.ToString() + "," + reader[5]?.ToString() + ") ";
                                 break;
                             default:
                                 result = result + " ";

@@ -39,7 +39,7 @@ namespace SYNEDOR
                     string packageAuthor = file2.Substring(file2.IndexOf("* Autor: ") + 9, (file2.IndexOf("*tables*") - file2.IndexOf("* Autor: ") - 9));
                     string packageTable = file2.Substring(file2.IndexOf("*tables*") + 8, (file2.IndexOf("*rules*") - file2.IndexOf("*tables*") - 8));
                     string rules = file2.Substring(file2.IndexOf("*rules*") + 7, file2.Length - file2.IndexOf("*rules*") - 7);
-                    string packageScript = file2.Substring(file2.IndexOf("*script*") + 8, file2.Length - file2.IndexOf("*script*") - 8);
+                    string packageScript = file2.IndexOf("*script*") < 0 ? "" : file2.Substring(file2.IndexOf("*script*") + 8, file2.Length - file2.IndexOf("*script*") - 8);
                     string[] ruleArray = rules.Split(new string[] { "*****" }, StringSplitOptions.None);
                     int countRules = ruleArray.Length - 1;
                     MessageBoxResult result = MessageBox.Show(Application.Current.MainWindow, "Package: " + packageName + "\r\n" +
@@ -241,13 +241,13 @@ namespace SYNEDOR
                                             Liste_Regeln();
                                         }
 
-                                        query = "SELECT Cat_Id FROM Categories WHERE Name = @name";
+                                        query = "SELECT Cat_Id FROM Categories WHERE Cat_Id = @catId";
                                         var lastId = "0";
                                         try
                                         {
                                             command = new SqlCommand(query, conn);
                                             command.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                            command.Parameters.AddWithValue("@name", "Package: " + packageName);
+                                            command.Parameters.AddWithValue("@catId", catId);
                                             using (var sqlDataReader = command.ExecuteReader())
                                             {
                                                 while (sqlDataReader.Read())
@@ -368,7 +368,7 @@ namespace SYNEDOR
         {
             if (lb_Tabellen_Tabellen.SelectedItems.Count > 0)
             {
-                string selTool = lb_table_tools.SelectedValue.ToString().Substring(0, 2);
+                string selTool = lb_table_tools.SelectedIndex > -1 ? lb_table_tools.SelectedValue.ToString().Substring(0, 2) : "";
 
                 switch (selTool)
                 {
@@ -379,9 +379,9 @@ namespace SYNEDOR
                             {
                                 var conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                 var query = "DELETE FROM Rule_Dq WHERE Table_Name=@tableName";
-                                conn.Open();
                                 try
                                 {
+                                    conn.Open();
                                     SqlCommand command = new SqlCommand(query, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                                     command.Parameters.AddWithValue("@tableName", Convert.ToString(lb_Tabellen_Tabellen.SelectedValue));
                                     command.ExecuteNonQuery();
@@ -393,6 +393,9 @@ namespace SYNEDOR
                                     Logging.Log("ERROR: Can not open connection: " + ex + " : " + query);
                                     MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler",
                                         MessageBoxButton.OK, MessageBoxImage.Error);
+                                    conn.Close();
+                                    conn.Dispose();
+                                    return;
                                 }
                                 conn.Close();
                                 conn.Dispose();
@@ -409,9 +412,9 @@ namespace SYNEDOR
                         {
                             var conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                             var query = "DELETE FROM UID_Feature WHERE Table_Name=@tableName";
-                            conn.Open();
                             try
                             {
+                                conn.Open();
                                 SqlCommand command = new SqlCommand(query, conn) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                                 command.Parameters.AddWithValue("@tableName", Convert.ToString(lb_Tabellen_Tabellen.SelectedValue));
                                 command.ExecuteNonQuery();
@@ -423,6 +426,9 @@ namespace SYNEDOR
                                 Logging.Log("ERROR: Can not open connection: " + ex + " : " + query);
                                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler",
                                     MessageBoxButton.OK, MessageBoxImage.Error);
+                                conn.Close();
+                                conn.Dispose();
+                                return;
                             }
                             conn.Close();
                             conn.Dispose();
@@ -447,9 +453,9 @@ namespace SYNEDOR
             lb_analyse_export_iz.Items.Clear();
             var conn3 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var query3 = "SELECT [Name] FROM Templates WHERE (Type='True' or [Create_User]=@createUser) and [Table_Name]=@tableName and [Owner] !='0' and [Owner] != '1' and [Owner] != '2'";
-            conn3.Open();
             try
             {
+                conn3.Open();
                 SqlCommand command3 = new SqlCommand(query3, conn3);
                 command3.CommandTimeout = Convert.ToInt32(_ctimeout);
                 command3.Parameters.AddWithValue("@createUser", Environment.UserName);

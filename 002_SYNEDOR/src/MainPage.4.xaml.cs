@@ -223,9 +223,9 @@ namespace SYNEDOR
             var connectionSynedor2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var viewSql1 =
                 "SELECT Attribute_Id, Name, Type, Reference FROM Attributes WHERE Table_Name = @table order by Reference";
-            connectionSynedor.Open();
             try
             {
+                connectionSynedor.Open();
                 var commandDqComUrl = new SqlCommand(viewSql1, connectionSynedor) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                 commandDqComUrl.Parameters.AddWithValue("@table", la_dataset_table.Content?.ToString() ?? "");
                 using (SqlDataReader readerDqCom = commandDqComUrl.ExecuteReader())
@@ -321,9 +321,9 @@ namespace SYNEDOR
                 var cat_Id = categories.Id;
                 var viewSql1 = "SELECT Name, Description, Active FROM Categories WHERE Cat_Id=@catId";
 
-                connectionDqCom.Open();
                 try
                 {
+                    connectionDqCom.Open();
                     var commandDqComUrl = new SqlCommand(viewSql1, connectionDqCom) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                     commandDqComUrl.Parameters.AddWithValue("@catId", cat_Id ?? "");
                     using (SqlDataReader readerDqCom = commandDqComUrl.ExecuteReader())
@@ -412,11 +412,11 @@ namespace SYNEDOR
                 string sql;
                 if (jobTyp != null && jobTyp.Name.Substring(0, 7) != "Typ: DQ")
                 {
-                    sql = "SELECT DISTINCT [Rules].[Rule_Id], [Rules].[Name] FROM [Rules] LEFT JOIN [Jobs_Rules] ON [Rules].[Rule_Id] = [Jobs_Rules].[Rule_Id] LEFT JOIN [Rules_Categories] ON [Rules].[Rule_Id] = [Rules_Categories].[Rule_Id] LEFT JOIN [Jobs] ON [Jobs_Rules].[Job_Id] = [Jobs].[Job_Id] LEFT JOIN [Categories] ON [Rules_Categories].[Cat_Id] = [Categories].[Cat_Id] where (Jobs_Rules.Job_Id != @jobId or Jobs_Rules.Job_Id is null) and Rules.Type = @typ";
+                    sql = "SELECT DISTINCT [Rules].[Rule_Id], [Rules].[Name] FROM [Rules] LEFT JOIN [Jobs_Rules] ON [Rules].[Rule_Id] = [Jobs_Rules].[Rule_Id] LEFT JOIN [Rules_Categories] ON [Rules].[Rule_Id] = [Rules_Categories].[Rule_Id] LEFT JOIN [Jobs] ON [Jobs_Rules].[Job_Id] = [Jobs].[Job_Id] LEFT JOIN [Categories] ON [Rules_Categories].[Cat_Id] = [Categories].[Cat_Id] where (Jobs_Rules.Job_Id != @jobId or Jobs_Rules.Job_Id is null) and Rules.Type = @typ and [Rules].[Active]='true'";
                 }
                 else if (jobTyp != null)
                 {
-                    sql = "SELECT DISTINCT [Rules].[Rule_Id], [Rules].[Name] FROM [Rules] LEFT JOIN [Jobs_Rules] ON [Rules].[Rule_Id] = [Jobs_Rules].[Rule_Id] LEFT JOIN [Rules_Categories] ON [Rules].[Rule_Id] = [Rules_Categories].[Rule_Id] LEFT JOIN [Jobs] ON [Jobs_Rules].[Job_Id] = [Jobs].[Job_Id] LEFT JOIN [Categories] ON [Rules_Categories].[Cat_Id] = [Categories].[Cat_Id] where (Jobs_Rules.Job_Id != @jobId or Jobs_Rules.Job_Id is null) and Rules.Table_Name = @typ";
+                    sql = "SELECT DISTINCT [Rules].[Rule_Id], [Rules].[Name] FROM [Rules] LEFT JOIN [Jobs_Rules] ON [Rules].[Rule_Id] = [Jobs_Rules].[Rule_Id] LEFT JOIN [Rules_Categories] ON [Rules].[Rule_Id] = [Rules_Categories].[Rule_Id] LEFT JOIN [Jobs] ON [Jobs_Rules].[Job_Id] = [Jobs].[Job_Id] LEFT JOIN [Categories] ON [Rules_Categories].[Cat_Id] = [Categories].[Cat_Id] where (Jobs_Rules.Job_Id != @jobId or Jobs_Rules.Job_Id is null) and Rules.Table_Name = @typ and [Rules].[Active]='true'";
                 }
                 else
                 {
@@ -431,16 +431,16 @@ namespace SYNEDOR
                     {
                         sql = sql + " or [Categories].[Name] = @cat" + i + " or [Rules].[Table_Name] = @cat" + i;
                     }
-                    sql += " and [Rules].[Active]='true')";
+                    sql += ")";
                 }
 
                 ((MainPageViewModel) DataContext).UnassignedRules.Clear();
                 var connectionSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                connectionSynedor.Open();
                 var connectionSynedor2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                connectionSynedor2.Open();
                 try
                 {
+                    connectionSynedor.Open();
+                    connectionSynedor2.Open();
                     var commandSynedor = new SqlCommand(sql, connectionSynedor) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                     commandSynedor.Parameters.AddWithValue("@jobId", (object) selectedJob.Id ?? "");
                     commandSynedor.Parameters.AddWithValue("@typ", jobTyp != null ? jobTyp.Name.Substring(5, jobTyp.Name.Length - 5) : "");
