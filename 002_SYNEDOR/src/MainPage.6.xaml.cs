@@ -107,26 +107,8 @@ namespace SYNEDOR
 
                                 Logging.Log_DB("Regel angelegt.", "INSERT", "RULES", definitionsInfo.Name, 0, cmdText);
 
-                                // Regel suchen
-                                string cmdTextFind = "SELECT max(Rule_Id) FROM Rules";
-                                var foundId = "";
-                                try
-                                {
-                                    var cmd44S = new SqlCommand(cmdTextFind, conn);
-                                    cmd44S.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                    using (var dereader4 = cmd44S.ExecuteReader())
-                                    {
-                                        while (dereader4.Read())
-                                        {
-                                            foundId = dereader4[0].ToString();
-                                        }
-                                    }
-                                }
-                                catch (Exception ex)
-                                {
-                                    Logging.Log("ERROR: Can not open connection: " + ex + " : " + cmdTextFind);
-                                    MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                                }
+                                // Id der eben angelegten Regel
+                                var foundId = id;
 
                                 id = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                                 
@@ -419,6 +401,7 @@ namespace SYNEDOR
                                 var time = DateTime.Today.ToShortDateString() + @" " + DateTime.Now.ToLongTimeString();
 
                                 iD = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
+                                bool error = false;
 
                                 // Insert 
                                 string cmdText = "SET LANGUAGE German;INSERT INTO Rules (Rule_Id, Name, Table_Name, Table_Field, Description, Definition, Type, Indexing, Weight, Active, Basis, Security, Create_Date, Create_User, Update_Date, Update_User, Undefined_Zero, History, History_Base, Dist_Group) VALUES ("
@@ -457,11 +440,13 @@ namespace SYNEDOR
                                 {
                                     Logging.Log("ERROR: Can not open connection: " + ex + " : " + cmdText);
                                     MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                                    error = true;
                                 }
                                 conn.Close();
                                 conn.Dispose();
                                 
-                                MessageBox.Show(Application.Current.MainWindow, "Die Regel wurde importiert.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
+                                if (!error)
+                                    MessageBox.Show(Application.Current.MainWindow, "Die Regel wurde importiert.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
 
                                 // Liste aktualisieren
                                 Liste_Regeln();

@@ -51,8 +51,6 @@ namespace SYNEDOR
                         const bool s = true;
                         if (fok == s)
                         {
-                            string dez = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-
                             // Save document
                             string filename = dlg.FileName;
 
@@ -102,8 +100,8 @@ namespace SYNEDOR
                                                     separator + wreader[7] + separator + wreader[8] + separator +
                                                     wreader[9] + separator + wreader[10] + separator +
                                                     wreader[11] + separator +
-                                                    wreader[12].ToString().Replace(dez, ",") + separator +
-                                                    wreader[13].ToString().Replace(dez, ",") + separator +
+                                                    wreader[12] + separator +
+                                                    wreader[13] + separator +
                                                     wreader[14] +
                                                     separator + wreader[15] + separator + wreader[16] +
                                                     separator +
@@ -118,6 +116,10 @@ namespace SYNEDOR
                                                 "Can not open connection: " + fehler, "Fehler",
                                                 MessageBoxButton.OK,
                                                 MessageBoxImage.Hand);
+                                        wsc.Close();
+                                        wsc.Dispose();
+                                        Background = Brushes.White;
+                                        return;
                                     }
                                 }
                             }
@@ -199,10 +201,9 @@ namespace SYNEDOR
                 string sqlinsert =
                     "SET LANGUAGE German;INSERT INTO Jobs (Job_Id, Name, Description, Table_Name, Create_Date, Create_User, Update_Date, Update_User, Parameter, Del_Rule_Dq, Del_UID_Feature, Feature_Create, Value_Create, Index_Create) VALUES (@jobId, @name, @description, @tableName, @create, @user, @create, @user, @parameter, @ruleDq, @uidFeature, @featureCreate, @valueCreate, @indexCreate)";
                 {
-                    sqconnection.Open();
-
                     try
                     {
+                        sqconnection.Open();
                         var command = new SqlCommand(sqlinsert, sqconnection);
                         command.CommandTimeout = Convert.ToInt32(_ctimeout);
                         command.Parameters.AddWithValue("@jobId", uid);
@@ -228,6 +229,10 @@ namespace SYNEDOR
                                 "Can not open connection: " + fehler, "Fehler",
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Hand);
+                        sqconnection.Close();
+                        sqconnection.Dispose();
+                        Background = Brushes.White;
+                        return;
                     }
                 }
 
@@ -267,9 +272,9 @@ namespace SYNEDOR
             {
                 string sql1 =
                     "SELECT Name, Description, Table_Name, Parameter, Del_Rule_Dq, Del_UID_Feature, Feature_Create, Value_Create, Index_Create FROM Jobs WHERE Job_Id=@jobId";
-                wsc.Open();
                 try
                 {
+                    wsc.Open();
                     SqlCommand wwbd = new SqlCommand(sql1, wsc);
                     wwbd.CommandTimeout = Convert.ToInt32(_ctimeout);
                     wwbd.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
@@ -385,10 +390,9 @@ namespace SYNEDOR
                 string sqlinsert = "DELETE FROM Jobs WHERE Job_Id=@jobId; DELETE FROM Jobs_Rules WHERE Job_Id=@jobId";
 
                 {
-                    sqconnection.Open();
-
                     try
                     {
+                        sqconnection.Open();
                         var command = new SqlCommand(sqlinsert, sqconnection);
                         command.CommandTimeout = Convert.ToInt32(_ctimeout);
                         command.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
@@ -403,6 +407,10 @@ namespace SYNEDOR
                                 "Can not open connection: " + fehler, "Fehler",
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Hand);
+                        sqconnection.Close();
+                        sqconnection.Dispose();
+                        Background = Brushes.White;
+                        return;
                     }
                 }
 

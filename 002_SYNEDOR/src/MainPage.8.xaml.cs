@@ -58,10 +58,10 @@ namespace SYNEDOR
 			if (jobToTest != null)
 			{
 				string sql = "SELECT Table_Name, Parameter FROM Jobs WHERE Job_Id=@JobId";
-				connection.Open();
 				string jobType = "";
 				try
 				{
+					connection.Open();
 					SqlCommand command = new SqlCommand(sql, connection);
 					command.Parameters.AddWithValue("@JobId", Convert.ToString(jobToTest.Id) ?? "");
 					command.CommandTimeout = Convert.ToInt32(_ctimeout);
@@ -83,6 +83,12 @@ namespace SYNEDOR
 				{
 					Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 					System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+					connection.Close();
+					connection.Dispose();
+					ww.Close();
+					this.gr_MainGrid.IsEnabled = true;
+					Background = Brushes.White;
+					return;
 				}
 				connection.Close();
 				connection.Dispose();
@@ -176,10 +182,10 @@ namespace SYNEDOR
 			if (jobToStart != null)
 			{
 				string sql = "SELECT Table_Name, Parameter FROM Jobs WHERE Job_Id=@JobId";
-				connection.Open();
 				string jobType = "";
 				try
 				{
+					connection.Open();
 					SqlCommand command = new SqlCommand(sql, connection);
 					command.Parameters.AddWithValue("@JobId", Convert.ToString(jobToStart.Id) ?? "");
 					command.CommandTimeout = Convert.ToInt32(_ctimeout);
@@ -201,6 +207,11 @@ namespace SYNEDOR
 				{
 					Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 					System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+					connection.Close();
+					connection.Dispose();
+					ww.Close();
+					this.gr_MainGrid.IsEnabled = true;
+					return;
 				}
 				connection.Close();
 				connection.Dispose();
@@ -388,6 +399,7 @@ namespace SYNEDOR
 					SqlConnection connection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 					string sqlID = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
 					sql = "INSERT INTO Categories (Cat_Id, Name, Description, Active) VALUES (@CatId, @Name, @Description, @Active)";
+					bool fehler = false;
 					connection.Open();
 					try
 					{
@@ -404,11 +416,13 @@ namespace SYNEDOR
 					{
 						Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 						System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+						fehler = true;
 					}
 					connection.Close();
 					connection.Dispose();
 
-					MessageBox.Show(Application.Current.MainWindow, "Die Kategorie wurde erstellt.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
+					if (!fehler)
+						MessageBox.Show(Application.Current.MainWindow, "Die Kategorie wurde erstellt.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
 					Liste_Categories();
 				}
 			}
@@ -462,6 +476,7 @@ namespace SYNEDOR
 						SqlConnection connection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 						string sqlID = dic.Id;
 						sql = "DELETE FROM Categories WHERE Cat_Id=@CatId; DELETE FROM Rules_Categories WHERE Cat_Id=@CatId";
+						bool fehler = false;
 						connection.Open();
 						try
 						{
@@ -475,12 +490,14 @@ namespace SYNEDOR
 						{
 							Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 							System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+							fehler = true;
 						}
 						connection.Close();
 						connection.Dispose();
 
 
-						MessageBox.Show(Application.Current.MainWindow, "Die Kategorie und die Kategorie-Regel-Definitionen der Kategorie wurden gelöscht.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
+						if (!fehler)
+							MessageBox.Show(Application.Current.MainWindow, "Die Kategorie und die Kategorie-Regel-Definitionen der Kategorie wurden gelöscht.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
 						Liste_Categories();
 					}
 				}

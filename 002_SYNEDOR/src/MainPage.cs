@@ -185,7 +185,7 @@ namespace SYNEDOR
                                             definitionszeilen.Definition = definitionszeilen.Definition.Replace(Convert.ToChar(39), Convert.ToChar(208));
                                         }
 
-                                        sqlCon = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                        SqlConnection sqlConKopie = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                         string date = DateTime.Today.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
                                         string dependent_rule_id = "";
                                         if (definitionszeilen.DependentRule != "")
@@ -193,10 +193,11 @@ namespace SYNEDOR
                                             dependent_rule_id = definitionszeilen.DependentRule.Substring((definitionszeilen.DependentRule.Length - 19), 18);
                                         }
                                         string qry1 = @"SET LANGUAGE German;INSERT INTO Rules (Rule_Id, Name, Table_Name, Table_Field, Description, Definition, Type, Indexing, Weight, Active, Basis, Security, Create_Date, Create_User, Update_Date, Update_User, Undefined_Zero, Th_Low, Th_High, Origin, Specification, History, History_Base, Dist_Group, Dependent_Rule, Dist_List, Multitable, Flag_1, Flag_2, Flag_3, Alert, Client_Field) VALUES (@Rule_Id, @Name, @Table_Name, @Table_Field, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, @Create_Date, @Create_User, @Create_Date, @Create_User, @Undefined_Zero, @Th_Low, @Th_High, @Origin, @Specification, @History, @History_Base, @Dist_Group, @Dependent_Rule, @Dist_List, '', @Flag_1, @Flag_2, @Flag_3, @Alert, @Client_Field)";
-                                        sqlCon.Open();
+                                        sqlConKopie.Open();
+                                        SqlTransaction trans = sqlConKopie.BeginTransaction();
                                         try
                                         {
-                                            using (SqlCommand comm = new SqlCommand(qry1, sqlCon) { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                                            using (SqlCommand comm = new SqlCommand(qry1, sqlConKopie, trans) { CommandTimeout = Convert.ToInt32(_ctimeout) })
                                             {
                                                 comm.Parameters.AddWithValue("@Rule_Id", strId);
                                                 AddRuleParameters(comm, definitionszeilen, date, dependent_rule_id);
@@ -204,33 +205,11 @@ namespace SYNEDOR
                                                 comm.Dispose();
                                             }
 
-                                            qry = "SELECT max(Rule_Id) FROM Rules";
-                                            string ruleID = "";
-                                            try
-                                            {
-                                                using (SqlCommand comm = new SqlCommand(qry, sqlCon))
-                                                {
-                                                    comm.CommandTimeout = Convert.ToInt32(_ctimeout);
-
-                                                    using (SqlDataReader aw = comm.ExecuteReader())
-                                                    {
-                                                        while (aw.Read())
-                                                        {
-                                                            ruleID = aw[0].ToString();
-                                                        }
-                                                    }
-                                                }
-                                            }
-                                            catch (Exception ex)
-                                            {
-                                                Logging.Log("ERROR: Can not open connection: " + ex + " : " + qry);
-                                                MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                                            }
-
+                                            string ruleID = strId;
                                             strId = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                                             qry = "SET LANGUAGE German;INSERT INTO Rules_History ([Rule_Hist_Id],[Rule_Id],[Name],[Table_Name],[Table_Field],[Description],[Definition],[Type],[Indexing],[Weight],[Active],[Basis],[Security],[Undefined_Zero],[Create_Date],[Create_User], [Th_Low], [Th_High], [Origin], [Specification], [History], [History_Base], [Dist_Group], [Dependent_Rule], [Dist_List], [Multitable], [Flag_1], [Flag_2], [Flag_3], [Alert], [Client_Field]) VALUES (@Rule_Hist_Id, @Rule_Id, @Name, @Table_Name, @Table_Field, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, @Undefined_Zero, @Create_Date, @Create_User, @Th_Low, @Th_High, @Origin, @Specification, @History, @History_Base, @Dist_Group, @Dependent_Rule, @Dist_List, '', @Flag_1, @Flag_2, @Flag_3, @Alert, @Client_Field)";
 
-                                            using (SqlCommand comm = new SqlCommand(qry, sqlCon) { CommandTimeout = Convert.ToInt32(_ctimeout) })
+                                            using (SqlCommand comm = new SqlCommand(qry, sqlConKopie, trans) { CommandTimeout = Convert.ToInt32(_ctimeout) })
                                             {
                                                 comm.Parameters.AddWithValue("@Rule_Hist_Id", strId);
                                                 comm.Parameters.AddWithValue("@Rule_Id", ruleID);
@@ -238,14 +217,18 @@ namespace SYNEDOR
                                                 comm.ExecuteNonQuery();
                                                 comm.Dispose();
                                             }
+                                            trans.Commit();
                                         }
                                         catch (Exception ex)
                                         {
                                             MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex + " : " + qry1, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                                            sqlConKopie.Close();
+                                            sqlConKopie.Dispose();
+                                            break;
                                         }
 
-                                        sqlCon.Close();
-                                        sqlCon.Dispose();
+                                        sqlConKopie.Close();
+                                        sqlConKopie.Dispose();
                                         Logging.Log_DB("Regel wurde dupliziert.", "INFO", "RULES", rule_id, 0, definitionszeilen.Name);
                                         MessageBox.Show(Application.Current.MainWindow, "Die Regel wurde dupliziert.", "Heinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                         Liste_Regeln();
