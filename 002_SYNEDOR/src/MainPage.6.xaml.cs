@@ -107,8 +107,27 @@ namespace SYNEDOR
 
                                 Logging.Log_DB("Regel angelegt.", "INSERT", "RULES", definitionsInfo.Name, 0, cmdText);
 
-                                // Id der eben angelegten Regel
+                                // Regel suchen
+                                string cmdTextFind = "SELECT Rule_Id FROM Rules WHERE Rule_Id=@RuleId";
                                 var foundId = id;
+                                try
+                                {
+                                    var cmd44S = new SqlCommand(cmdTextFind, conn);
+                                    cmd44S.CommandTimeout = Convert.ToInt32(_ctimeout);
+                                    AddSqlParameter(cmd44S, "@RuleId", id);
+                                    using (var dereader4 = cmd44S.ExecuteReader())
+                                    {
+                                        while (dereader4.Read())
+                                        {
+                                            foundId = dereader4[0].ToString();
+                                        }
+                                    }
+                                }
+                                catch (Exception ex)
+                                {
+                                    Logging.Log("ERROR: Can not open connection: " + ex + " : " + cmdTextFind);
+                                    MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                                }
 
                                 id = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                                 

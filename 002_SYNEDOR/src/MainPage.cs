@@ -205,7 +205,30 @@ namespace SYNEDOR
                                                 comm.Dispose();
                                             }
 
+                                            qry = "SELECT Rule_Id FROM Rules WHERE Rule_Id=@Rule_Id";
                                             string ruleID = strId;
+                                            try
+                                            {
+                                                using (SqlCommand comm = new SqlCommand(qry, sqlConKopie, trans))
+                                                {
+                                                    comm.CommandTimeout = Convert.ToInt32(_ctimeout);
+                                                    comm.Parameters.AddWithValue("@Rule_Id", strId);
+
+                                                    using (SqlDataReader aw = comm.ExecuteReader())
+                                                    {
+                                                        while (aw.Read())
+                                                        {
+                                                            ruleID = aw[0].ToString();
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            catch (Exception ex)
+                                            {
+                                                Logging.Log("ERROR: Can not open connection: " + ex + " : " + qry);
+                                                MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                                            }
+
                                             strId = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                                             qry = "SET LANGUAGE German;INSERT INTO Rules_History ([Rule_Hist_Id],[Rule_Id],[Name],[Table_Name],[Table_Field],[Description],[Definition],[Type],[Indexing],[Weight],[Active],[Basis],[Security],[Undefined_Zero],[Create_Date],[Create_User], [Th_Low], [Th_High], [Origin], [Specification], [History], [History_Base], [Dist_Group], [Dependent_Rule], [Dist_List], [Multitable], [Flag_1], [Flag_2], [Flag_3], [Alert], [Client_Field]) VALUES (@Rule_Hist_Id, @Rule_Id, @Name, @Table_Name, @Table_Field, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, @Undefined_Zero, @Create_Date, @Create_User, @Th_Low, @Th_High, @Origin, @Specification, @History, @History_Base, @Dist_Group, @Dependent_Rule, @Dist_List, '', @Flag_1, @Flag_2, @Flag_3, @Alert, @Client_Field)";
 
