@@ -261,9 +261,8 @@ namespace SYNEDOR {
 
       string myInsertQuery = "SELECT Name FROM Categories WHERE Name = @feld and Cat_Id <> @id";
 
-      myConnection.Open();
-
       try {
+        myConnection.Open();
         SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
         myCommand.Parameters.AddWithValue("@feld", (object)feld ?? string.Empty);
         myCommand.Parameters.AddWithValue("@id", (object)DefinitionsInfoCat.Id ?? string.Empty);
@@ -275,6 +274,8 @@ namespace SYNEDOR {
         }
       } catch (Exception ex) {
         Logging.Log("Can not open connection: " + ex);
+        // ungeprüft nicht übernehmen
+        ergebnis = true;
       }
 
 
@@ -291,9 +292,8 @@ namespace SYNEDOR {
 
       string myInsertQuery = "SELECT Name FROM Attributes WHERE Name = @feld and Table_Name = @tabelle and Attribute_Id <> @id";
 
-      myConnection.Open();
-
       try {
+        myConnection.Open();
         SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
         myCommand.Parameters.AddWithValue("@feld", (object)feld ?? string.Empty);
         myCommand.Parameters.AddWithValue("@tabelle", (object)tabelle ?? string.Empty);
@@ -306,6 +306,8 @@ namespace SYNEDOR {
         }
       } catch (Exception ex) {
         Logging.Log("Can not open connection: " + ex);
+        // ungeprüft nicht übernehmen
+        ergebnis = true;
       }
 
       myConnection.Close();
@@ -321,9 +323,8 @@ namespace SYNEDOR {
 
       string myInsertQuery = "SELECT Name FROM Features WHERE Name = @feld and Attribute_Id = @id";
 
-      myConnection.Open();
-
       try {
+        myConnection.Open();
         SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
         myCommand.Parameters.AddWithValue("@feld", (object)feld ?? string.Empty);
         myCommand.Parameters.AddWithValue("@id", (object)id ?? string.Empty);
@@ -336,6 +337,8 @@ namespace SYNEDOR {
       } catch (Exception ex) {
 
         Logging.Log("Can not open connection: " + ex);
+        // ungeprüft nicht übernehmen
+        ergebnis = true;
       }
 
       myConnection.Close();

@@ -54,9 +54,9 @@ namespace SYNEDOR
              new SqlConnection(ConnectionString.ConnectionStringSynedor);
             string strsql =
                 "SELECT DISTINCT [Rule_Id], [Name] FROM [Rules] WHERE [Table_Name] = @table AND [Rule_Id] <> @id AND [Rule_Id] <> @dependentRule AND [Type] = 'Formel' AND [Rule_Id] NOT IN (SELECT [Dependent_Rule] FROM [Rules] WHERE [Dependent_Rule] != '') ORDER BY [Name]";
-            conn.Open();
             try
             {
+                conn.Open();
                 var objCmd2 = new SqlCommand(strsql, conn)
                 {
                     CommandTimeout = Convert.ToInt32(_ctimeout)
@@ -113,9 +113,9 @@ namespace SYNEDOR
         {
             var namen = new List<string>();
             SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            conn.Open();
             try
             {
+                conn.Open();
                 var objCmd = new SqlCommand(strsql, conn)
                 {
                     CommandTimeout = Convert.ToInt32(_ctimeout)
@@ -143,7 +143,7 @@ namespace SYNEDOR
         #endregion Tabelle
 
         #region Bu_Regel_Testen
-        private void bu_Regel_Testen_Click(object sender, RoutedEventArgs e)
+        private async void bu_Regel_Testen_Click(object sender, RoutedEventArgs e)
         {
             gr_Rules.IsEnabled = false;
 
@@ -282,14 +282,12 @@ namespace SYNEDOR
                         try
                         {
                             process.Start();
-                            while (!process.HasExited)
-                            {
-                                Thread.Sleep(10000);
-                            }
+                            await System.Threading.Tasks.Task.Run(() => process.WaitForExit());
                         }
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                            break;
                         }
                         DialogResult box1 = System.Windows.Forms.MessageBox.Show("Regel getestet mit Returncode:" + process.ExitCode + "\nMöchten Sie die Log-Datei ansehen?", "Test Regel", MessageBoxButtons.YesNo);
                         if (box1 == System.Windows.Forms.DialogResult.Yes)

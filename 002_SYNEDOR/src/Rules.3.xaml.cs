@@ -304,11 +304,10 @@ namespace SYNEDOR
                         string sqlQuery = "SELECT t1.NAME, t2.DIRECTORY_NAME, t3.DIRECTORY_NAME, t5.DIRECTORY_NAME FROM R_DIRECTORY t5 RIGHT JOIN  (R_DIRECTORY t3 RIGHT JOIN " +
                                           " (R_DIRECTORY t2 RIGHT JOIN R_JOB t1 ON t2.ID_DIRECTORY = t1.ID_DIRECTORY) ON t3.ID_DIRECTORY = t2.ID_DIRECTORY_PARENT) ON t5.ID_DIRECTORY = t3.ID_DIRECTORY_PARENT";
 
-                        // open the connection
-                        conn.Open();
-
                         try
                         {
+                            // open the connection
+                            conn.Open();
                             SqlCommand cmd = new SqlCommand(sqlQuery, conn);
                             cmd.CommandTimeout = Convert.ToInt32(_ctimeout);
 

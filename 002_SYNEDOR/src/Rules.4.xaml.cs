@@ -29,7 +29,7 @@ namespace SYNEDOR
                 return;
             }
 
-            decimal check = Convert.ToDecimal(tb_Rules_Threshold_low.Text);
+            decimal check = Convert.ToDecimal(tb_Rules_Threshold_low.Text.Replace(",", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
 
             
             if (check < 0 || check > 100 || NachkommastellenAnzahl(check) > 2)
@@ -56,7 +56,7 @@ namespace SYNEDOR
                 return;
             }
 
-            decimal check = Convert.ToDecimal(tb_Rules_Threshhold_high.Text);
+            decimal check = Convert.ToDecimal(tb_Rules_Threshhold_high.Text.Replace(",", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
 
 
             if (check < 0 || check > 100 || NachkommastellenAnzahl(check) > 2)
@@ -313,11 +313,11 @@ namespace SYNEDOR
         {
             SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             string query = "SELECT Distinct Origin FROM Rules WHERE Table_Name = @table order by 1";
-            myConnection.Open();
             cb_Regeln_Verursacher.Items.Clear();
             char c = Convert.ToChar(" ");
             try
             {
+                myConnection.Open();
                 SqlCommand myCommand = new SqlCommand(query, myConnection)
                 {CommandTimeout = Convert.ToInt32(_ctimeout)};
                 myCommand.Parameters.AddWithValue("@table", table ?? "");
@@ -469,9 +469,9 @@ namespace SYNEDOR
 
             SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             string query = "SELECT [Name] FROM Rules WHERE Dependent_Rule=@ruleId";
-            myConnection.Open();
             try
             {
+                myConnection.Open();
                 SqlCommand myCommand = new SqlCommand(query, myConnection)
                 {CommandTimeout = Convert.ToInt32(_ctimeout)};
                 myCommand.Parameters.AddWithValue("@ruleId", ruleId ?? "");
@@ -486,6 +486,8 @@ namespace SYNEDOR
             catch (Exception e)
             {
                 Logging.Log("ERROR: Can not open connection: " + e + " : " + query);
+                // ohne Antwort lieber nachfragen
+                ret = true;
             }
 
             myConnection.Close();
@@ -513,9 +515,9 @@ namespace SYNEDOR
         {
             SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             string query = "SELECT [Flag_1_Name], [Flag_2_Name], [Flag_3_Name] FROM [Configuration] WHERE [Profile] = @profile";
-            myConnection.Open();
             try
             {
+                myConnection.Open();
                 SqlCommand myCommand = new SqlCommand(query, myConnection)
                 {CommandTimeout = Convert.ToInt32(_ctimeout)};
                 myCommand.Parameters.AddWithValue("@profile", (object)ConnectionString.Profile ?? "");
@@ -828,6 +830,11 @@ namespace SYNEDOR
                     cb_Client.IsChecked = false;
                 }
                 cb_Client.IsEnabled = true;
+            }
+            else
+            {
+                // ohne gewähltes Feld gibt es nichts zu belegen (cb_Client_Checked/_Unchecked lesen das Feld)
+                cb_Client.IsEnabled = false;
             }
         }
 

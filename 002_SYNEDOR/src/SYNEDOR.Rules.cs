@@ -344,7 +344,7 @@ namespace SYNEDOR {
             string[] felderstring = null;
             this.DefinitionsInfo.ClientField = "";
             this.DefinitionsInfo.Tabelle = this.cb_Regel_Tabelle.Text;
-            if ((this.cb_Regel_Typ.SelectedValue.ToString() != "Import") | (this.cb_Rule_Export_Type.SelectedValue.ToString() == "ODBC")) {
+            if ((this.cb_Regel_Typ.SelectedValue.ToString() != "Import") || (this.cb_Rule_Export_Type.SelectedValue.ToString() == "ODBC")) {
                 System.Collections.IList felder = this.lv_Regel_Felder.Items;
                 felderstring = new string[felder.Count];
                 for (int ca = 0; ca < felder.Count; ca++) {
@@ -476,7 +476,7 @@ namespace SYNEDOR {
 
         private void bu_Rules_Threshhold_low_up_Click(object sender, System.Windows.RoutedEventArgs e) {
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            decimal wert = System.Convert.ToDecimal(this.tb_Rules_Threshold_low.Text.Replace(",", NumberDecimalSeparator));
+            decimal.TryParse(this.tb_Rules_Threshold_low.Text.Replace(",", NumberDecimalSeparator), out decimal wert);
             if (wert < 100) {
                 wert = wert + 0.01m;
             }
@@ -485,7 +485,7 @@ namespace SYNEDOR {
 
         private void bu_Rules_Threshhold_low_down_Click(object sender, System.Windows.RoutedEventArgs e) {
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            decimal wert = System.Convert.ToDecimal(this.tb_Rules_Threshold_low.Text.Replace(",", NumberDecimalSeparator));
+            decimal.TryParse(this.tb_Rules_Threshold_low.Text.Replace(",", NumberDecimalSeparator), out decimal wert);
             if (wert > 0) {
                 wert = wert - 0.01m;
             }
@@ -494,7 +494,7 @@ namespace SYNEDOR {
 
         private void bu_Rules_Threshhold_high_up_Click(object sender, System.Windows.RoutedEventArgs e) {
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            decimal wert = System.Convert.ToDecimal(this.tb_Rules_Threshhold_high.Text.Replace(",", NumberDecimalSeparator));
+            decimal.TryParse(this.tb_Rules_Threshhold_high.Text.Replace(",", NumberDecimalSeparator), out decimal wert);
             if (wert < 100) {
                 wert = wert + 0.01m;
             }
@@ -503,7 +503,7 @@ namespace SYNEDOR {
 
         private void bu_Rules_Threshhold_high_down_Click(object sender, System.Windows.RoutedEventArgs e) {
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            decimal wert = System.Convert.ToDecimal(this.tb_Rules_Threshhold_high.Text.Replace(",", NumberDecimalSeparator));
+            decimal.TryParse(this.tb_Rules_Threshhold_high.Text.Replace(",", NumberDecimalSeparator), out decimal wert);
             if (wert > 0) {
                 wert = wert - 0.01m;
             }
@@ -514,7 +514,7 @@ namespace SYNEDOR {
             decimal i;
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
             string teststring = zahl.Replace(",", NumberDecimalSeparator);
-            return decimal.TryParse(zahl, out i);
+            return decimal.TryParse(teststring, out i);
         }
     }
 }
