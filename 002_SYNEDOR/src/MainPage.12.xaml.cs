@@ -35,35 +35,37 @@ namespace SYNEDOR
 
                     var con = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                     con.Open();
+                    var transaction = con.BeginTransaction();
                     try
                     {
                         sql = "DELETE FROM [Features_Dataset] WHERE [Features_Dataset].[Feature_Id] IN (SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN ([Features_Dataset] LEFT JOIN [Features] ON [Features_Dataset].[Feature_Id] = [Features].[Feature_Id]) ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table)";
-                        var command = new SqlCommand(sql, con) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                        var command = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                         command.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedValue));
                         command.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
                         command.ExecuteNonQuery();
                         command.Dispose();
 
                         sql = "DELETE FROM Templates WHERE Template_Id IN (SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table)";
-                        var commandDelTempl = new SqlCommand(sql, con) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                        var commandDelTempl = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                         commandDelTempl.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedItem));
                         commandDelTempl.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
                         commandDelTempl.ExecuteNonQuery();
                         commandDelTempl.Dispose();
 
                         sql = "DELETE FROM Features WHERE Feature_Id IN (SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table)";
-                        var commandX = new SqlCommand(sql, con) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                        var commandX = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                         commandX.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedItem));
                         commandX.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
                         commandX.ExecuteNonQuery();
                         commandX.Dispose();
 
                         sql = "DELETE FROM Attributes WHERE [Name]=@name and [Table_Name]=@table";
-                        var command2 = new SqlCommand(sql, con) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                        var command2 = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                         command2.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedValue));
                         command2.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
                         command2.ExecuteNonQuery();
                         command2.Dispose();
+                        transaction.Commit();
 
                         Logging.Log_DB("Merkmale und Ausprägungen gelöscht.", "DELETE", "FEATURES_DATASET", la_dataset_table.Content.ToString(), 0, lb_dataset_attributes.SelectedItem.ToString());
                     }
@@ -72,6 +74,9 @@ namespace SYNEDOR
                         Logging.Log("Fehler: Merkmale und Ausprägungen konnten nicht gelöscht werden: " + ex.Message + " : " + sql);
                         Logging.Log_DB("Merkmale und Ausprägungen konnten nicht gelöscht werden.", "DELETE", "FEATURES_DATASET", la_dataset_table.Content.ToString(), 0, sql);
                         System.Windows.MessageBox.Show(Application.Current.MainWindow, "Merkmale und Ausprägungen konnten nicht gelöscht werden: " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+                        con.Close(); // verwirft die offene Transaktion (Rollback)
+                        con.Dispose();
+                        return;
                     }
                     con.Close();
                     con.Dispose();
@@ -170,12 +175,24 @@ namespace SYNEDOR
                             Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 
                             System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            con.Close();
+                            con.Dispose();
+                            return;
                         }
 
+                        if (featureId == null)
+                        {
+                            con.Close();
+                            con.Dispose();
+                            System.Windows.MessageBox.Show(Application.Current.MainWindow, "Die Ausprägung wurde nicht gefunden und nicht gelöscht.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            return;
+                        }
+
+                        var transaction = con.BeginTransaction();
                         sql = sqlFile + "DELETE FROM [Features_Dataset] WHERE [Features_Dataset].[Feature_Id] = @featureId;DELETE FROM Features WHERE Feature_Id=@featureId";
                         try
                         {
-                            var command = new SqlCommand(sql, con) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                            var command = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
                             command.Parameters.AddWithValue("@featureId", featureId ?? "");
                             command.Parameters.AddWithValue("@fileName", Convert.ToString(lb_dataset_attributes.SelectedItem));
                             command.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
@@ -183,12 +200,16 @@ namespace SYNEDOR
                             command.Parameters.AddWithValue("@fileReference", fileReference);
                             command.ExecuteNonQuery();
                             command.Dispose();
+                            transaction.Commit();
                         }
                         catch (Exception ex)
                         {
                             Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 
                             System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            con.Close(); // verwirft die offene Transaktion (Rollback)
+                            con.Dispose();
+                            return;
                         }
 
                         con.Close();

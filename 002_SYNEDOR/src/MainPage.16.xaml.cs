@@ -71,11 +71,14 @@ namespace SYNEDOR
                             // 2. Datei neu anlegen (wenn das Attribut als Text definiert ist)
 
                             var liste_dataset_dataset = la_dataset_dataset_Copy.Content.ToString();
+                            var fehler = false;
 
                             while (liste_dataset_dataset.Length > 0)
                             {
                                 string currenoteFeatureFileId = "";
-                                strGuid = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
+                                // neue Id erst, wenn die Uhr weitergelaufen ist (sonst gleiche Id für mehrere Referenzen)
+                                var letzteId = strGuid;
+                                do { strGuid = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff"); } while (strGuid == letzteId);
 
                                 // Referenz aus einer bereits angelegten Ausprägung
                                 var reference = liste_dataset_dataset.Substring(0, liste_dataset_dataset.IndexOf(":V:", StringComparison.Ordinal));
@@ -108,6 +111,7 @@ namespace SYNEDOR
                                 {
                                     Logging.Log_DB("Datei konnte nicht selektiert werden.", "DELETE", "FEATURE MANY", "ERROR", 1, exception.Message + ": " + commandsql);
                                     MessageBox.Show(Application.Current.MainWindow, "Datei konnte nicht selektiert werden. " + exception, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+                                    fehler = true;
                                 }
 
                                 commandsql = "DELETE FROM Templates WHERE Template_Id=@FileId" +
@@ -168,21 +172,26 @@ namespace SYNEDOR
                                         Logging.Log_DB("Datei konnte nicht bearbeitet werden."
                                             , "INSERT", "FEATURE MANY", "ERROR", 1, exception.Message + ": " + commandsql);
                                         MessageBox.Show(Application.Current.MainWindow, "Datei konnte nicht bearbeitet werden. " + exception, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+                                        fehler = true;
                                     }
                                 }
                                 catch (Exception exception)
                                 {
                                     Logging.Log_DB("Dateieintrag konnte nicht gelöscht werden.", "DELETE", "FEATURE MANY", "ERROR", 1, exception.Message + ": " + commandsql);
                                     MessageBox.Show(Application.Current.MainWindow, "Dateieintrag konnte nicht gelöscht werden. " + exception, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
+                                    fehler = true;
                                 }
 
                                 // Nächste Referenz
                                 liste_dataset_dataset = liste_dataset_dataset.Substring(liste_dataset_dataset.IndexOf(":V:", StringComparison.Ordinal) + 3);
                             }
 
-                            MessageBox.Show(Application.Current.MainWindow,
-                                "Die Datei wurde importiert und als Ausprägung angelegt.",
-                                "Hinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            if (!fehler)
+                            {
+                                MessageBox.Show(Application.Current.MainWindow,
+                                    "Die Datei wurde importiert und als Ausprägung angelegt.",
+                                    "Hinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            }
 
                             liste_dataset_merkmale();
                         }
@@ -285,6 +294,9 @@ namespace SYNEDOR
                             MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + exception, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
                         }
                     }
+
+                    sqlConnection1.Close();
+                    sqlConnection1.Dispose();
                 }
             }
         }
@@ -320,6 +332,9 @@ namespace SYNEDOR
                     Logging.Log_DB("Datei-Option konnte nicht bearbeitet werden."
                         , "INSERT", "FEATURE", "ERROR", 1, exception.Message + ": " + commandsql);
                 }
+
+                sqlConnection1.Close();
+                sqlConnection1.Dispose();
             }
         }
 
@@ -353,6 +368,9 @@ namespace SYNEDOR
                     Logging.Log_DB("Datei-Option konnte nicht bearbeitet werden."
                         , "INSERT", "FEATURE", "ERROR", 1, exception.Message + ": " + commandsql);
                 }
+
+                sqlConnection1.Close();
+                sqlConnection1.Dispose();
             }
         }
 
@@ -389,6 +407,9 @@ namespace SYNEDOR
                     Logging.Log_DB("Datei-Option konnte nicht bearbeitet werden."
                         , "INSERT", "FEATURE", "ERROR", 1, exception.Message + ": " + commandsql);
                 }
+
+                sqlConnection1.Close();
+                sqlConnection1.Dispose();
             }
         }
 
@@ -461,6 +482,10 @@ namespace SYNEDOR
             {
                 Logging.Log_DB("Can not open connection: " + exception, "SELECT", "TEMPLATE", "ERROR", 1, commandsql);
             }
+
+            sqlTran.Dispose();
+            sqlConnection1.Close();
+            sqlConnection1.Dispose();
         }
 
         // Jobs aktualisieren ------------------------------------------------------------------
@@ -645,6 +670,9 @@ namespace SYNEDOR
 
                             ti_konfiguration.Focus();
                         }
+
+                        sqlConnection1.Close();
+                        sqlConnection1.Dispose();
 
                         // Wenn Sicherheit ausgewählt, dann E-Mail-Informationen merken
                         if (cb_konfiguration_konfiguration_mailsecurity.SelectedItem != null)

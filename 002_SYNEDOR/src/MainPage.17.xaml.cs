@@ -198,6 +198,9 @@ namespace SYNEDOR
                         Logging.Log_DB("Datei konnte nicht bearbeitet werden.", "INSERT", "FEATURE", "ERROR", 1, ex.Message + ": " + sUpdate);
                         MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
+
+                    identificationDb1.Close();
+                    identificationDb1.Dispose();
                 }
             }
             else
@@ -586,6 +589,7 @@ namespace SYNEDOR
 
                                 identificationDb2.Open();
                                 identificationDb.Open();
+                                var fehler = false;
                                 for (int i = 0; i < sExValue.GetUpperBound(0); i++)
                                 {
                                     var sUpdate = "SELECT Rule_Id from Rules_Exceptions WHERE Rule_Id = @RuleId and Value=@Value and Columns=@Columns";
@@ -618,6 +622,7 @@ namespace SYNEDOR
                                                 {
                                                     Logging.Log("Die Ausnahmenerstellung konnte nicht durchgeführt werden. " + ex + " : " + sUpdate1);
                                                     Logging.Log_DB("Das Ausnahmenerstellung konnte nicht durchgeführt werden.", "ERROR", "RULES", "TEXT", 1, sUpdate1);
+                                                    fehler = true;
                                                 }
                                             }
                                             else
@@ -640,6 +645,7 @@ namespace SYNEDOR
                                                 {
                                                     Logging.Log("Das Ausnahme-Insert konnte nicht durchgeführt werden. " + ex.Message + " : " + sUpdate1);
                                                     Logging.Log_DB("Das Ausnahme-Insert konnte nicht durchgeführt werden.", "ERROR", "RULES", "TEXT", 1, ex.Message + " : " + sUpdate1);
+                                                    fehler = true;
                                                 }
                                             }
                                         }
@@ -647,10 +653,18 @@ namespace SYNEDOR
                                     catch (Exception ex)
                                     {
                                         Logging.Log("Fehler beim Laden von Daten: " + ex + " : " + sUpdate);
+                                        fehler = true;
                                     }
                                 }
 
-                                MessageBox.Show("Die Ausnahme(n) wurde(n) erstellt.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
+                                if (fehler)
+                                {
+                                    MessageBox.Show("Die Ausnahme(n) konnte(n) nicht alle erstellt werden.", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                                }
+                                else
+                                {
+                                    MessageBox.Show("Die Ausnahme(n) wurde(n) erstellt.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
+                                }
                                 identificationDb.Close();
                                 identificationDb2.Close();
                             }

@@ -71,10 +71,10 @@ namespace SYNEDOR
 
                 SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                 string query = "SELECT Source, Target FROM Mapping WHERE Rule_Id = @ruleId";
-                conn.Open();
                 bool fehler = false;
                 try
                 {
+                    conn.Open();
                     using (var cmd = new SqlCommand(query, conn))
                     {
                         cmd.Parameters.AddWithValue("@ruleId", (object)_ruleId ?? DBNull.Value);
@@ -117,6 +117,10 @@ namespace SYNEDOR
                 catch (Exception ex)
                 {
                     Logging.Log("Can not open connection: " + ex + " : " + query);
+                    // ohne die bestehenden Zuordnungen würde Speichern sie löschen
+                    tb_Magging_Hinweis.Text = "Die Zuordnungen konnten nicht gelesen werden.";
+                    bu_Mapping_Loeschen.IsEnabled = false;
+                    bu_Mapping_Speichern.IsEnabled = false;
                 }
                 conn.Close();
                 conn.Dispose();
@@ -251,17 +255,23 @@ namespace SYNEDOR
         private void bu_Mapping_Speichern_Click(object sender, RoutedEventArgs e)
         {
             SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            SqlTransaction tran = null;
             string query = "DELETE FROM Mapping where Rule_Id = @ruleId";
-            conn.Open();
             try
             {
-                SqlCommand oCmd = new SqlCommand(query, conn);
+                conn.Open();
+                tran = conn.BeginTransaction();
+                SqlCommand oCmd = new SqlCommand(query, conn, tran);
                 oCmd.Parameters.AddWithValue("@ruleId", (object)_ruleId ?? DBNull.Value);
                 oCmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
                 Logging.Log("Can not open connection: " + ex + " SQL = " + query);
+                MessageBox.Show("Can not open connection: " + ex);
+                conn.Close(); // verwirft die offene Transaktion (Rollback)
+                conn.Dispose();
+                return;
             }
             _mappings = lb_Mapping_Mapping.Items.Count;
             for (int m = 0; m <= _mappings - 1; m++)
@@ -270,7 +280,7 @@ namespace SYNEDOR
                 query = "INSERT INTO Mapping ([Rule_Id],[Source],[Target]) VALUES (@ruleId, @source, @target)";
                 try
                 {
-                    SqlCommand oCmd = new SqlCommand(query, conn);
+                    SqlCommand oCmd = new SqlCommand(query, conn, tran);
                     oCmd.Parameters.AddWithValue("@ruleId", (object)_ruleId ?? DBNull.Value);
                     oCmd.Parameters.AddWithValue("@source", tmp.Substring(0, tmp.IndexOf(" --> ", 0, StringComparison.Ordinal)));
                     oCmd.Parameters.AddWithValue("@target", tmp.Substring(tmp.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, tmp.Length - tmp.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5));
@@ -280,8 +290,12 @@ namespace SYNEDOR
                 {
                     Logging.Log("ERROR: Can not open connection: " + ex + " : " + query);
                     MessageBox.Show("Can not open connection: " + ex);
+                    conn.Close(); // verwirft die offene Transaktion (Rollback)
+                    conn.Dispose();
+                    return;
                 }
             }
+            tran.Commit();
             conn.Close();
             conn.Dispose();
             Close();
