@@ -518,10 +518,9 @@ namespace SYNEDOR
                         catch (Exception innerException)
                         {
                             Logging.Log("ERROR: Can not open connection: " + innerException + " : " + statementInformation);
-                            sqlTransaction.Rollback();
-                            MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + innerException, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                            sqlConnection.Close();
+                            sqlConnection.Close(); // verwirft die offene Transaktion (Rollback)
                             sqlConnection.Dispose();
+                            MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + innerException, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
                         sqlConnection.Close();

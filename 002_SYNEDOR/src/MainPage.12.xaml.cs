@@ -73,9 +73,9 @@ namespace SYNEDOR
                     {
                         Logging.Log("Fehler: Merkmale und Ausprägungen konnten nicht gelöscht werden: " + ex.Message + " : " + sql);
                         Logging.Log_DB("Merkmale und Ausprägungen konnten nicht gelöscht werden.", "DELETE", "FEATURES_DATASET", la_dataset_table.Content.ToString(), 0, sql);
-                        System.Windows.MessageBox.Show(Application.Current.MainWindow, "Merkmale und Ausprägungen konnten nicht gelöscht werden: " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
                         con.Close(); // verwirft die offene Transaktion (Rollback)
                         con.Dispose();
+                        System.Windows.MessageBox.Show(Application.Current.MainWindow, "Merkmale und Ausprägungen konnten nicht gelöscht werden: " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
                         return;
                     }
                     con.Close();
@@ -206,9 +206,9 @@ namespace SYNEDOR
                         {
                             Logging.Log("ERROR: Can not open connection: " + ex + " : " + sql);
 
-                            System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
                             con.Close(); // verwirft die offene Transaktion (Rollback)
                             con.Dispose();
+                            System.Windows.MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
                             return;
                         }
 

@@ -442,12 +442,11 @@ namespace SYNEDOR
                         }
                         catch (Exception ex)
                         {
-                            trans.Rollback();
                             Logging.Log("Fehler beim Löschen der Tabelle: " + ex.Message + " : " + a);
                             Logging.Log_DB("Fehler beim Löschen der Tabelle.", "DELETE", "TABLE", ex.ToString(), 1, a);
-                            System.Windows.MessageBox.Show(Application.Current.MainWindow, "Fehler beim Löschen der Tabelle: " + ex.Message, "Fehler", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
-                            conn.Close();
+                            conn.Close(); // verwirft die offene Transaktion (Rollback)
                             conn.Dispose();
+                            System.Windows.MessageBox.Show(Application.Current.MainWindow, "Fehler beim Löschen der Tabelle: " + ex.Message, "Fehler", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                             this.Background = System.Windows.Media.Brushes.White;
                             return;
                         };

@@ -244,9 +244,9 @@ namespace SYNEDOR
                                         }
                                         catch (Exception ex)
                                         {
-                                            MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex + " : " + qry1, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                                            sqlConKopie.Close();
+                                            sqlConKopie.Close(); // verwirft die offene Transaktion (Rollback)
                                             sqlConKopie.Dispose();
+                                            MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex + " : " + qry1, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                                             break;
                                         }
 

@@ -268,9 +268,9 @@ namespace SYNEDOR
             catch (Exception ex)
             {
                 Logging.Log("Can not open connection: " + ex + " SQL = " + query);
-                MessageBox.Show("Can not open connection: " + ex);
                 conn.Close(); // verwirft die offene Transaktion (Rollback)
                 conn.Dispose();
+                MessageBox.Show("Can not open connection: " + ex);
                 return;
             }
             _mappings = lb_Mapping_Mapping.Items.Count;
@@ -289,9 +289,9 @@ namespace SYNEDOR
                 catch (Exception ex)
                 {
                     Logging.Log("ERROR: Can not open connection: " + ex + " : " + query);
-                    MessageBox.Show("Can not open connection: " + ex);
                     conn.Close(); // verwirft die offene Transaktion (Rollback)
                     conn.Dispose();
+                    MessageBox.Show("Can not open connection: " + ex);
                     return;
                 }
             }
