@@ -3,7 +3,7 @@
 
     Aufruf in der leeren Datenbank:
         sqlcmd -S <server> -Q "CREATE DATABASE SYNEDOR"
-        sqlcmd -S <server> -d SYNEDOR -i 002_SYNEDOR/sql/SYNEDOR.sql
+        sqlcmd -S <server> -d SYNEDOR -i SYNEDOR/sql/SYNEDOR.sql
 
     Voraussetzung (DBA): Templates.[File] ist eine FILESTREAM-Spalte, die SYNEDOR mit SqlFileStream liest.
     Dafuer muss FILESTREAM auf der Instanz aktiviert sein, mit Zugriff ueber T-SQL und ueber Win32-Streaming:
@@ -22,7 +22,7 @@ DECLARE @sql nvarchar(max) = N'ALTER DATABASE CURRENT ADD FILE (NAME = N''SYNEDO
 EXEC (@sql);
 GO
 
--- Rules: MainPage.cs, MainPage.xaml.cs, MainPage.3/4/6/7/10/13/14/15/17.xaml.cs, RuleExport.cs, Rules.2/4.xaml.cs
+-- Rules: MainPage.cs, MainPage.xaml.cs, MainPage.Datenbankpruefung/Konfiguration/Regeln/Jobs/Analyse/Admin/Paketimport/JobBefehle/Verschiedenes.xaml.cs, RuleExport.cs, Rules.Testen/Eingaben.xaml.cs
 CREATE TABLE dbo.Rules (
     [Rule_Id] nvarchar(18) NULL,
     [Name] nvarchar(255) NULL,
@@ -62,7 +62,7 @@ CREATE TABLE dbo.Rules (
 );
 GO
 
--- Rules_History: MainPage.cs, MainPage.3/6/10.xaml.cs
+-- Rules_History: MainPage.cs, MainPage.Datenbankpruefung/Regeln/Analyse.xaml.cs
 CREATE TABLE dbo.Rules_History (
     [Rule_Hist_Id] nvarchar(18) NULL,
     [Rule_Id] nvarchar(18) NULL,
@@ -100,14 +100,14 @@ CREATE TABLE dbo.Rules_History (
 );
 GO
 
--- Rules_Categories: MainPage.xaml.cs, MainPage.4/8/13/14.xaml.cs
+-- Rules_Categories: MainPage.xaml.cs, MainPage.Konfiguration/JobAusfuehrung/Admin/Paketimport.xaml.cs
 CREATE TABLE dbo.Rules_Categories (
     [Rule_Id] nvarchar(18) NULL,
     [Cat_Id] nvarchar(18) NULL
 );
 GO
 
--- Rules_Exceptions: MainPage.6/17.xaml.cs (Client: Feldliste der Regelart "Ausnahmen", SYNEDOR.Rules.cs)
+-- Rules_Exceptions: MainPage.Regeln/Verschiedenes.xaml.cs (Client: Feldliste der Regelart "Ausnahmen", Rules.Export.xaml.cs)
 CREATE TABLE dbo.Rules_Exceptions (
     [Rule_Id] nvarchar(18) NULL,
     [Columns] nvarchar(255) NULL,
@@ -124,7 +124,7 @@ CREATE TABLE dbo.Rules_Exceptions (
 );
 GO
 
--- Categories: Category.cs, MainPage.xaml.cs, MainPage.4/8/12/13/14.xaml.cs
+-- Categories: Category.xaml.cs, MainPage.xaml.cs, MainPage.Konfiguration/JobAusfuehrung/DatasetPflege/Admin/Paketimport.xaml.cs
 CREATE TABLE dbo.Categories (
     [Cat_Id] nvarchar(18) NULL,
     [Name] nvarchar(255) NULL,
@@ -133,7 +133,7 @@ CREATE TABLE dbo.Categories (
 );
 GO
 
--- Jobs: MainPage.cs, MainPage.xaml.cs, MainPage.3/4/7/8.xaml.cs
+-- Jobs: MainPage.cs, MainPage.xaml.cs, MainPage.Datenbankpruefung/Konfiguration/Jobs/JobAusfuehrung.xaml.cs
 CREATE TABLE dbo.Jobs (
     [Job_Id] nvarchar(18) NULL,
     [Name] nvarchar(255) NULL,
@@ -152,14 +152,14 @@ CREATE TABLE dbo.Jobs (
 );
 GO
 
--- Jobs_Rules: MainPage.xaml.cs, MainPage.4/6/7/15.xaml.cs
+-- Jobs_Rules: MainPage.xaml.cs, MainPage.Konfiguration/Regeln/Jobs/JobBefehle.xaml.cs
 CREATE TABLE dbo.Jobs_Rules (
     [Job_Id] nvarchar(18) NULL,
     [Rule_Id] nvarchar(18) NULL
 );
 GO
 
--- Mapping: MainPage.cs, MainPage.6.xaml.cs, Mapping.xaml.cs
+-- Mapping: MainPage.cs, MainPage.Regeln.xaml.cs, Mapping.xaml.cs
 CREATE TABLE dbo.Mapping (
     [Rule_Id] nvarchar(18) NULL,
     [Source] nvarchar(255) NULL,
@@ -167,7 +167,7 @@ CREATE TABLE dbo.Mapping (
 );
 GO
 
--- Templates: MainPage.4/5/12/14/15/16/17.xaml.cs, Templates.xaml.cs, WSelection.cs, w_sql_wizard.xaml.cs
+-- Templates: MainPage.Konfiguration/Tabellen/DatasetPflege/Paketimport/JobBefehle/DatasetDateien/Verschiedenes.xaml.cs, Templates.xaml.cs, WSelection.xaml.cs, w_sql_wizard.xaml.cs
 CREATE TABLE dbo.Templates (
     [Template_Id] nvarchar(18) NULL,
     [Name] nvarchar(4000) NULL,
@@ -185,7 +185,7 @@ CREATE TABLE dbo.Templates (
 ) FILESTREAM_ON [SYNEDOR_FS];
 GO
 
--- Logging: Logging.Log_DB, MainPage.2.xaml.cs (Loeschen alter Eintraege)
+-- Logging: Logging.Log_DB, MainPage.Start.xaml.cs (Loeschen alter Eintraege)
 CREATE TABLE dbo.Logging (
     [Log_Date] datetime NULL,
     [Text] nvarchar(max) NULL,
@@ -197,7 +197,7 @@ CREATE TABLE dbo.Logging (
 );
 GO
 
--- Configuration: MainPage.2/4.xaml.cs, Rules.4.xaml.cs
+-- Configuration: MainPage.Start/Konfiguration.xaml.cs, Rules.Eingaben.xaml.cs
 CREATE TABLE dbo.Configuration (
     [Profile] nvarchar(10) NULL,
     [Flag_1_Name] nvarchar(255) NULL,
@@ -206,7 +206,7 @@ CREATE TABLE dbo.Configuration (
 );
 GO
 
--- Overview: MainPage.3/9.xaml.cs, RuleExport.cs
+-- Overview: MainPage.Datenbankpruefung/Dashboard.xaml.cs, RuleExport.cs
 CREATE TABLE dbo.Overview (
     [Rule_Id] nvarchar(18) NULL,
     [Table_Name] nvarchar(255) NULL,
@@ -217,7 +217,7 @@ CREATE TABLE dbo.Overview (
 );
 GO
 
--- Rule_Dq: MainPage.cs, MainPage.3/5/6/14.xaml.cs
+-- Rule_Dq: MainPage.cs, MainPage.Datenbankpruefung/Tabellen/Regeln/Paketimport.xaml.cs
 CREATE TABLE dbo.Rule_Dq (
     [Rule_Id] nvarchar(18) NULL,
     [Table_Name] nvarchar(255) NULL,
@@ -225,7 +225,7 @@ CREATE TABLE dbo.Rule_Dq (
 );
 GO
 
--- UID_Feature: MainPage.cs, MainPage.5/14.xaml.cs
+-- UID_Feature: MainPage.cs, MainPage.Tabellen/Paketimport.xaml.cs
 CREATE TABLE dbo.UID_Feature (
     [Rule_Id] nvarchar(18) NULL,
     [Table_Name] nvarchar(255) NULL,
@@ -233,7 +233,7 @@ CREATE TABLE dbo.UID_Feature (
 );
 GO
 
--- Information: MainPage.5/9/10.xaml.cs
+-- Information: MainPage.Tabellen/Dashboard/Analyse.xaml.cs
 CREATE TABLE dbo.Information (
     [UID] nvarchar(255) NULL,
     [Table_Name] nvarchar(255) NULL,
@@ -243,7 +243,7 @@ CREATE TABLE dbo.Information (
 );
 GO
 
--- Attributes (Merkmale): Category.cs, MainPage.4/5/11/12/16.xaml.cs
+-- Attributes (Merkmale): Category.xaml.cs, MainPage.Konfiguration/Tabellen/DatasetMerkmale/DatasetPflege/DatasetDateien.xaml.cs
 CREATE TABLE dbo.Attributes (
     [Attribute_Id] nvarchar(18) NULL,
     [Name] nvarchar(255) NULL,
@@ -253,7 +253,7 @@ CREATE TABLE dbo.Attributes (
 );
 GO
 
--- Features (Auspraegungen): Category.cs, MainPage.4/5/11/12/16/17.xaml.cs
+-- Features (Auspraegungen): Category.xaml.cs, MainPage.Konfiguration/Tabellen/DatasetMerkmale/DatasetPflege/DatasetDateien/Verschiedenes.xaml.cs
 CREATE TABLE dbo.Features (
     [Feature_Id] nvarchar(18) NULL,
     [Attribute_Id] nvarchar(18) NULL,
@@ -261,7 +261,7 @@ CREATE TABLE dbo.Features (
 );
 GO
 
--- Features_Dataset (Zuordnung zum Datensatz): MainPage.4/5/11/12/16/17.xaml.cs
+-- Features_Dataset (Zuordnung zum Datensatz): MainPage.Konfiguration/Tabellen/DatasetMerkmale/DatasetPflege/DatasetDateien/Verschiedenes.xaml.cs
 CREATE TABLE dbo.Features_Dataset (
     [Feature_Id] nvarchar(18) NULL,
     [Reference] nvarchar(4000) NULL

@@ -12,7 +12,7 @@ using Microsoft.Win32;
 namespace SYNEDOR
 {
     /// <summary>
-    ///     Interaktionslogik für w_selection.xaml
+    ///     Interaktionslogik für WSelection.xaml
     /// </summary>
     public partial class WSelection : Window
     {

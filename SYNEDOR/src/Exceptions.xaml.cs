@@ -92,7 +92,7 @@ namespace SYNEDOR
                 }
                 else
                 {
-                    // wie bu_analysen_create_execption_Click (MainPage.17)
+                    // wie bu_analysen_create_execption_Click (MainPage.Verschiedenes)
                     sql = "set language German;" + "INSERT INTO [Rules_Exceptions] ([Rule_Id],[Columns],[Value],[Exact],[Comment],[Create_Date],[Create_User],[Valid_From],[Valid_To],[Update_Date],[Update_User]) " + "VALUES(@RuleId,@Columns,@Value,'true','',@Now,@User,null,null,@Now,@User)";
                     myCommand = new SqlCommand(sql, myConnection);
                     myCommand.CommandTimeout = Convert.ToInt32(_ctimeout);

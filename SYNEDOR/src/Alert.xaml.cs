@@ -4,7 +4,7 @@ using System.Windows;
 namespace SYNEDOR
 {
     /// <summary>
-    /// Interaction logic for w_Alert.xaml
+    /// Interaction logic for Alert.xaml
     /// </summary>
     public partial class Alert
     {
