@@ -304,7 +304,7 @@ namespace SYNEDOR
         // Option: Datei öffnen
         private void cb_dataset_file_link_Checked(object sender, RoutedEventArgs e)
         {
-            if (_flag1)
+            if (_merkmalAngezeigt)
             {
                 cb_dataset_file_show.IsChecked = false;
 
@@ -341,7 +341,7 @@ namespace SYNEDOR
         // Option: Datei-Option zurücksetzen
         private void cb_dataset_file_UnChecked(object sender, RoutedEventArgs e)
         {
-            if (_flag1)
+            if (_merkmalAngezeigt)
             {
                 SqlConnection sqlConnection1 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                 sqlConnection1.Open();
@@ -377,7 +377,7 @@ namespace SYNEDOR
         // Option: Datei als Bild anzeigen
         private void cb_dataset_file_show_Checked(object sender, RoutedEventArgs e)
         {
-            if (_flag1)
+            if (_merkmalAngezeigt)
             {
                 cb_dataset_file_link.IsChecked = false;
 

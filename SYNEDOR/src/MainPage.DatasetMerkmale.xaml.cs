@@ -416,8 +416,8 @@ namespace SYNEDOR
         private void lb_dataset_attributes_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Ausprägungen des gewählten Merkmals zum Datensatz anzeigen: Freitext, Datei oder Auswahlliste.
-            // Während des Ladens speichern weder die Ausprägungsauswahl noch die Datei-Optionen (_flag1).
-            _flag1 = false;
+            // Während des Ladens speichern weder die Ausprägungsauswahl noch die Datei-Optionen (_merkmalAngezeigt).
+            _merkmalAngezeigt = false;
             tb_dataset_featuretext.TextChanged -= tb_dataset_featuretext_TextChanged;
             lb_dataset_features.Items.Clear();
             tb_dataset_featuretext.Text = "";
@@ -541,13 +541,13 @@ namespace SYNEDOR
             }
 
             tb_dataset_featuretext.TextChanged += tb_dataset_featuretext_TextChanged;
-            _flag1 = true;
+            _merkmalAngezeigt = true;
         }
 
         private void lb_dataset_features_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Die selektierten Ausprägungen dem Datensatz zuordnen (nicht beim Laden des Merkmals)
-            if (_flag1)
+            if (_merkmalAngezeigt)
             {
                 allocate_dataset_feature();
             }

@@ -47,7 +47,7 @@ namespace SYNEDOR
         private string tableMode = "";
 
         // Anzeige eines Merkmals abgeschlossen: erst dann speichern die Datei-Optionen und die Ausprägungsauswahl
-        private bool _flag1;
+        private bool _merkmalAngezeigt;
 
         private readonly BackgroundWorker _worker = new BackgroundWorker();
         private InfoZoomAxControl _libraryInfoZoomAxControl;
