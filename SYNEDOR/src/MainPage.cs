@@ -101,9 +101,9 @@ namespace SYNEDOR
                                     }
 
 
-                                    Rules RuleName = new Rules(this.Parent as Window, definitionszeilen, "D", _ctimeout);
+                                    Rules regelDialog = new Rules(this.Parent as Window, definitionszeilen, "D", _ctimeout);
 
-                                    bool? result = RuleName.ShowDialog();
+                                    bool? result = regelDialog.ShowDialog();
                                     string strId = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                                     if (result == true)
                                     {
