@@ -200,7 +200,7 @@ namespace SYNEDOR
                                     String job_read = "SELECT Job_Id FROM [Jobs_Rules] WHERE Job_Id = @jobId" +
                                                     " and Rule_Id = @ruleId";
 
-                                    var isAssigned = true;
+                                    var isUnassigned = true;
                                     try
                                     {
                                         SqlCommand cmdm = new SqlCommand(job_read, con2);
@@ -213,7 +213,7 @@ namespace SYNEDOR
                                             // Verarbeitung der Ergebnisse
                                             if (readerm.HasRows)
                                             {
-                                                isAssigned = false;
+                                                isUnassigned = false;
                                             }
                                         }
                                     }
@@ -223,7 +223,7 @@ namespace SYNEDOR
                                         MessageBox.Show(App.Current.MainWindow, "Can not open connection: " + exc.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                                     }
 
-                                    if (isAssigned)
+                                    if (isUnassigned)
                                     {
                                         viewmodel.UnassignedRules.Add(new ViewModels.RuleViewModel { Name = reader[1].ToString(), Id = reader[0].ToString(), UnassignedRuleColor = Brushes.Green });
 
