@@ -113,8 +113,8 @@ namespace SYNEDOR
                                             mappingqry = "SELECT Source, Target FROM Mapping WHERE Rule_Id=@Rule_Id";
 
                                             SqlConnection sqlCon1 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                                            List<string> list0 = new List<string>();
-                                            List<string> list1 = new List<string>();
+                                            List<string> sourceList = new List<string>();
+                                            List<string> targetList = new List<string>();
 
                                             try
                                             {
@@ -128,8 +128,8 @@ namespace SYNEDOR
                                                     {
                                                         while (drmapping.Read())
                                                         {
-                                                            list0.Add(drmapping[0].ToString());
-                                                            list1.Add(drmapping[1].ToString());
+                                                            sourceList.Add(drmapping[0].ToString());
+                                                            targetList.Add(drmapping[1].ToString());
                                                         }
                                                     }
                                                 }
@@ -142,8 +142,8 @@ namespace SYNEDOR
 
                                             sqlCon1.Close();
 
-                                            string[] SourceArray = list0.ToArray();
-                                            string[] TargetArray = list1.ToArray();
+                                            string[] SourceArray = sourceList.ToArray();
+                                            string[] TargetArray = targetList.ToArray();
                                             if (SourceArray.Length != 0)
                                             {
                                                 try
