@@ -8,12 +8,12 @@ using System.Windows.Threading;
 namespace SYNEDOR
 {
     /// <summary>
-    /// MainPage.xaml 的交互逻辑
+    /// Interaktionslogik für MainPage.xaml
     /// </summary>
     public partial class MainPage : Page
     {
-        #region 通用功能
-        //筛选规则名称
+        #region Allgemeine Funktionen
+        //Regelnamen filtern
         private void text_changed_filter_rules(object sender, TextChangedEventArgs e)
         {
             try
