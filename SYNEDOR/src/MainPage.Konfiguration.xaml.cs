@@ -340,9 +340,7 @@ namespace SYNEDOR
 
                             var dlg = new Category("CAT", Parent as Window, categoryInfo, _ctimeout);
 
-                            var nullable = dlg.ShowDialog();
-                            const bool flag = true;
-                            if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
+                            if (dlg.ShowDialog() == true)
                             {
                                 var connectionSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                 var sql1 =
