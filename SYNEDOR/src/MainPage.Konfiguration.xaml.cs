@@ -440,7 +440,7 @@ namespace SYNEDOR
                     connectionSynedor.Open();
                     connectionSynedor2.Open();
                     var commandSynedor = new SqlCommand(sql, connectionSynedor) { CommandTimeout = Convert.ToInt32(_ctimeout) };
-                    commandSynedor.Parameters.AddWithValue("@jobId", (object) selectedJob.Id ?? "");
+                    commandSynedor.Parameters.AddWithValue("@jobId", selectedJob.Id ?? "");
                     commandSynedor.Parameters.AddWithValue("@typ", jobTyp != null ? jobTyp.Name.Substring(5, jobTyp.Name.Length - 5) : "");
                     for (var i = 0; i < selectedCategories.Count(); i++)
                     {
@@ -457,7 +457,7 @@ namespace SYNEDOR
                             try
                             {
                                 var commandSynedor2 = new SqlCommand(sqlInt, connectionSynedor2) { CommandTimeout = Convert.ToInt32(_ctimeout) };
-                                commandSynedor2.Parameters.AddWithValue("@jobId", (object) selectedJob.Id ?? "");
+                                commandSynedor2.Parameters.AddWithValue("@jobId", selectedJob.Id ?? "");
                                 commandSynedor2.Parameters.AddWithValue("@ruleId", readerSynedor[0].ToString());
                                 using (SqlDataReader readerSynedor2 = commandSynedor2.ExecuteReader())
                                 {

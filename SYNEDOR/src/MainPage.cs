@@ -44,7 +44,7 @@ namespace SYNEDOR
                         using (SqlCommand ruleComm = new SqlCommand(qry, sqlCon))
                         {
                             ruleComm.CommandTimeout = Convert.ToInt32(_ctimeout);
-                            ruleComm.Parameters.AddWithValue("@Rule_Id", (object)rule_id ?? "");
+                            ruleComm.Parameters.AddWithValue("@Rule_Id", rule_id ?? "");
 
                             using (SqlDataReader dr = ruleComm.ExecuteReader())
                             {
@@ -122,7 +122,7 @@ namespace SYNEDOR
                                                 using (SqlCommand comm = new SqlCommand(mappingqry, sqlCon1))
                                                 {
                                                     comm.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                                    comm.Parameters.AddWithValue("@Rule_Id", (object)rule_id ?? "");
+                                                    comm.Parameters.AddWithValue("@Rule_Id", rule_id ?? "");
 
                                                     using (SqlDataReader drmapping = comm.ExecuteReader())
                                                     {
@@ -340,7 +340,7 @@ namespace SYNEDOR
                     sqlCon.Open();
                     using (SqlCommand ruleComm = new SqlCommand(qry, sqlCon) { CommandTimeout = Convert.ToInt32(_ctimeout) })
                     {
-                        ruleComm.Parameters.AddWithValue("@Rule_Id", (object)rule_id ?? "");
+                        ruleComm.Parameters.AddWithValue("@Rule_Id", rule_id ?? "");
                         using (SqlDataReader dr = ruleComm.ExecuteReader())
                         {
                             if (dr.Read())
@@ -474,7 +474,7 @@ namespace SYNEDOR
                         using (SqlCommand comm = new SqlCommand(qry, sqlCon))
                         {
                             comm.CommandTimeout = Convert.ToInt32(com_timeout);
-                            comm.Parameters.AddWithValue("@Job_Id", (object)job ?? "");
+                            comm.Parameters.AddWithValue("@Job_Id", job ?? "");
 
                             using (SqlDataReader dread = comm.ExecuteReader())
                             {
