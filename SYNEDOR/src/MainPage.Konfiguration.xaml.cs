@@ -217,8 +217,8 @@ namespace SYNEDOR
             tb_dataset_file_id.Text = "";
             dgr_Dataset_Overview.Items.Clear();
 
-            var sql1 = null as string;
-            var attributeId = null as string;
+            string sql1 = null;
+            string attributeId = null;
             var connectionSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var connectionSynedor2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var viewSql1 =
