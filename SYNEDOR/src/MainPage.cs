@@ -60,7 +60,7 @@ namespace SYNEDOR
                                     else
                                         th_high = Convert.ToDecimal((dr[13]));
 
-                                    DefinitionsInfo definitionszeilen = new DefinitionsInfo()
+                                    DefinitionsInfo regelKopie = new DefinitionsInfo()
                                     {
                                         Id = rule_id,
                                         Name = "(Kopie) " + dr[0].ToString(),
@@ -97,11 +97,11 @@ namespace SYNEDOR
                                     // Falls es eine Export-Regel oder eine Formel ist, müssen die Hochkommas aus der Tabelle entfernt werden.
                                     if (dr[5].ToString() == "Export" || dr[5].ToString() == "Formel" || dr[5].ToString() == "SQL")
                                     {
-                                        definitionszeilen.Definition = definitionszeilen.Definition.Replace(Convert.ToChar(208), '\'');
+                                        regelKopie.Definition = regelKopie.Definition.Replace(Convert.ToChar(208), '\'');
                                     }
 
 
-                                    Rules regelDialog = new Rules(this.Parent as Window, definitionszeilen, "D", _ctimeout);
+                                    Rules regelDialog = new Rules(this.Parent as Window, regelKopie, "D", _ctimeout);
 
                                     bool? result = regelDialog.ShowDialog();
                                     string strId = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
@@ -182,15 +182,15 @@ namespace SYNEDOR
 
                                         if (dr[5].ToString() == "Export" || dr[5].ToString() == "Formel" || dr[5].ToString() == "SQL")
                                         {
-                                            definitionszeilen.Definition = definitionszeilen.Definition.Replace(Convert.ToChar(39), Convert.ToChar(208));
+                                            regelKopie.Definition = regelKopie.Definition.Replace(Convert.ToChar(39), Convert.ToChar(208));
                                         }
 
                                         SqlConnection sqlConKopie = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                         string date = DateTime.Today.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
                                         string dependent_rule_id = "";
-                                        if (definitionszeilen.DependentRule != "")
+                                        if (regelKopie.DependentRule != "")
                                         {
-                                            dependent_rule_id = definitionszeilen.DependentRule.Substring((definitionszeilen.DependentRule.Length - 19), 18);
+                                            dependent_rule_id = regelKopie.DependentRule.Substring((regelKopie.DependentRule.Length - 19), 18);
                                         }
                                         string qry1 = @"SET LANGUAGE German;INSERT INTO Rules (Rule_Id, Name, Table_Name, Table_Field, Description, Definition, Type, Indexing, Weight, Active, Basis, Security, Create_Date, Create_User, Update_Date, Update_User, Undefined_Zero, Th_Low, Th_High, Origin, Specification, History, History_Base, Dist_Group, Dependent_Rule, Dist_List, Multitable, Flag_1, Flag_2, Flag_3, Alert, Client_Field) VALUES (@Rule_Id, @Name, @Table_Name, @Table_Field, @Description, @Definition, @Type, @Indexing, @Weight, @Active, @Basis, @Security, @Create_Date, @Create_User, @Create_Date, @Create_User, @Undefined_Zero, @Th_Low, @Th_High, @Origin, @Specification, @History, @History_Base, @Dist_Group, @Dependent_Rule, @Dist_List, '', @Flag_1, @Flag_2, @Flag_3, @Alert, @Client_Field)";
                                         sqlConKopie.Open();
@@ -200,7 +200,7 @@ namespace SYNEDOR
                                             using (SqlCommand comm = new SqlCommand(qry1, sqlConKopie, trans) { CommandTimeout = Convert.ToInt32(_ctimeout) })
                                             {
                                                 comm.Parameters.AddWithValue("@Rule_Id", strId);
-                                                AddRuleParameters(comm, definitionszeilen, date, dependent_rule_id);
+                                                AddRuleParameters(comm, regelKopie, date, dependent_rule_id);
                                                 comm.ExecuteNonQuery();
                                                 comm.Dispose();
                                             }
@@ -236,7 +236,7 @@ namespace SYNEDOR
                                             {
                                                 comm.Parameters.AddWithValue("@Rule_Hist_Id", strId);
                                                 comm.Parameters.AddWithValue("@Rule_Id", ruleID);
-                                                AddRuleParameters(comm, definitionszeilen, date, dependent_rule_id);
+                                                AddRuleParameters(comm, regelKopie, date, dependent_rule_id);
                                                 comm.ExecuteNonQuery();
                                                 comm.Dispose();
                                             }
@@ -252,10 +252,10 @@ namespace SYNEDOR
 
                                         sqlConKopie.Close();
                                         sqlConKopie.Dispose();
-                                        Logging.Log_DB("Regel wurde dupliziert.", "INFO", "RULES", rule_id, 0, definitionszeilen.Name);
+                                        Logging.Log_DB("Regel wurde dupliziert.", "INFO", "RULES", rule_id, 0, regelKopie.Name);
                                         MessageBox.Show(Application.Current.MainWindow, "Die Regel wurde dupliziert.", "Heinweis", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                         Liste_Regeln();
-                                        calculate_rule_order(definitionszeilen.Tabelle);
+                                        calculate_rule_order(regelKopie.Tabelle);
                                     }
 
 
