@@ -314,11 +314,11 @@ namespace SYNEDOR
                 return;
             }
 
-            var categories = dgr_Kategorien_Kategorien.SelectedItem as DefinitionsInfoCat;
+            var selectedCategory = dgr_Kategorien_Kategorien.SelectedItem as DefinitionsInfoCat;
             var connectionDqCom = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            if (categories != null)
+            if (selectedCategory != null)
             {
-                var cat_Id = categories.Id;
+                var cat_Id = selectedCategory.Id;
                 var viewSql1 = "SELECT Name, Description, Active FROM Categories WHERE Cat_Id=@catId";
 
                 try
