@@ -157,12 +157,12 @@ namespace SYNEDOR
                     search = "ERROR JobType ";
                 }
                 //check if category is selected
-                var selectedCategory = viewmodel.Categories
+                var selectedCategories = viewmodel.Categories
                 .Where(categories => categories.IsSelected == true).ToArray();
-                if (selectedCategory.Any())
+                if (selectedCategories.Any())
                 {
                     search += " and ([Categories].[Name] = @cat0 or [Rules].[Table_Name] = @cat0";
-                    for (int i = 1; i < selectedCategory.Count(); i++)
+                    for (int i = 1; i < selectedCategories.Count(); i++)
                     {
                         search += " or [Categories].[Name] = @cat" + i + " or [Rules].[Table_Name] = @cat" + i;
                     }
@@ -188,9 +188,9 @@ namespace SYNEDOR
                             {
                                 cmd.Parameters.AddWithValue("@jobType", jobType.Name.Substring(5, jobType.Name.Length - 5));
                             }
-                            for (int i = 0; i < selectedCategory.Length; i++)
+                            for (int i = 0; i < selectedCategories.Length; i++)
                             {
-                                cmd.Parameters.AddWithValue("@cat" + i, Convert.ToString(selectedCategory[i].Name));
+                                cmd.Parameters.AddWithValue("@cat" + i, Convert.ToString(selectedCategories[i].Name));
                             }
                             using (var reader = cmd.ExecuteReader())
                             {
