@@ -22,8 +22,7 @@ namespace SYNEDOR
                 Background = Brushes.LightGray;
                 try
                 {
-                    string separator = (System.Globalization.CultureInfo.CurrentCulture as
-    System.Globalization.CultureInfo).TextInfo.ListSeparator;
+                    string separator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 
                     MessageBoxResult mBox = MessageBox.Show(Application.Current.MainWindow,
                         "Sie können die Regel-Definitionen in eine CSV-Datei speichern." + "\r" + "\n" +
