@@ -47,8 +47,7 @@ namespace SYNEDOR
                         const string ext = ".csv";
                         var dlg = new SaveFileDialog {DefaultExt = ext, Filter = "CSV-Datei (" + ext + ")|*" + ext};
                         bool? fok = dlg.ShowDialog();
-                        const bool s = true;
-                        if (fok == s)
+                        if (fok == true)
                         {
                             // Save document
                             string filename = dlg.FileName;
@@ -187,9 +186,8 @@ namespace SYNEDOR
 
             var jobs = new Jobs(Parent as Window);
             bool? res = jobs.ShowDialog();
-            const bool s = true;
 
-            if (res == s)
+            if (res == true)
             {
                 DefinitionsInfoJob info = jobs.DefinitionsInfoJob;
                 SqlConnection sqconnection =
@@ -297,9 +295,8 @@ namespace SYNEDOR
                             Logging.Log("RD-Job-Tabelle:" + info.Tabelle + "\r\n");
                             var jobs = new Jobs(Parent as Window, info, _ctimeout);
                             bool? res = jobs.ShowDialog();
-                            const bool s = true;
 
-                            if (res == s)
+                            if (res == true)
                             {
                                 SqlConnection jsc = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                 string create = System.DateTime.Today.ToShortDateString() + " " +
