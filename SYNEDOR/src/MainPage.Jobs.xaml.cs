@@ -383,13 +383,13 @@ namespace SYNEDOR
             {
                 SqlConnection sqconnection =
                     new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                string sqlinsert = "DELETE FROM Jobs WHERE Job_Id=@jobId; DELETE FROM Jobs_Rules WHERE Job_Id=@jobId";
+                string sqldelete = "DELETE FROM Jobs WHERE Job_Id=@jobId; DELETE FROM Jobs_Rules WHERE Job_Id=@jobId";
 
                 {
                     try
                     {
                         sqconnection.Open();
-                        var command = new SqlCommand(sqlinsert, sqconnection);
+                        var command = new SqlCommand(sqldelete, sqconnection);
                         command.CommandTimeout = Convert.ToInt32(_ctimeout);
                         command.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
 
@@ -398,7 +398,7 @@ namespace SYNEDOR
                     }
                     catch (Exception fehler)
                     {
-                        Logging.Log("ERROR: Can not open connection: " + fehler + " : " + sqlinsert);
+                        Logging.Log("ERROR: Can not open connection: " + fehler + " : " + sqldelete);
                         MessageBox.Show(Application.Current.MainWindow,
                                 "Can not open connection: " + fehler, "Fehler",
                                 MessageBoxButton.OK,
