@@ -75,10 +75,10 @@ namespace SYNEDOR
 
                                     try
                                     {
-                                        SqlCommand wwbd = new SqlCommand(sql1, wsc);
-                                        wwbd.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                        wwbd.Parameters.AddWithValue("@ruleId", def1.Id ?? string.Empty);
-                                        using (SqlDataReader wreader = wwbd.ExecuteReader())
+                                        SqlCommand cmd = new SqlCommand(sql1, wsc);
+                                        cmd.CommandTimeout = Convert.ToInt32(_ctimeout);
+                                        cmd.Parameters.AddWithValue("@ruleId", def1.Id ?? string.Empty);
+                                        using (SqlDataReader wreader = cmd.ExecuteReader())
                                         {
                                             while (wreader.Read())
                                             {
@@ -272,10 +272,10 @@ namespace SYNEDOR
                 try
                 {
                     wsc.Open();
-                    SqlCommand wwbd = new SqlCommand(sql1, wsc);
-                    wwbd.CommandTimeout = Convert.ToInt32(_ctimeout);
-                    wwbd.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
-                    using (SqlDataReader wreader = wwbd.ExecuteReader())
+                    SqlCommand cmd = new SqlCommand(sql1, wsc);
+                    cmd.CommandTimeout = Convert.ToInt32(_ctimeout);
+                    cmd.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
+                    using (SqlDataReader wreader = cmd.ExecuteReader())
                     {
                         while (wreader.Read())
                         {
