@@ -506,11 +506,11 @@ namespace SYNEDOR
                 {
                     if (question == MessageBoxResult.Yes)
                     {
-                        Separator columnsDialog = new Separator("S");
+                        Separator separatorDialog = new Separator("S");
 
 
-                        columnsDialog.ShowDialog();
-                        DefinitionsInfo definition = columnsDialog.DefinitionsInfo;
+                        separatorDialog.ShowDialog();
+                        DefinitionsInfo definition = separatorDialog.DefinitionsInfo;
                         if (definition.Id == "1")
                         {
                             separator = definition.Name;
