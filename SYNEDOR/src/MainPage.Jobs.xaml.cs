@@ -33,12 +33,12 @@ namespace SYNEDOR
                         MessageBoxImage.Asterisk);
                     if (mBox == MessageBoxResult.Yes)
                     {
-                        Separator ef = new Separator("S");
-                        ef.ShowDialog();
-                        DefinitionsInfo m = ef.DefinitionsInfo;
-                        if (m.Id == "1")
+                        Separator separatorDialog = new Separator("S");
+                        separatorDialog.ShowDialog();
+                        DefinitionsInfo definition = separatorDialog.DefinitionsInfo;
+                        if (definition.Id == "1")
                         {
-                            separator = m.Name;
+                            separator = definition.Name;
                         }
                     }
 
