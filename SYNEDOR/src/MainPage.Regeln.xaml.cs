@@ -537,7 +537,7 @@ namespace SYNEDOR
                                 rule = allLinesRules[i];
                                 string[] line = allLinesRules[i].Split(Convert.ToChar(separator)); 
 
-                                decimal _weight;
+                                decimal _threshold;
                                 decimal _thLow;
                                 decimal _thHigh;
 
@@ -547,7 +547,7 @@ namespace SYNEDOR
                                 }
                                 else
                                 {
-                                    if (decimal.TryParse(line[13], out _weight))
+                                    if (decimal.TryParse(line[13], out _threshold))
                                     {
                                         _thLow = Convert.ToDecimal(line[13]);
                                     }
@@ -562,7 +562,7 @@ namespace SYNEDOR
                                 }
                                 else
                                 {
-                                    if (decimal.TryParse(line[14], out _weight))
+                                    if (decimal.TryParse(line[14], out _threshold))
                                     {
                                         _thHigh = Convert.ToDecimal(line[14]);
                                     }
