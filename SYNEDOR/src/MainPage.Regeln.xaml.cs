@@ -112,14 +112,14 @@ namespace SYNEDOR
                                 var foundId = id;
                                 try
                                 {
-                                    var cmd44S = new SqlCommand(cmdTextFind, conn);
-                                    cmd44S.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                    AddSqlParameter(cmd44S, "@RuleId", id);
-                                    using (var dereader4 = cmd44S.ExecuteReader())
+                                    var cmdFind = new SqlCommand(cmdTextFind, conn);
+                                    cmdFind.CommandTimeout = Convert.ToInt32(_ctimeout);
+                                    AddSqlParameter(cmdFind, "@RuleId", id);
+                                    using (var readerFind = cmdFind.ExecuteReader())
                                     {
-                                        while (dereader4.Read())
+                                        while (readerFind.Read())
                                         {
-                                            foundId = dereader4[0].ToString();
+                                            foundId = readerFind[0].ToString();
                                         }
                                     }
                                 }
