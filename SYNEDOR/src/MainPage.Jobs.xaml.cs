@@ -22,8 +22,7 @@ namespace SYNEDOR
                 Background = Brushes.LightGray;
                 try
                 {
-                    string separator = (System.Globalization.CultureInfo.CurrentCulture as
-    System.Globalization.CultureInfo).TextInfo.ListSeparator;
+                    string separator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 
                     MessageBoxResult mBox = MessageBox.Show(Application.Current.MainWindow,
                         "Sie können die Regel-Definitionen in eine CSV-Datei speichern." + "\r" + "\n" +
@@ -34,12 +33,12 @@ namespace SYNEDOR
                         MessageBoxImage.Asterisk);
                     if (mBox == MessageBoxResult.Yes)
                     {
-                        Separator ef = new Separator("S");
-                        ef.ShowDialog();
-                        DefinitionsInfo m = ef.DefinitionsInfo;
-                        if (m.Id == "1")
+                        Separator separatorDialog = new Separator("S");
+                        separatorDialog.ShowDialog();
+                        DefinitionsInfo definition = separatorDialog.DefinitionsInfo;
+                        if (definition.Id == "1")
                         {
-                            separator = m.Name;
+                            separator = definition.Name;
                         }
                     }
 
@@ -48,8 +47,7 @@ namespace SYNEDOR
                         const string ext = ".csv";
                         var dlg = new SaveFileDialog {DefaultExt = ext, Filter = "CSV-Datei (" + ext + ")|*" + ext};
                         bool? fok = dlg.ShowDialog();
-                        const bool s = true;
-                        if (fok == s)
+                        if (fok == true)
                         {
                             // Save document
                             string filename = dlg.FileName;
@@ -77,10 +75,10 @@ namespace SYNEDOR
 
                                     try
                                     {
-                                        SqlCommand wwbd = new SqlCommand(sql1, wsc);
-                                        wwbd.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                        wwbd.Parameters.AddWithValue("@ruleId", def1.Id ?? string.Empty);
-                                        using (SqlDataReader wreader = wwbd.ExecuteReader())
+                                        SqlCommand cmd = new SqlCommand(sql1, wsc);
+                                        cmd.CommandTimeout = Convert.ToInt32(_ctimeout);
+                                        cmd.Parameters.AddWithValue("@ruleId", def1.Id ?? string.Empty);
+                                        using (SqlDataReader wreader = cmd.ExecuteReader())
                                         {
                                             while (wreader.Read())
                                             {
@@ -188,9 +186,8 @@ namespace SYNEDOR
 
             var jobs = new Jobs(Parent as Window);
             bool? res = jobs.ShowDialog();
-            const bool s = true;
 
-            if (res == s)
+            if (res == true)
             {
                 DefinitionsInfoJob info = jobs.DefinitionsInfoJob;
                 SqlConnection sqconnection =
@@ -275,10 +272,10 @@ namespace SYNEDOR
                 try
                 {
                     wsc.Open();
-                    SqlCommand wwbd = new SqlCommand(sql1, wsc);
-                    wwbd.CommandTimeout = Convert.ToInt32(_ctimeout);
-                    wwbd.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
-                    using (SqlDataReader wreader = wwbd.ExecuteReader())
+                    SqlCommand cmd = new SqlCommand(sql1, wsc);
+                    cmd.CommandTimeout = Convert.ToInt32(_ctimeout);
+                    cmd.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
+                    using (SqlDataReader wreader = cmd.ExecuteReader())
                     {
                         while (wreader.Read())
                         {
@@ -298,9 +295,8 @@ namespace SYNEDOR
                             Logging.Log("RD-Job-Tabelle:" + info.Tabelle + "\r\n");
                             var jobs = new Jobs(Parent as Window, info, _ctimeout);
                             bool? res = jobs.ShowDialog();
-                            const bool s = true;
 
-                            if (res == s)
+                            if (res == true)
                             {
                                 SqlConnection jsc = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                 string create = System.DateTime.Today.ToShortDateString() + " " +
@@ -387,13 +383,13 @@ namespace SYNEDOR
             {
                 SqlConnection sqconnection =
                     new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                string sqlinsert = "DELETE FROM Jobs WHERE Job_Id=@jobId; DELETE FROM Jobs_Rules WHERE Job_Id=@jobId";
+                string sqldelete = "DELETE FROM Jobs WHERE Job_Id=@jobId; DELETE FROM Jobs_Rules WHERE Job_Id=@jobId";
 
                 {
                     try
                     {
                         sqconnection.Open();
-                        var command = new SqlCommand(sqlinsert, sqconnection);
+                        var command = new SqlCommand(sqldelete, sqconnection);
                         command.CommandTimeout = Convert.ToInt32(_ctimeout);
                         command.Parameters.AddWithValue("@jobId", selectedJob.Id ?? string.Empty);
 
@@ -402,7 +398,7 @@ namespace SYNEDOR
                     }
                     catch (Exception fehler)
                     {
-                        Logging.Log("ERROR: Can not open connection: " + fehler + " : " + sqlinsert);
+                        Logging.Log("ERROR: Can not open connection: " + fehler + " : " + sqldelete);
                         MessageBox.Show(Application.Current.MainWindow,
                                 "Can not open connection: " + fehler, "Fehler",
                                 MessageBoxButton.OK,

@@ -112,14 +112,14 @@ namespace SYNEDOR
                                 var foundId = id;
                                 try
                                 {
-                                    var cmd44S = new SqlCommand(cmdTextFind, conn);
-                                    cmd44S.CommandTimeout = Convert.ToInt32(_ctimeout);
-                                    AddSqlParameter(cmd44S, "@RuleId", id);
-                                    using (var dereader4 = cmd44S.ExecuteReader())
+                                    var cmdFind = new SqlCommand(cmdTextFind, conn);
+                                    cmdFind.CommandTimeout = Convert.ToInt32(_ctimeout);
+                                    AddSqlParameter(cmdFind, "@RuleId", id);
+                                    using (var readerFind = cmdFind.ExecuteReader())
                                     {
-                                        while (dereader4.Read())
+                                        while (readerFind.Read())
                                         {
-                                            foundId = dereader4[0].ToString();
+                                            foundId = readerFind[0].ToString();
                                         }
                                     }
                                 }
@@ -506,11 +506,11 @@ namespace SYNEDOR
                 {
                     if (question == MessageBoxResult.Yes)
                     {
-                        Separator columnsDialog = new Separator("S");
+                        Separator separatorDialog = new Separator("S");
 
 
-                        columnsDialog.ShowDialog();
-                        DefinitionsInfo definition = columnsDialog.DefinitionsInfo;
+                        separatorDialog.ShowDialog();
+                        DefinitionsInfo definition = separatorDialog.DefinitionsInfo;
                         if (definition.Id == "1")
                         {
                             separator = definition.Name;
@@ -537,7 +537,7 @@ namespace SYNEDOR
                                 rule = allLinesRules[i];
                                 string[] line = allLinesRules[i].Split(Convert.ToChar(separator)); 
 
-                                decimal _weight;
+                                decimal _threshold;
                                 decimal _thLow;
                                 decimal _thHigh;
 
@@ -547,7 +547,7 @@ namespace SYNEDOR
                                 }
                                 else
                                 {
-                                    if (decimal.TryParse(line[13], out _weight))
+                                    if (decimal.TryParse(line[13], out _threshold))
                                     {
                                         _thLow = Convert.ToDecimal(line[13]);
                                     }
@@ -562,7 +562,7 @@ namespace SYNEDOR
                                 }
                                 else
                                 {
-                                    if (decimal.TryParse(line[14], out _weight))
+                                    if (decimal.TryParse(line[14], out _threshold))
                                     {
                                         _thHigh = Convert.ToDecimal(line[14]);
                                     }
