@@ -301,7 +301,7 @@ namespace SYNEDOR
             gr_tables_Chart_Pattern.Visibility = Visibility.Visible;
             _chart1 = new Chart();
             _chart1.ChartAreas.Add("Default");
-            Series charts = new Series
+            Series series = new Series
             {
                 Name = "Series1", Color = Color.Black,
                 IsVisibleInLegend = false, IsXValueIndexed = false,
@@ -309,7 +309,7 @@ namespace SYNEDOR
                 
             };
 
-            _chart1.Series.Add(charts);
+            _chart1.Series.Add(series);
             
             _chart1.ChartAreas[0].AxisX.MajorGrid.Enabled = false;
             _chart1.ChartAreas[0].AxisX.MinorGrid.Enabled = false;
@@ -337,7 +337,7 @@ namespace SYNEDOR
                     {
                         cnt++;
                        
-                        charts.Points.AddY(reader[1]);
+                        series.Points.AddY(reader[1]);
                         _chart1.Visible = true;
                         la_Tabellen_Statistik_Pattern.Visibility = Visibility.Visible;
                         max = (Int32)reader[1];
@@ -368,7 +368,7 @@ namespace SYNEDOR
             gr_tables_Chart_Pattern_Group.Visibility = Visibility.Visible;
             _chart2 = new Chart();
             _chart2.ChartAreas.Add("Default");
-            charts = new Series
+            series = new Series
             {
                 Name = "Series1",
                 Color = Color.Black,
@@ -382,7 +382,7 @@ namespace SYNEDOR
             _chart2.ChartAreas[0].AxisX.LabelStyle.Font = new Font("Arial", 8);
             _chart2.ChartAreas[0].AxisY.LabelStyle.Font = new Font("Arial", 8);
 
-            _chart2.Series.Add(charts);
+            _chart2.Series.Add(series);
 
             _chart2.ChartAreas[0].AxisX.MajorGrid.Enabled = false;
             _chart2.ChartAreas[0].AxisX.MinorGrid.Enabled = false;
@@ -407,7 +407,7 @@ namespace SYNEDOR
                     while (reader.Read())
                     {
                         cnt++;
-                        charts.Points.AddY(reader[1]);
+                        series.Points.AddY(reader[1]);
                         _chart2.Visible = true;
                         la_Tabellen_Statistik_Pattern_Group.Visibility = Visibility.Visible;
                         max = (Int32)reader[1];
