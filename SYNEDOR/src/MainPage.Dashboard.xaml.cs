@@ -21,7 +21,7 @@ namespace SYNEDOR
             String query = "select DISTINCT TOP 52 (YEAR(Date_Time)),  DATEPART(wk,Date_Time) From Overview WHERE Type = 'Count' order by 1 desc, 2 desc";
            
             List<String> lWeeks = new List<String>();
-            List<Int32> lEmpty = new List<int>();
+            List<Int32> lValues = new List<int>();
 
             try
             {
@@ -33,7 +33,7 @@ namespace SYNEDOR
                     while (reader.Read())
                     {
                         lWeeks.Add(reader[0] + "." + reader[1]);
-                        lEmpty.Add(0);
+                        lValues.Add(0);
                     }
                 }
 
@@ -111,8 +111,8 @@ namespace SYNEDOR
 
                             for (Int32 j = 0; j < lWeeks.Count; j++)
                             {
-                                _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                                lEmpty[j] = 0;
+                                _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                                lValues[j] = 0;
                             }
 
                             tmp = reader[0].ToString();
@@ -122,7 +122,7 @@ namespace SYNEDOR
                         {
                             if (lWeeks[j] == reader[1] + "." + reader[2])
                             {
-                                lEmpty[j] = Int32.Parse(reader[3].ToString());
+                                lValues[j] = Int32.Parse(reader[3].ToString());
                             }
                         }
                     }
@@ -137,8 +137,8 @@ namespace SYNEDOR
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
                         {
-                            _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                            lEmpty[j] = 0;
+                            _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                            lValues[j] = 0;
                         }
                     }
 
@@ -213,8 +213,8 @@ namespace SYNEDOR
 
                             for (Int32 j = 0; j < lWeeks.Count; j++)
                             {
-                                _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                                lEmpty[j] = 0;
+                                _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                                lValues[j] = 0;
                             }
 
                             tmp = reader[0].ToString();
@@ -224,7 +224,7 @@ namespace SYNEDOR
                         {
                             if (lWeeks[j] == reader[1] + "." + reader[2])
                             {
-                                lEmpty[j] = Int32.Parse(reader[3].ToString());
+                                lValues[j] = Int32.Parse(reader[3].ToString());
                             }
                         }
                     }
@@ -239,8 +239,8 @@ namespace SYNEDOR
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
                         {
-                            _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                            lEmpty[j] = 0;
+                            _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                            lValues[j] = 0;
                         }
                     }
 
