@@ -15,7 +15,7 @@ namespace SYNEDOR
         {
             SqlConnection cnn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             cnn.Open();
-            String tmp;
+            String currentTable;
             String tmpTable = "";
             Int32 i = 0;
             String query = "select DISTINCT TOP 52 (YEAR(Date_Time)),  DATEPART(wk,Date_Time) From Overview WHERE Type = 'Count' order by 1 desc, 2 desc";
@@ -88,7 +88,7 @@ namespace SYNEDOR
 
                 using (SqlDataReader reader = cmd.ExecuteReader())
                 {
-                    tmp = "";
+                    currentTable = "";
 
                     while (reader.Read())
                     {
@@ -96,14 +96,14 @@ namespace SYNEDOR
 
                         if (i == 1)
                         {
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         tmpTable = reader[0].ToString();
 
-                        if (reader[0].ToString() != tmp)
+                        if (reader[0].ToString() != currentTable)
                         {
-                            _chart1.Series.Add(tmp);
+                            _chart1.Series.Add(currentTable);
                             _chart1.Series[_chart1.Series.Count - 1].Legend = "Legende";
                             _chart1.Series[_chart1.Series.Count - 1].Sort(PointSortOrder.Ascending);
                             _chart1.Series[_chart1.Series.Count - 1].ChartType = SeriesChartType.StepLine;
@@ -115,7 +115,7 @@ namespace SYNEDOR
                                 lValues[j] = 0;
                             }
 
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
@@ -190,7 +190,7 @@ namespace SYNEDOR
                 SqlCommand cmd2 = new SqlCommand(query, cnn);
                 using (SqlDataReader reader = cmd2.ExecuteReader())
                 {
-                    tmp = "";
+                    currentTable = "";
 
                     while (reader.Read())
                     {
@@ -198,14 +198,14 @@ namespace SYNEDOR
 
                         if (i == 1)
                         {
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         tmpTable = reader[0].ToString();
 
-                        if (reader[0].ToString() != tmp)
+                        if (reader[0].ToString() != currentTable)
                         {
-                            _chart2.Series.Add(tmp);
+                            _chart2.Series.Add(currentTable);
                             _chart2.Series[_chart2.Series.Count - 1].Legend = "Legende";
                             _chart2.Series[_chart2.Series.Count - 1].Sort(PointSortOrder.Ascending);
                             _chart2.Series[_chart2.Series.Count - 1].ChartType = SeriesChartType.StepLine;
@@ -217,7 +217,7 @@ namespace SYNEDOR
                                 lValues[j] = 0;
                             }
 
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
