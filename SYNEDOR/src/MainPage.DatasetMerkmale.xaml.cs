@@ -17,8 +17,8 @@ namespace SYNEDOR
         private void allocate_dataset_feature()
         {
             lb_dataset_features.IsEnabled = false;
-            var selected = lb_dataset_features.Items;
-            var toDelete = lb_dataset_features.SelectedItems;
+            var features = lb_dataset_features.Items;
+            var selectedFeatures = lb_dataset_features.SelectedItems;
             if (lb_dataset_attributes.SelectedIndex > -1)
             {
                 if (attribute_freitext(lb_dataset_attributes.SelectedValue.ToString(), la_dataset_table.Content.ToString()))
@@ -209,9 +209,9 @@ namespace SYNEDOR
                     connLibQuery.Close();
                     connLibQuery.Dispose();
                 }
-                if (selected.Count > 0)
+                if (features.Count > 0)
                 {
-                    if (toDelete.Count <= 30)
+                    if (selectedFeatures.Count <= 30)
                     {
                         var connLibQuery = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                         connLibQuery.Open();
@@ -220,7 +220,7 @@ namespace SYNEDOR
                         {
                             try
                             {
-                                foreach (var item in selected)
+                                foreach (var item in features)
                                 {
                                     if ((string)la_dataset_reference.Content != "")
                                     {
@@ -280,11 +280,11 @@ namespace SYNEDOR
                                         }
                                     }
                                 }
-                                foreach (string sele in toDelete)
+                                foreach (string selectedFeature in selectedFeatures)
                                 {
-                                    foreach (string item in selected)
+                                    foreach (string item in features)
                                     {
-                                        if (sele == item)
+                                        if (selectedFeature == item)
                                         {
                                             if ((string)la_dataset_reference.Content != "")
                                             {
@@ -365,7 +365,7 @@ namespace SYNEDOR
                     else
                     {
                         MessageBox.Show(Application.Current.MainWindow,
-                            "Sie haben derzeit " + toDelete.Count.ToString() + " Ausprägungen selektiert." + "\r" +
+                            "Sie haben derzeit " + selectedFeatures.Count.ToString() + " Ausprägungen selektiert." + "\r" +
                             "Sie können maximal 30 Ausprägungen zuordnen.", "Hinweis", MessageBoxButton.OK,
                             MessageBoxImage.Information);
                     }
