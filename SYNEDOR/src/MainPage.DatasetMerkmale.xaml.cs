@@ -25,7 +25,7 @@ namespace SYNEDOR
                 {
                     string request = "";
                     var connLibQuery = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                    string vtimef = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
+                    string featureId = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                     connLibQuery.Open();
 
                     if ((string)la_dataset_reference.Content == "")
@@ -35,7 +35,7 @@ namespace SYNEDOR
                             var v = la_dataset_dataset_Copy.Content.ToString();
                             while (v.Length > 0)
                             {
-                                vtimef = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
+                                featureId = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
                                 string id = v.Substring(0, v.IndexOf(":V:",StringComparison.Ordinal));
                                 //Merkmalswert löschen (Freitext)
                                 string attributeId = attribute_id(lb_dataset_attributes.SelectedValue.ToString(),
@@ -68,7 +68,7 @@ namespace SYNEDOR
                                 {
                                     CommandTimeout = Convert.ToInt32(_ctimeout)
                                 };
-                                command.Parameters.AddWithValue("@featureId", vtimef);
+                                command.Parameters.AddWithValue("@featureId", featureId);
                                 command.Parameters.AddWithValue("@attributeId", attributeId);
                                 command.Parameters.AddWithValue("@name", tb_dataset_featuretext.Text.Replace("'", "`"));
                                 command.ExecuteNonQuery();
@@ -107,11 +107,11 @@ namespace SYNEDOR
                                     {
                                         CommandTimeout = Convert.ToInt32(_ctimeout)
                                     };
-                                    mycommand.Parameters.AddWithValue("@featureId", vtimef);
+                                    mycommand.Parameters.AddWithValue("@featureId", featureId);
                                     mycommand.Parameters.AddWithValue("@reference", id);
                                     mycommand.ExecuteNonQuery();
                                     mycommand.Dispose();
-                                    Logging.Log_DB("Ausprägungszuordnung angelegt.", "INSERT", "FEATURES_DATASET MANY", "Feature: " + vtimef + " / Dataset: " + id, 0, request);
+                                    Logging.Log_DB("Ausprägungszuordnung angelegt.", "INSERT", "FEATURES_DATASET MANY", "Feature: " + featureId + " / Dataset: " + id, 0, request);
                                 }
                                 catch (Exception ex)
                                 {
@@ -148,7 +148,7 @@ namespace SYNEDOR
                             };
                             mycommand.Parameters.AddWithValue("@attributeId", attributeId);
                             mycommand.Parameters.AddWithValue("@reference", reference);
-                            mycommand.Parameters.AddWithValue("@featureId", vtimef);
+                            mycommand.Parameters.AddWithValue("@featureId", featureId);
                             mycommand.Parameters.AddWithValue("@name", tb_dataset_featuretext.Text.Replace("'", "`"));
                             mycommand.ExecuteNonQuery();
                             mycommand.Dispose();
@@ -192,11 +192,11 @@ namespace SYNEDOR
                             {
                                 CommandTimeout = Convert.ToInt32(_ctimeout)
                             };
-                            mycommand.Parameters.AddWithValue("@featureId", vtimef);
+                            mycommand.Parameters.AddWithValue("@featureId", featureId);
                             mycommand.Parameters.AddWithValue("@reference", reference);
                             mycommand.ExecuteNonQuery();
                             mycommand.Dispose();
-                            Logging.Log_DB("Ausprägungszuordnung angelegt.", "INSERT", "FEATURES_DATASET", "Feature: " + vtimef + " / Dataset: " + la_dataset_reference.Content.ToString().Substring(1,
+                            Logging.Log_DB("Ausprägungszuordnung angelegt.", "INSERT", "FEATURES_DATASET", "Feature: " + featureId + " / Dataset: " + la_dataset_reference.Content.ToString().Substring(1,
                                 la_dataset_reference.Content.ToString().Length - 2), 0, request);
                         }
                         catch (Exception ex)
