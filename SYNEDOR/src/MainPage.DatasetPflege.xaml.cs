@@ -53,11 +53,11 @@ namespace SYNEDOR
                         commandDelTempl.Dispose();
 
                         sql = "DELETE FROM Features WHERE Feature_Id IN (SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table)";
-                        var commandX = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
-                        commandX.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedItem));
-                        commandX.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
-                        commandX.ExecuteNonQuery();
-                        commandX.Dispose();
+                        var commandDelFeatures = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                        commandDelFeatures.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedItem));
+                        commandDelFeatures.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
+                        commandDelFeatures.ExecuteNonQuery();
+                        commandDelFeatures.Dispose();
 
                         sql = "DELETE FROM Attributes WHERE [Name]=@name and [Table_Name]=@table";
                         var command2 = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
