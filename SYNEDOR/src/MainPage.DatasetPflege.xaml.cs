@@ -459,11 +459,11 @@ namespace SYNEDOR
             gr_analyse_all.Visibility = Visibility.Hidden;
             Thread.Sleep(50);
 
-            string message = cb_analysis_tools.SelectedValue.ToString();
+            string tool = cb_analysis_tools.SelectedValue.ToString();
 
             Logging.Log_DB("Tool start: tool", "START", "TOOL", "", 0, "");
             
-            _libraryInfoZoomAxControl.Toolbox(message, la_analyse_table.Content.ToString());
+            _libraryInfoZoomAxControl.Toolbox(tool, la_analyse_table.Content.ToString());
 
             Logging.Log_DB("Tool end: tool", "END", "TOOL", "", 0, "");
 
