@@ -264,7 +264,6 @@ namespace SYNEDOR
                             while (sqlreader.Read())
                             {
                                 data.Id = sqlreader[0].ToString();
-                                data.Name = data.Name;
                                 data.Beschreibung = "";
                                 data.Aktiv = "";
                                 var dialogChange = new Category("FEC", Parent as Window, data, _ctimeout);
