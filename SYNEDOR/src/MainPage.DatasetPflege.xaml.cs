@@ -11,9 +11,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Application = System.Windows.Application;
-using Center = System.Windows.Controls.Dock;
 using Color = System.Windows.Media.Color;
-using DateTime = System.DateTime;
 using Visibility = System.Windows.Visibility;
 using System.Windows.Interop;
 
