@@ -15,13 +15,13 @@ namespace SYNEDOR
         {
             SqlConnection cnn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             cnn.Open();
-            String tmp;
+            String currentTable;
             String tmpTable = "";
             Int32 i = 0;
             String query = "select DISTINCT TOP 52 (YEAR(Date_Time)),  DATEPART(wk,Date_Time) From Overview WHERE Type = 'Count' order by 1 desc, 2 desc";
            
             List<String> lWeeks = new List<String>();
-            List<Int32> lEmpty = new List<int>();
+            List<Int32> lValues = new List<int>();
 
             try
             {
@@ -33,7 +33,7 @@ namespace SYNEDOR
                     while (reader.Read())
                     {
                         lWeeks.Add(reader[0] + "." + reader[1]);
-                        lEmpty.Add(0);
+                        lValues.Add(0);
                     }
                 }
 
@@ -88,7 +88,7 @@ namespace SYNEDOR
 
                 using (SqlDataReader reader = cmd.ExecuteReader())
                 {
-                    tmp = "";
+                    currentTable = "";
 
                     while (reader.Read())
                     {
@@ -96,14 +96,14 @@ namespace SYNEDOR
 
                         if (i == 1)
                         {
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         tmpTable = reader[0].ToString();
 
-                        if (reader[0].ToString() != tmp)
+                        if (reader[0].ToString() != currentTable)
                         {
-                            _chart1.Series.Add(tmp);
+                            _chart1.Series.Add(currentTable);
                             _chart1.Series[_chart1.Series.Count - 1].Legend = "Legende";
                             _chart1.Series[_chart1.Series.Count - 1].Sort(PointSortOrder.Ascending);
                             _chart1.Series[_chart1.Series.Count - 1].ChartType = SeriesChartType.StepLine;
@@ -111,18 +111,18 @@ namespace SYNEDOR
 
                             for (Int32 j = 0; j < lWeeks.Count; j++)
                             {
-                                _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                                lEmpty[j] = 0;
+                                _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                                lValues[j] = 0;
                             }
 
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
                         {
                             if (lWeeks[j] == reader[1] + "." + reader[2])
                             {
-                                lEmpty[j] = Int32.Parse(reader[3].ToString());
+                                lValues[j] = Int32.Parse(reader[3].ToString());
                             }
                         }
                     }
@@ -137,8 +137,8 @@ namespace SYNEDOR
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
                         {
-                            _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                            lEmpty[j] = 0;
+                            _chart1.Series[_chart1.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                            lValues[j] = 0;
                         }
                     }
 
@@ -190,7 +190,7 @@ namespace SYNEDOR
                 SqlCommand cmd2 = new SqlCommand(query, cnn);
                 using (SqlDataReader reader = cmd2.ExecuteReader())
                 {
-                    tmp = "";
+                    currentTable = "";
 
                     while (reader.Read())
                     {
@@ -198,14 +198,14 @@ namespace SYNEDOR
 
                         if (i == 1)
                         {
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         tmpTable = reader[0].ToString();
 
-                        if (reader[0].ToString() != tmp)
+                        if (reader[0].ToString() != currentTable)
                         {
-                            _chart2.Series.Add(tmp);
+                            _chart2.Series.Add(currentTable);
                             _chart2.Series[_chart2.Series.Count - 1].Legend = "Legende";
                             _chart2.Series[_chart2.Series.Count - 1].Sort(PointSortOrder.Ascending);
                             _chart2.Series[_chart2.Series.Count - 1].ChartType = SeriesChartType.StepLine;
@@ -213,18 +213,18 @@ namespace SYNEDOR
 
                             for (Int32 j = 0; j < lWeeks.Count; j++)
                             {
-                                _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                                lEmpty[j] = 0;
+                                _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                                lValues[j] = 0;
                             }
 
-                            tmp = reader[0].ToString();
+                            currentTable = reader[0].ToString();
                         }
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
                         {
                             if (lWeeks[j] == reader[1] + "." + reader[2])
                             {
-                                lEmpty[j] = Int32.Parse(reader[3].ToString());
+                                lValues[j] = Int32.Parse(reader[3].ToString());
                             }
                         }
                     }
@@ -239,8 +239,8 @@ namespace SYNEDOR
 
                         for (Int32 j = 0; j < lWeeks.Count; j++)
                         {
-                            _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lEmpty[j]);
-                            lEmpty[j] = 0;
+                            _chart2.Series[_chart2.Series.Count - 1].Points.AddXY(lWeeks[j], lValues[j]);
+                            lValues[j] = 0;
                         }
                     }
 
@@ -301,7 +301,7 @@ namespace SYNEDOR
             gr_tables_Chart_Pattern.Visibility = Visibility.Visible;
             _chart1 = new Chart();
             _chart1.ChartAreas.Add("Default");
-            Series charts = new Series
+            Series series = new Series
             {
                 Name = "Series1", Color = Color.Black,
                 IsVisibleInLegend = false, IsXValueIndexed = false,
@@ -309,7 +309,7 @@ namespace SYNEDOR
                 
             };
 
-            _chart1.Series.Add(charts);
+            _chart1.Series.Add(series);
             
             _chart1.ChartAreas[0].AxisX.MajorGrid.Enabled = false;
             _chart1.ChartAreas[0].AxisX.MinorGrid.Enabled = false;
@@ -337,7 +337,7 @@ namespace SYNEDOR
                     {
                         cnt++;
                        
-                        charts.Points.AddY(reader[1]);
+                        series.Points.AddY(reader[1]);
                         _chart1.Visible = true;
                         la_Tabellen_Statistik_Pattern.Visibility = Visibility.Visible;
                         max = (Int32)reader[1];
@@ -368,7 +368,7 @@ namespace SYNEDOR
             gr_tables_Chart_Pattern_Group.Visibility = Visibility.Visible;
             _chart2 = new Chart();
             _chart2.ChartAreas.Add("Default");
-            charts = new Series
+            series = new Series
             {
                 Name = "Series1",
                 Color = Color.Black,
@@ -382,7 +382,7 @@ namespace SYNEDOR
             _chart2.ChartAreas[0].AxisX.LabelStyle.Font = new Font("Arial", 8);
             _chart2.ChartAreas[0].AxisY.LabelStyle.Font = new Font("Arial", 8);
 
-            _chart2.Series.Add(charts);
+            _chart2.Series.Add(series);
 
             _chart2.ChartAreas[0].AxisX.MajorGrid.Enabled = false;
             _chart2.ChartAreas[0].AxisX.MinorGrid.Enabled = false;
@@ -407,7 +407,7 @@ namespace SYNEDOR
                     while (reader.Read())
                     {
                         cnt++;
-                        charts.Points.AddY(reader[1]);
+                        series.Points.AddY(reader[1]);
                         _chart2.Visible = true;
                         la_Tabellen_Statistik_Pattern_Group.Visibility = Visibility.Visible;
                         max = (Int32)reader[1];

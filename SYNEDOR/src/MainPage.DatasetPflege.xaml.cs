@@ -11,9 +11,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Application = System.Windows.Application;
-using Center = System.Windows.Controls.Dock;
 using Color = System.Windows.Media.Color;
-using DateTime = System.DateTime;
 using Visibility = System.Windows.Visibility;
 using System.Windows.Interop;
 
@@ -53,11 +51,11 @@ namespace SYNEDOR
                         commandDelTempl.Dispose();
 
                         sql = "DELETE FROM Features WHERE Feature_Id IN (SELECT distinct [Features].[Feature_Id] FROM [Attributes] RIGHT JOIN [Features] ON [Attributes].[Attribute_Id] = [Features].[Attribute_Id] WHERE [Attributes].[Name]=@name and [Attributes].[Table_Name]=@table)";
-                        var commandX = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
-                        commandX.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedItem));
-                        commandX.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
-                        commandX.ExecuteNonQuery();
-                        commandX.Dispose();
+                        var commandDelFeatures = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
+                        commandDelFeatures.Parameters.AddWithValue("@name", Convert.ToString(lb_dataset_attributes.SelectedItem));
+                        commandDelFeatures.Parameters.AddWithValue("@table", Convert.ToString(la_dataset_table.Content));
+                        commandDelFeatures.ExecuteNonQuery();
+                        commandDelFeatures.Dispose();
 
                         sql = "DELETE FROM Attributes WHERE [Name]=@name and [Table_Name]=@table";
                         var command2 = new SqlCommand(sql, con, transaction) { CommandTimeout = Convert.ToInt32(_ctimeout) };
@@ -264,7 +262,6 @@ namespace SYNEDOR
                             while (sqlreader.Read())
                             {
                                 data.Id = sqlreader[0].ToString();
-                                data.Name = data.Name;
                                 data.Beschreibung = "";
                                 data.Aktiv = "";
                                 var dialogChange = new Category("FEC", Parent as Window, data, _ctimeout);
@@ -459,11 +456,11 @@ namespace SYNEDOR
             gr_analyse_all.Visibility = Visibility.Hidden;
             Thread.Sleep(50);
 
-            string message = cb_analysis_tools.SelectedValue.ToString();
+            string tool = cb_analysis_tools.SelectedValue.ToString();
 
             Logging.Log_DB("Tool start: tool", "START", "TOOL", "", 0, "");
             
-            _libraryInfoZoomAxControl.Toolbox(message, la_analyse_table.Content.ToString());
+            _libraryInfoZoomAxControl.Toolbox(tool, la_analyse_table.Content.ToString());
 
             Logging.Log_DB("Tool end: tool", "END", "TOOL", "", 0, "");
 
