@@ -405,10 +405,10 @@ namespace SYNEDOR
                     this.cb_konfiguration_profil.SelectedIndex = 0;
                 }
             }
-            catch (Exception key_pfad)
+            catch (Exception ex)
             {
-                Logging.Log("Registrykey cannot be created. " + key_pfad.ToString());
-                MessageBox.Show(Application.Current.MainWindow, "Registrierungspfad konnte nicht erstellt werden. Eventuell verfügen Sie nicht über die benötigten Administrationsrechte. " + key_pfad.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                Logging.Log("Registrykey cannot be created. " + ex.ToString());
+                MessageBox.Show(Application.Current.MainWindow, "Registrierungspfad konnte nicht erstellt werden. Eventuell verfügen Sie nicht über die benötigten Administrationsrechte. " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
