@@ -123,8 +123,8 @@ namespace SYNEDOR
                 if (definition.Id == "1")
                 {
                     string sUpdate;
-                    SqlConnection identificationDb1 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                    identificationDb1.Open();
+                    SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                    conn.Open();
 
                     var lTid = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
 
@@ -165,7 +165,7 @@ namespace SYNEDOR
 
                     try
                     {
-                        SqlCommand assignSql1 = new SqlCommand(sUpdate, identificationDb1) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                        SqlCommand assignSql1 = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                         assignSql1.Parameters.Add("@Data", SqlDbType.Image, lData.Length).Value = lData;
                         assignSql1.Parameters.Add("@Name", SqlDbType.NVarChar).Value = this.tb_dataset_file.Text;
                         assignSql1.Parameters.AddWithValue("@Tid", lTid);
@@ -199,8 +199,8 @@ namespace SYNEDOR
                         MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
 
-                    identificationDb1.Close();
-                    identificationDb1.Dispose();
+                    conn.Close();
+                    conn.Dispose();
                 }
             }
             else
@@ -433,13 +433,13 @@ namespace SYNEDOR
             {
                 var rank = 0;
 
-                SqlConnection identificationDb10 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                 var sUpdate = "SET LANGUAGE German;" + "UPDATE [Rules] SET [Order] = NULL WHERE [Table_Name]=@Table";
 
-                identificationDb10.Open();
+                conn.Open();
                 try
                 {
-                    SqlCommand assignSql10 = new SqlCommand(sUpdate, identificationDb10) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                    SqlCommand assignSql10 = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                     assignSql10.Parameters.AddWithValue("@Table", table ?? string.Empty);
                     assignSql10.ExecuteNonQuery();
                     assignSql10.Dispose();
@@ -452,7 +452,7 @@ namespace SYNEDOR
                 try
                 {
                     sUpdate = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = '' AND [Table_Name]=@Table";
-                    SqlCommand command = new SqlCommand(sUpdate, identificationDb10) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                    SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                     command.Parameters.AddWithValue("@Table", table ?? string.Empty);
                     using (SqlDataReader sqlReader = command.ExecuteReader())
                     {
@@ -462,8 +462,8 @@ namespace SYNEDOR
                         }
                     }
 
-                    identificationDb10.Close();
-                    identificationDb10.Dispose();
+                    conn.Close();
+                    conn.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -476,13 +476,13 @@ namespace SYNEDOR
 
         private static void set_order_rule(string Rule_Id, int order)
         {
-            SqlConnection identificationDb11 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var sUpdate1 = "SET LANGUAGE German;" + "UPDATE [Rules] SET [Order] = " + order + " WHERE [Rule_Id]=@RuleId";
 
-            identificationDb11.Open();
+            conn.Open();
             try
             {
-                SqlCommand assignSql11 = new SqlCommand(sUpdate1, identificationDb11) { CommandTimeout = 0 };
+                SqlCommand assignSql11 = new SqlCommand(sUpdate1, conn) { CommandTimeout = 0 };
                 assignSql11.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
                 assignSql11.ExecuteNonQuery();
                 assignSql11.Dispose();
@@ -492,7 +492,7 @@ namespace SYNEDOR
                 Logging.Log("ERROR: Can not open connection: " + ex + " : " + sUpdate1);
             }
 
-            identificationDb11.Close();
+            conn.Close();
         }
 
         private static int find_parent_rule(string Rule_Id, int order)
@@ -501,13 +501,13 @@ namespace SYNEDOR
 
             order++;
 
-            SqlConnection identificationDb1 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var sUpdate = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = @RuleId";
 
-            identificationDb1.Open();
+            conn.Open();
             try
             {
-                SqlCommand command = new SqlCommand(sUpdate, identificationDb1) { CommandTimeout = 0 };
+                SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = 0 };
                 command.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
                 using (SqlDataReader sqlReader = command.ExecuteReader())
                 {
@@ -523,7 +523,7 @@ namespace SYNEDOR
                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            identificationDb1.Close();
+            conn.Close();
             return order;
         }
 
@@ -584,11 +584,11 @@ namespace SYNEDOR
                         {
                             if (MessageBox.Show(Application.Current.MainWindow, "Sie möchten " + sExValue.GetUpperBound(0) + " neue Ausnahme(n) zur Regeln " + sExInfo[0] + " hinzufügen.\r\r" + sExText + "\rSoll(en) die Ausnahme(n) angelegt werden?", "Hinweis", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                             {
-                                SqlConnection identificationDb2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                                SqlConnection identificationDb = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                SqlConnection conn2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-                                identificationDb2.Open();
-                                identificationDb.Open();
+                                conn.Open();
+                                conn2.Open();
                                 var fehler = false;
                                 for (int i = 0; i < sExValue.GetUpperBound(0); i++)
                                 {
@@ -596,7 +596,7 @@ namespace SYNEDOR
                                     try
                                     {
                                         var lNow = DateTime.Today.ToShortDateString() + @" " + DateTime.Now.ToShortTimeString();
-                                        SqlCommand command = new SqlCommand(sUpdate, identificationDb2) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                        SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                         command.Parameters.AddWithValue("@RuleId", sExInfo[0]);
                                         command.Parameters.AddWithValue("@Value", exData[i, 0]);
                                         command.Parameters.AddWithValue("@Columns", exData[i, 1]);
@@ -608,7 +608,7 @@ namespace SYNEDOR
                                                 var sUpdate1 = "set language German;" + "UPDATE [Rules_Exceptions] SET [Exact] = 'true', [Comment] = '', [Update_Date] = @Now, [Update_User] = @User, [Valid_From] = null, [Valid_To] = null WHERE [Rule_Id] = @RuleId AND [Columns] = @Columns AND [Value] = @Value";
                                                 try
                                                 {
-                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, identificationDb) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, conn2) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                                     myCommand.Parameters.AddWithValue("@Now", lNow);
                                                     myCommand.Parameters.AddWithValue("@User", System.Environment.UserName);
                                                     myCommand.Parameters.AddWithValue("@RuleId", sExInfo[0]);
@@ -631,7 +631,7 @@ namespace SYNEDOR
                                                 var sUpdate1 = "set language German;" + "INSERT INTO [Rules_Exceptions] ([Rule_Id],[Columns],[Value],[Exact],[Comment],[Create_Date],[Create_User],[Valid_From],[Valid_To],[Update_Date],[Update_User]) " + "VALUES(@RuleId,@Columns,@Value,'true','',@Now,@User,null,null,@Now,@User)";
                                                 try
                                                 {
-                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, identificationDb) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, conn2) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                                     myCommand.Parameters.AddWithValue("@RuleId", sExInfo[0]);
                                                     myCommand.Parameters.AddWithValue("@Columns", exData[i, 1]);
                                                     myCommand.Parameters.AddWithValue("@Value", exData[i, 0]);
@@ -665,8 +665,8 @@ namespace SYNEDOR
                                 {
                                     MessageBox.Show("Die Ausnahme(n) wurde(n) erstellt.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
                                 }
-                                identificationDb.Close();
-                                identificationDb2.Close();
+                                conn2.Close();
+                                conn.Close();
                             }
                         }
                     }
