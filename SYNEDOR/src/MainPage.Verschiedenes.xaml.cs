@@ -165,20 +165,20 @@ namespace SYNEDOR
 
                     try
                     {
-                        SqlCommand assignSql1 = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
-                        assignSql1.Parameters.Add("@Data", SqlDbType.Image, lData.Length).Value = lData;
-                        assignSql1.Parameters.Add("@Name", SqlDbType.NVarChar).Value = this.tb_dataset_file.Text;
-                        assignSql1.Parameters.AddWithValue("@Tid", lTid);
-                        assignSql1.Parameters.AddWithValue("@Table", lTable);
-                        assignSql1.Parameters.AddWithValue("@Now", lNow);
-                        assignSql1.Parameters.AddWithValue("@User", System.Environment.UserName);
-                        assignSql1.Parameters.AddWithValue("@Filename", lFi.Name);
-                        assignSql1.Parameters.AddWithValue("@FilenameLong", lFi.FullName);
-                        assignSql1.Parameters.AddWithValue("@AttributeId", lAttributeId);
-                        assignSql1.Parameters.AddWithValue("@Reference", lReference);
-                        assignSql1.Parameters.AddWithValue("@TemplateId", lTemplateId ?? string.Empty);
-                        assignSql1.ExecuteNonQuery();
-                        assignSql1.Dispose();
+                        SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                        command.Parameters.Add("@Data", SqlDbType.Image, lData.Length).Value = lData;
+                        command.Parameters.Add("@Name", SqlDbType.NVarChar).Value = this.tb_dataset_file.Text;
+                        command.Parameters.AddWithValue("@Tid", lTid);
+                        command.Parameters.AddWithValue("@Table", lTable);
+                        command.Parameters.AddWithValue("@Now", lNow);
+                        command.Parameters.AddWithValue("@User", System.Environment.UserName);
+                        command.Parameters.AddWithValue("@Filename", lFi.Name);
+                        command.Parameters.AddWithValue("@FilenameLong", lFi.FullName);
+                        command.Parameters.AddWithValue("@AttributeId", lAttributeId);
+                        command.Parameters.AddWithValue("@Reference", lReference);
+                        command.Parameters.AddWithValue("@TemplateId", lTemplateId ?? string.Empty);
+                        command.ExecuteNonQuery();
+                        command.Dispose();
                         if (this.tb_dataset_file_id.Text == "")
                         {
                             Logging.Log_DB("Feature-Datei importiert.", "INSERT", "FEATURE", "", 0, sUpdate);
@@ -439,10 +439,10 @@ namespace SYNEDOR
                 conn.Open();
                 try
                 {
-                    SqlCommand assignSql10 = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
-                    assignSql10.Parameters.AddWithValue("@Table", table ?? string.Empty);
-                    assignSql10.ExecuteNonQuery();
-                    assignSql10.Dispose();
+                    SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                    command.Parameters.AddWithValue("@Table", table ?? string.Empty);
+                    command.ExecuteNonQuery();
+                    command.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -482,10 +482,10 @@ namespace SYNEDOR
             conn.Open();
             try
             {
-                SqlCommand assignSql11 = new SqlCommand(sUpdate1, conn) { CommandTimeout = 0 };
-                assignSql11.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
-                assignSql11.ExecuteNonQuery();
-                assignSql11.Dispose();
+                SqlCommand command = new SqlCommand(sUpdate1, conn) { CommandTimeout = 0 };
+                command.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
+                command.ExecuteNonQuery();
+                command.Dispose();
             }
             catch (Exception ex)
             {
