@@ -502,12 +502,12 @@ namespace SYNEDOR
             order++;
 
             SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            var sUpdate = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = @RuleId";
+            var sSelect = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = @RuleId";
 
             conn.Open();
             try
             {
-                SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = 0 };
+                SqlCommand command = new SqlCommand(sSelect, conn) { CommandTimeout = 0 };
                 command.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
                 using (SqlDataReader sqlReader = command.ExecuteReader())
                 {
@@ -519,7 +519,7 @@ namespace SYNEDOR
             }
             catch (Exception ex)
             {
-                Logging.Log("ERROR: Can not open connection: " + ex + " : " + sUpdate);
+                Logging.Log("ERROR: Can not open connection: " + ex + " : " + sSelect);
                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
@@ -592,11 +592,11 @@ namespace SYNEDOR
                                 var fehler = false;
                                 for (int i = 0; i < sExValue.GetUpperBound(0); i++)
                                 {
-                                    var sUpdate = "SELECT Rule_Id from Rules_Exceptions WHERE Rule_Id = @RuleId and Value=@Value and Columns=@Columns";
+                                    var sSelect = "SELECT Rule_Id from Rules_Exceptions WHERE Rule_Id = @RuleId and Value=@Value and Columns=@Columns";
                                     try
                                     {
                                         var lNow = DateTime.Today.ToShortDateString() + @" " + DateTime.Now.ToShortTimeString();
-                                        SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                        SqlCommand command = new SqlCommand(sSelect, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                         command.Parameters.AddWithValue("@RuleId", sExInfo[0]);
                                         command.Parameters.AddWithValue("@Value", exData[i, 0]);
                                         command.Parameters.AddWithValue("@Columns", exData[i, 1]);
@@ -652,7 +652,7 @@ namespace SYNEDOR
                                     }
                                     catch (Exception ex)
                                     {
-                                        Logging.Log("Fehler beim Laden von Daten: " + ex + " : " + sUpdate);
+                                        Logging.Log("Fehler beim Laden von Daten: " + ex + " : " + sSelect);
                                         fehler = true;
                                     }
                                 }
