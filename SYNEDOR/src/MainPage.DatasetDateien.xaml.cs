@@ -75,7 +75,7 @@ namespace SYNEDOR
 
                             while (liste_dataset_dataset.Length > 0)
                             {
-                                string currenoteFeatureFileId = "";
+                                string featureFileId = "";
                                 // neue Id erst, wenn die Uhr weitergelaufen ist (sonst gleiche Id für mehrere Referenzen)
                                 var letzteId = strGuid;
                                 do { strGuid = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff"); } while (strGuid == letzteId);
@@ -104,7 +104,7 @@ namespace SYNEDOR
                                     using (SqlDataReader reader = loadthcommand.ExecuteReader())
                                     {
                                         while (reader.Read())
-                                        { currenoteFeatureFileId = reader[0].ToString(); }
+                                        { featureFileId = reader[0].ToString(); }
                                     }
                                 }
                                 catch (Exception exception)
@@ -121,7 +121,7 @@ namespace SYNEDOR
                                 try
                                 {
                                     SqlCommand deleteCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                                    deleteCommand.Parameters.AddWithValue("@FileId", currenoteFeatureFileId);
+                                    deleteCommand.Parameters.AddWithValue("@FileId", featureFileId);
 
                                     deleteCommand.ExecuteNonQuery();
                                     deleteCommand.Dispose();
