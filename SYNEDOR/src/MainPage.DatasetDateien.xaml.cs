@@ -96,12 +96,12 @@ namespace SYNEDOR
 
                                 try
                                 {
-                                    SqlCommand loadthcommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                                    loadthcommand.Parameters.AddWithValue("@AttributeName", lb_dataset_attributes.SelectedItem?.ToString() ?? "");
-                                    loadthcommand.Parameters.AddWithValue("@TableName", la_dataset_table.Content?.ToString() ?? "");
-                                    loadthcommand.Parameters.AddWithValue("@Reference", reference);
+                                    SqlCommand selectCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                                    selectCommand.Parameters.AddWithValue("@AttributeName", lb_dataset_attributes.SelectedItem?.ToString() ?? "");
+                                    selectCommand.Parameters.AddWithValue("@TableName", la_dataset_table.Content?.ToString() ?? "");
+                                    selectCommand.Parameters.AddWithValue("@Reference", reference);
 
-                                    using (SqlDataReader reader = loadthcommand.ExecuteReader())
+                                    using (SqlDataReader reader = selectCommand.ExecuteReader())
                                     {
                                         while (reader.Read())
                                         { featureFileId = reader[0].ToString(); }
