@@ -451,16 +451,16 @@ namespace SYNEDOR
         private void bu_analyse_export_iz_Opened(object sender, RoutedEventArgs e)
         {
             lb_analyse_export_iz.Items.Clear();
-            var conn3 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            var query3 = "SELECT [Name] FROM Templates WHERE (Type='True' or [Create_User]=@createUser) and [Table_Name]=@tableName and [Owner] !='0' and [Owner] != '1' and [Owner] != '2'";
+            var conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            var query = "SELECT [Name] FROM Templates WHERE (Type='True' or [Create_User]=@createUser) and [Table_Name]=@tableName and [Owner] !='0' and [Owner] != '1' and [Owner] != '2'";
             try
             {
-                conn3.Open();
-                SqlCommand command3 = new SqlCommand(query3, conn3);
-                command3.CommandTimeout = Convert.ToInt32(_ctimeout);
-                command3.Parameters.AddWithValue("@createUser", Environment.UserName);
-                command3.Parameters.AddWithValue("@tableName", Convert.ToString(la_analyse_table.Content));
-                using (var sqlDataReader = command3.ExecuteReader())
+                conn.Open();
+                SqlCommand command = new SqlCommand(query, conn);
+                command.CommandTimeout = Convert.ToInt32(_ctimeout);
+                command.Parameters.AddWithValue("@createUser", Environment.UserName);
+                command.Parameters.AddWithValue("@tableName", Convert.ToString(la_analyse_table.Content));
+                using (var sqlDataReader = command.ExecuteReader())
                 {
                     while (sqlDataReader.Read())
                     {
@@ -470,10 +470,10 @@ namespace SYNEDOR
             }
             catch (Exception ex)
             {
-                Logging.Log_DB("Can not open connection: " + ex, "SELECT", "TEMPLATE", "ERROR", 1, query3);
+                Logging.Log_DB("Can not open connection: " + ex, "SELECT", "TEMPLATE", "ERROR", 1, query);
             }
-            conn3.Close();
-            conn3.Dispose();
+            conn.Close();
+            conn.Dispose();
 
             lb_analyse_export_iz.Items.Add("Verwalten...");
         }
