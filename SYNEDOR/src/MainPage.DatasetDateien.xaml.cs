@@ -319,12 +319,12 @@ namespace SYNEDOR
                                  "WHERE [Template_Id] =@FileId";
                 try
                 {
-                    SqlCommand insertCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                    insertCommand.Parameters.AddWithValue("@User", Environment.UserName);
-                    insertCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
+                    SqlCommand updateCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                    updateCommand.Parameters.AddWithValue("@User", Environment.UserName);
+                    updateCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
 
-                    insertCommand.ExecuteNonQuery();
-                    insertCommand.Dispose();
+                    updateCommand.ExecuteNonQuery();
+                    updateCommand.Dispose();
                 }
                 catch (Exception exception)
                 {
@@ -354,12 +354,12 @@ namespace SYNEDOR
                                  "WHERE [Template_Id] =@FileId";
                 try
                 {
-                    SqlCommand insertCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                    insertCommand.Parameters.AddWithValue("@User", Environment.UserName);
-                    insertCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
+                    SqlCommand updateCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                    updateCommand.Parameters.AddWithValue("@User", Environment.UserName);
+                    updateCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
 
-                    insertCommand.ExecuteNonQuery();
-                    insertCommand.Dispose();
+                    updateCommand.ExecuteNonQuery();
+                    updateCommand.Dispose();
 
                     im_dataset_file_show.Visibility = Visibility.Hidden;
                 }
@@ -392,12 +392,12 @@ namespace SYNEDOR
                                  "WHERE [Template_Id] =@FileId";
                 try
                 {
-                    SqlCommand insertCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                    insertCommand.Parameters.AddWithValue("@User", Environment.UserName);
-                    insertCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
+                    SqlCommand updateCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                    updateCommand.Parameters.AddWithValue("@User", Environment.UserName);
+                    updateCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
 
-                    insertCommand.ExecuteNonQuery();
-                    insertCommand.Dispose();
+                    updateCommand.ExecuteNonQuery();
+                    updateCommand.Dispose();
 
                     // Datei aus der Datenbank holen und als Bild anzeigen
                     show_image(tb_dataset_file_id.Text);
