@@ -75,7 +75,7 @@ namespace SYNEDOR
 
                             while (liste_dataset_dataset.Length > 0)
                             {
-                                string currenoteFeatureFileId = "";
+                                string featureFileId = "";
                                 // neue Id erst, wenn die Uhr weitergelaufen ist (sonst gleiche Id für mehrere Referenzen)
                                 var letzteId = strGuid;
                                 do { strGuid = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff"); } while (strGuid == letzteId);
@@ -96,15 +96,15 @@ namespace SYNEDOR
 
                                 try
                                 {
-                                    SqlCommand loadthcommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                                    loadthcommand.Parameters.AddWithValue("@AttributeName", lb_dataset_attributes.SelectedItem?.ToString() ?? "");
-                                    loadthcommand.Parameters.AddWithValue("@TableName", la_dataset_table.Content?.ToString() ?? "");
-                                    loadthcommand.Parameters.AddWithValue("@Reference", reference);
+                                    SqlCommand selectCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                                    selectCommand.Parameters.AddWithValue("@AttributeName", lb_dataset_attributes.SelectedItem?.ToString() ?? "");
+                                    selectCommand.Parameters.AddWithValue("@TableName", la_dataset_table.Content?.ToString() ?? "");
+                                    selectCommand.Parameters.AddWithValue("@Reference", reference);
 
-                                    using (SqlDataReader reader = loadthcommand.ExecuteReader())
+                                    using (SqlDataReader reader = selectCommand.ExecuteReader())
                                     {
                                         while (reader.Read())
-                                        { currenoteFeatureFileId = reader[0].ToString(); }
+                                        { featureFileId = reader[0].ToString(); }
                                     }
                                 }
                                 catch (Exception exception)
@@ -121,7 +121,7 @@ namespace SYNEDOR
                                 try
                                 {
                                     SqlCommand deleteCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                                    deleteCommand.Parameters.AddWithValue("@FileId", currenoteFeatureFileId);
+                                    deleteCommand.Parameters.AddWithValue("@FileId", featureFileId);
 
                                     deleteCommand.ExecuteNonQuery();
                                     deleteCommand.Dispose();
@@ -319,12 +319,12 @@ namespace SYNEDOR
                                  "WHERE [Template_Id] =@FileId";
                 try
                 {
-                    SqlCommand insertCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                    insertCommand.Parameters.AddWithValue("@User", Environment.UserName);
-                    insertCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
+                    SqlCommand updateCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                    updateCommand.Parameters.AddWithValue("@User", Environment.UserName);
+                    updateCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
 
-                    insertCommand.ExecuteNonQuery();
-                    insertCommand.Dispose();
+                    updateCommand.ExecuteNonQuery();
+                    updateCommand.Dispose();
                 }
                 catch (Exception exception)
                 {
@@ -354,12 +354,12 @@ namespace SYNEDOR
                                  "WHERE [Template_Id] =@FileId";
                 try
                 {
-                    SqlCommand insertCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                    insertCommand.Parameters.AddWithValue("@User", Environment.UserName);
-                    insertCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
+                    SqlCommand updateCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                    updateCommand.Parameters.AddWithValue("@User", Environment.UserName);
+                    updateCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
 
-                    insertCommand.ExecuteNonQuery();
-                    insertCommand.Dispose();
+                    updateCommand.ExecuteNonQuery();
+                    updateCommand.Dispose();
 
                     im_dataset_file_show.Visibility = Visibility.Hidden;
                 }
@@ -392,12 +392,12 @@ namespace SYNEDOR
                                  "WHERE [Template_Id] =@FileId";
                 try
                 {
-                    SqlCommand insertCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                    insertCommand.Parameters.AddWithValue("@User", Environment.UserName);
-                    insertCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
+                    SqlCommand updateCommand = new SqlCommand(commandsql, sqlConnection1) {CommandTimeout = Convert.ToInt32(_ctimeout)};
+                    updateCommand.Parameters.AddWithValue("@User", Environment.UserName);
+                    updateCommand.Parameters.AddWithValue("@FileId", tb_dataset_file_id.Text);
 
-                    insertCommand.ExecuteNonQuery();
-                    insertCommand.Dispose();
+                    updateCommand.ExecuteNonQuery();
+                    updateCommand.Dispose();
 
                     // Datei aus der Datenbank holen und als Bild anzeigen
                     show_image(tb_dataset_file_id.Text);

@@ -123,8 +123,8 @@ namespace SYNEDOR
                 if (definition.Id == "1")
                 {
                     string sUpdate;
-                    SqlConnection identificationDb1 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                    identificationDb1.Open();
+                    SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                    conn.Open();
 
                     var lTid = DateTime.UtcNow.ToString("yyyyMMddHHmmssffff");
 
@@ -165,20 +165,20 @@ namespace SYNEDOR
 
                     try
                     {
-                        SqlCommand assignSql1 = new SqlCommand(sUpdate, identificationDb1) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
-                        assignSql1.Parameters.Add("@Data", SqlDbType.Image, lData.Length).Value = lData;
-                        assignSql1.Parameters.Add("@Name", SqlDbType.NVarChar).Value = this.tb_dataset_file.Text;
-                        assignSql1.Parameters.AddWithValue("@Tid", lTid);
-                        assignSql1.Parameters.AddWithValue("@Table", lTable);
-                        assignSql1.Parameters.AddWithValue("@Now", lNow);
-                        assignSql1.Parameters.AddWithValue("@User", System.Environment.UserName);
-                        assignSql1.Parameters.AddWithValue("@Filename", lFi.Name);
-                        assignSql1.Parameters.AddWithValue("@FilenameLong", lFi.FullName);
-                        assignSql1.Parameters.AddWithValue("@AttributeId", lAttributeId);
-                        assignSql1.Parameters.AddWithValue("@Reference", lReference);
-                        assignSql1.Parameters.AddWithValue("@TemplateId", lTemplateId ?? string.Empty);
-                        assignSql1.ExecuteNonQuery();
-                        assignSql1.Dispose();
+                        SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                        command.Parameters.Add("@Data", SqlDbType.Image, lData.Length).Value = lData;
+                        command.Parameters.Add("@Name", SqlDbType.NVarChar).Value = this.tb_dataset_file.Text;
+                        command.Parameters.AddWithValue("@Tid", lTid);
+                        command.Parameters.AddWithValue("@Table", lTable);
+                        command.Parameters.AddWithValue("@Now", lNow);
+                        command.Parameters.AddWithValue("@User", System.Environment.UserName);
+                        command.Parameters.AddWithValue("@Filename", lFi.Name);
+                        command.Parameters.AddWithValue("@FilenameLong", lFi.FullName);
+                        command.Parameters.AddWithValue("@AttributeId", lAttributeId);
+                        command.Parameters.AddWithValue("@Reference", lReference);
+                        command.Parameters.AddWithValue("@TemplateId", lTemplateId ?? string.Empty);
+                        command.ExecuteNonQuery();
+                        command.Dispose();
                         if (this.tb_dataset_file_id.Text == "")
                         {
                             Logging.Log_DB("Feature-Datei importiert.", "INSERT", "FEATURE", "", 0, sUpdate);
@@ -199,8 +199,8 @@ namespace SYNEDOR
                         MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
 
-                    identificationDb1.Close();
-                    identificationDb1.Dispose();
+                    conn.Close();
+                    conn.Dispose();
                 }
             }
             else
@@ -405,10 +405,10 @@ namespace SYNEDOR
                     this.cb_konfiguration_profil.SelectedIndex = 0;
                 }
             }
-            catch (Exception key_pfad)
+            catch (Exception ex)
             {
-                Logging.Log("Registrykey cannot be created. " + key_pfad.ToString());
-                MessageBox.Show(Application.Current.MainWindow, "Registrierungspfad konnte nicht erstellt werden. Eventuell verfügen Sie nicht über die benötigten Administrationsrechte. " + key_pfad.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                Logging.Log("Registrykey cannot be created. " + ex.ToString());
+                MessageBox.Show(Application.Current.MainWindow, "Registrierungspfad konnte nicht erstellt werden. Eventuell verfügen Sie nicht über die benötigten Administrationsrechte. " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -433,16 +433,16 @@ namespace SYNEDOR
             {
                 var rank = 0;
 
-                SqlConnection identificationDb10 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                 var sUpdate = "SET LANGUAGE German;" + "UPDATE [Rules] SET [Order] = NULL WHERE [Table_Name]=@Table";
 
-                identificationDb10.Open();
+                conn.Open();
                 try
                 {
-                    SqlCommand assignSql10 = new SqlCommand(sUpdate, identificationDb10) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
-                    assignSql10.Parameters.AddWithValue("@Table", table ?? string.Empty);
-                    assignSql10.ExecuteNonQuery();
-                    assignSql10.Dispose();
+                    SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                    command.Parameters.AddWithValue("@Table", table ?? string.Empty);
+                    command.ExecuteNonQuery();
+                    command.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -452,7 +452,7 @@ namespace SYNEDOR
                 try
                 {
                     sUpdate = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = '' AND [Table_Name]=@Table";
-                    SqlCommand command = new SqlCommand(sUpdate, identificationDb10) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                    SqlCommand command = new SqlCommand(sUpdate, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                     command.Parameters.AddWithValue("@Table", table ?? string.Empty);
                     using (SqlDataReader sqlReader = command.ExecuteReader())
                     {
@@ -462,8 +462,8 @@ namespace SYNEDOR
                         }
                     }
 
-                    identificationDb10.Close();
-                    identificationDb10.Dispose();
+                    conn.Close();
+                    conn.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -476,23 +476,23 @@ namespace SYNEDOR
 
         private static void set_order_rule(string Rule_Id, int order)
         {
-            SqlConnection identificationDb11 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
             var sUpdate1 = "SET LANGUAGE German;" + "UPDATE [Rules] SET [Order] = " + order + " WHERE [Rule_Id]=@RuleId";
 
-            identificationDb11.Open();
+            conn.Open();
             try
             {
-                SqlCommand assignSql11 = new SqlCommand(sUpdate1, identificationDb11) { CommandTimeout = 0 };
-                assignSql11.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
-                assignSql11.ExecuteNonQuery();
-                assignSql11.Dispose();
+                SqlCommand command = new SqlCommand(sUpdate1, conn) { CommandTimeout = 0 };
+                command.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
+                command.ExecuteNonQuery();
+                command.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.Log("ERROR: Can not open connection: " + ex + " : " + sUpdate1);
             }
 
-            identificationDb11.Close();
+            conn.Close();
         }
 
         private static int find_parent_rule(string Rule_Id, int order)
@@ -501,13 +501,13 @@ namespace SYNEDOR
 
             order++;
 
-            SqlConnection identificationDb1 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-            var sUpdate = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = @RuleId";
+            SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+            var sSelect = "SELECT [Rule_Id] FROM [Rules] WHERE [Dependent_Rule] = @RuleId";
 
-            identificationDb1.Open();
+            conn.Open();
             try
             {
-                SqlCommand command = new SqlCommand(sUpdate, identificationDb1) { CommandTimeout = 0 };
+                SqlCommand command = new SqlCommand(sSelect, conn) { CommandTimeout = 0 };
                 command.Parameters.AddWithValue("@RuleId", Rule_Id ?? string.Empty);
                 using (SqlDataReader sqlReader = command.ExecuteReader())
                 {
@@ -519,11 +519,11 @@ namespace SYNEDOR
             }
             catch (Exception ex)
             {
-                Logging.Log("ERROR: Can not open connection: " + ex + " : " + sUpdate);
+                Logging.Log("ERROR: Can not open connection: " + ex + " : " + sSelect);
                 MessageBox.Show(Application.Current.MainWindow, "Can not open connection: " + ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            identificationDb1.Close();
+            conn.Close();
             return order;
         }
 
@@ -584,19 +584,19 @@ namespace SYNEDOR
                         {
                             if (MessageBox.Show(Application.Current.MainWindow, "Sie möchten " + sExValue.GetUpperBound(0) + " neue Ausnahme(n) zur Regeln " + sExInfo[0] + " hinzufügen.\r\r" + sExText + "\rSoll(en) die Ausnahme(n) angelegt werden?", "Hinweis", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                             {
-                                SqlConnection identificationDb2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
-                                SqlConnection identificationDb = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                SqlConnection conn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                SqlConnection conn2 = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-                                identificationDb2.Open();
-                                identificationDb.Open();
+                                conn.Open();
+                                conn2.Open();
                                 var fehler = false;
                                 for (int i = 0; i < sExValue.GetUpperBound(0); i++)
                                 {
-                                    var sUpdate = "SELECT Rule_Id from Rules_Exceptions WHERE Rule_Id = @RuleId and Value=@Value and Columns=@Columns";
+                                    var sSelect = "SELECT Rule_Id from Rules_Exceptions WHERE Rule_Id = @RuleId and Value=@Value and Columns=@Columns";
                                     try
                                     {
                                         var lNow = DateTime.Today.ToShortDateString() + @" " + DateTime.Now.ToShortTimeString();
-                                        SqlCommand command = new SqlCommand(sUpdate, identificationDb2) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                        SqlCommand command = new SqlCommand(sSelect, conn) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                         command.Parameters.AddWithValue("@RuleId", sExInfo[0]);
                                         command.Parameters.AddWithValue("@Value", exData[i, 0]);
                                         command.Parameters.AddWithValue("@Columns", exData[i, 1]);
@@ -608,7 +608,7 @@ namespace SYNEDOR
                                                 var sUpdate1 = "set language German;" + "UPDATE [Rules_Exceptions] SET [Exact] = 'true', [Comment] = '', [Update_Date] = @Now, [Update_User] = @User, [Valid_From] = null, [Valid_To] = null WHERE [Rule_Id] = @RuleId AND [Columns] = @Columns AND [Value] = @Value";
                                                 try
                                                 {
-                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, identificationDb) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, conn2) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                                     myCommand.Parameters.AddWithValue("@Now", lNow);
                                                     myCommand.Parameters.AddWithValue("@User", System.Environment.UserName);
                                                     myCommand.Parameters.AddWithValue("@RuleId", sExInfo[0]);
@@ -631,7 +631,7 @@ namespace SYNEDOR
                                                 var sUpdate1 = "set language German;" + "INSERT INTO [Rules_Exceptions] ([Rule_Id],[Columns],[Value],[Exact],[Comment],[Create_Date],[Create_User],[Valid_From],[Valid_To],[Update_Date],[Update_User]) " + "VALUES(@RuleId,@Columns,@Value,'true','',@Now,@User,null,null,@Now,@User)";
                                                 try
                                                 {
-                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, identificationDb) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
+                                                    SqlCommand myCommand = new SqlCommand(sUpdate1, conn2) { CommandTimeout = Convert.ToInt32(this._ctimeout) };
                                                     myCommand.Parameters.AddWithValue("@RuleId", sExInfo[0]);
                                                     myCommand.Parameters.AddWithValue("@Columns", exData[i, 1]);
                                                     myCommand.Parameters.AddWithValue("@Value", exData[i, 0]);
@@ -652,7 +652,7 @@ namespace SYNEDOR
                                     }
                                     catch (Exception ex)
                                     {
-                                        Logging.Log("Fehler beim Laden von Daten: " + ex + " : " + sUpdate);
+                                        Logging.Log("Fehler beim Laden von Daten: " + ex + " : " + sSelect);
                                         fehler = true;
                                     }
                                 }
@@ -665,8 +665,8 @@ namespace SYNEDOR
                                 {
                                     MessageBox.Show("Die Ausnahme(n) wurde(n) erstellt.", "Hinweis", MessageBoxButton.OK, MessageBoxImage.Information);
                                 }
-                                identificationDb.Close();
-                                identificationDb2.Close();
+                                conn2.Close();
+                                conn.Close();
                             }
                         }
                     }
