@@ -3,7 +3,7 @@
 namespace SYNEDOR {
     partial class Rules {
         private void cb_Rule_Export_Type_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e) {
-            if (Rules.Aktiv2 == "Ja") {
+            if (Rules.Geladen == "Ja") {
                 this.tb_Regel_SQL_Zieldatei.Text = "";
             }
             this.tb_Rules_Export_Format_Sep.MaxLength = 20;
@@ -81,7 +81,7 @@ namespace SYNEDOR {
                                 this.bu_Regel_SQL_Zieldatei.Visibility = System.Windows.Visibility.Hidden;
                                 this.cb_Rules_Append.Visibility = System.Windows.Visibility.Hidden;
                                 this.cb_Rules_Header.Visibility = System.Windows.Visibility.Hidden;
-                                if (Rules.Aktiv2 == "Ja") {
+                                if (Rules.Geladen == "Ja") {
                                     this.tb_Regel_SQL_Zieldatei.Text = "";
                                 }
                                 this.tb_Regel_SQL_Zieldatei.IsReadOnly = false;

@@ -23,7 +23,7 @@ namespace SYNEDOR
 
         
         public string Aktiv;
-        public static string Aktiv2;
+        public static string Geladen;
         private string _ctimeout;
         
         private System.Windows.Forms.Integration.WindowsFormsHost host = new System.Windows.Forms.Integration.WindowsFormsHost();
@@ -132,7 +132,7 @@ namespace SYNEDOR
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Erst nach dem Laden leert ein Wechsel der Ausgabeart die Zieldatei
-            Aktiv2 = "Nein";
+            Geladen = "Nein";
 
             foreach (string typ in new[] { "Formel", "SQL", "Dublette", "Metadata", "ETL", "Import", "Export", "Mail" })
             {
@@ -200,7 +200,7 @@ namespace SYNEDOR
             {
                 Historie_laden();
             }
-            Aktiv2 = "Ja";
+            Geladen = "Ja";
         }
 
         // Die Stände der Regel aus Rules_History, der neueste zuerst: Dgr_Regeln_History_SelectionChanged vergleicht jeden Stand mit dem nächstälteren
