@@ -315,14 +315,14 @@ namespace SYNEDOR
                             {
                                 while (sdr.Read())
                                 {
-                                    string Content = "/";
+                                    string pfad = "/";
                                     if (sdr[3].ToString() != "")
-                                        Content = Content + sdr[3] + "/";
+                                        pfad = pfad + sdr[3] + "/";
                                     if (sdr[2].ToString() != "")
-                                        Content = Content + sdr[2] + "/";
+                                        pfad = pfad + sdr[2] + "/";
                                     if (sdr[1].ToString() != "")
-                                        Content = Content + sdr[1] + "/";
-                                    cb_Regel_Definition.Items.Add(Content + ">" + sdr[0]);
+                                        pfad = pfad + sdr[1] + "/";
+                                    cb_Regel_Definition.Items.Add(pfad + ">" + sdr[0]);
                                 }
                             }
                         }
