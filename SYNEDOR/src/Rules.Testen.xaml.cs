@@ -289,8 +289,8 @@ namespace SYNEDOR
                             MessageBox.Show(ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                             break;
                         }
-                        DialogResult box1 = System.Windows.Forms.MessageBox.Show("Regel getestet mit Returncode:" + process.ExitCode + "\nMöchten Sie die Log-Datei ansehen?", "Test Regel", MessageBoxButtons.YesNo);
-                        if (box1 == System.Windows.Forms.DialogResult.Yes)
+                        DialogResult antwort = System.Windows.Forms.MessageBox.Show("Regel getestet mit Returncode:" + process.ExitCode + "\nMöchten Sie die Log-Datei ansehen?", "Test Regel", MessageBoxButtons.YesNo);
+                        if (antwort == System.Windows.Forms.DialogResult.Yes)
                         {
                             process.StartInfo.FileName = "notepad.exe";
                             process.StartInfo.RedirectStandardOutput = false;
@@ -322,19 +322,19 @@ namespace SYNEDOR
                         {
                             text = cb_Rule_Export_Format.SelectedValue.ToString();
                         }
-                        string sourceable;
+                        string quelle;
 
                         if (cb_Rule_Export_Type.SelectedValue.ToString() == "ODBC")
                         {
-                            sourceable = tb_Regel_SQL.Text;
+                            quelle = tb_Regel_SQL.Text;
                         }
                         else
                         {
-                            sourceable = tb_Regel_FOX_File.Text;
+                            quelle = tb_Regel_FOX_File.Text;
                         }
 
 
-                        if (_libraryInfoZoomAxControl.Regel_Test_FOX(sourceable, cb_Rule_Export_Type.SelectedValue.ToString(), trennzeichen, text.Substring(text.IndexOf("(") + 1, 1).Replace(")", ""), @"Dsn=" + tb_Regel_FOX_File.Text + ";Uid=" + tb_Rule_User.Text + ";Pwd=" + pb_Rule_password.Password + ";") == 0)
+                        if (_libraryInfoZoomAxControl.Regel_Test_FOX(quelle, cb_Rule_Export_Type.SelectedValue.ToString(), trennzeichen, text.Substring(text.IndexOf("(") + 1, 1).Replace(")", ""), @"Dsn=" + tb_Regel_FOX_File.Text + ";Uid=" + tb_Rule_User.Text + ";Pwd=" + pb_Rule_password.Password + ";") == 0)
                         {
                             gr_Regel_Analyse.Visibility = Visibility.Visible;
                             tc_Rules.SelectedItem = ti_Rules_Analyse;
