@@ -228,7 +228,7 @@ namespace SYNEDOR
                         IList checkedItems = lv_Rules_Metadata.SelectedItems;
                         ItemCollection allItems = lv_Rules_Metadata.Items;
 
-                        int counter = -1;
+                        int gewaehlt = -1;
                         string metafeld = "";
 
 
@@ -238,15 +238,15 @@ namespace SYNEDOR
                             {
                                 if (((string)item) == o)
                                 {
-                                    counter = 1;
+                                    gewaehlt = 1;
                                 }
                             }
-                            if (counter == 1)
+                            if (gewaehlt == 1)
                             {
                                 metafeld = metafeld + o + "°";
                             }
 
-                            counter = -1;
+                            gewaehlt = -1;
                         }
 
                         gr_Regel_Analyse.Children.Add(host);
