@@ -61,9 +61,9 @@ namespace SYNEDOR
                 {
                     CommandTimeout = Convert.ToInt32(_ctimeout)
                 };
-                objCmd2.Parameters.AddWithValue("@table", (object)table ?? "");
-                objCmd2.Parameters.AddWithValue("@id", (object)DefinitionsInfo.Id ?? "");
-                objCmd2.Parameters.AddWithValue("@dependentRule", (object)DefinitionsInfo.DependentRule ?? "");
+                objCmd2.Parameters.AddWithValue("@table", table ?? "");
+                objCmd2.Parameters.AddWithValue("@id", DefinitionsInfo.Id ?? "");
+                objCmd2.Parameters.AddWithValue("@dependentRule", DefinitionsInfo.DependentRule ?? "");
 
                 using (SqlDataReader rdr = objCmd2.ExecuteReader())
                 {
@@ -122,7 +122,7 @@ namespace SYNEDOR
                 };
                 for (int i = 0; i < werte.Length; i++)
                 {
-                    objCmd.Parameters.AddWithValue("@wert" + i, (object)werte[i] ?? "");
+                    objCmd.Parameters.AddWithValue("@wert" + i, werte[i] ?? "");
                 }
                 using (SqlDataReader rdr = objCmd.ExecuteReader())
                 {
