@@ -382,8 +382,7 @@ namespace SYNEDOR {
                         for (int k = 0; k < j.CountAttributes; k++) {
                             if (j.GetAttributeAtIndex(k) is AxTable.IAttribute leaf && leaf.BaseType.ToString() == "attrLeaf") {
                                 felder1 = felder1 + 1;
-                                AxTable.IAttribute attribut = (AxTable.IAttribute)j.GetAttributeAtIndex(k);
-                                felderstring[felder1] = attribut.Name;
+                                felderstring[felder1] = leaf.Name;
                                 bool test = false;
                                 for (int i = 0; i <= felder1 - 1; i++) {
                                     if (felderstring[felder1] == felderstring[i]) {
