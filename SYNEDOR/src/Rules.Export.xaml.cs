@@ -383,13 +383,13 @@ namespace SYNEDOR {
                             if (j.GetAttributeAtIndex(k) is AxTable.IAttribute leaf && leaf.BaseType.ToString() == "attrLeaf") {
                                 felder1 = felder1 + 1;
                                 felderstring[felder1] = leaf.Name;
-                                bool test = false;
+                                bool doppelt = false;
                                 for (int i = 0; i <= felder1 - 1; i++) {
                                     if (felderstring[felder1] == felderstring[i]) {
-                                        test = true;
+                                        doppelt = true;
                                     }
                                 }
-                                if (test) {
+                                if (doppelt) {
                                     felderstring[felder1] = felderstring[felder1] + "_DQ_" + a.ToString();
                                     a = a + 1;
                                 }
