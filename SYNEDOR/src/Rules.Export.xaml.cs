@@ -405,8 +405,8 @@ namespace SYNEDOR {
                 }
             }
             if (fox_error == 0) {
-                Exceptions Exceptions_ = new SYNEDOR.Exceptions(this.Owner, felderstring, this.DefinitionsInfo.Id, this.DefinitionsInfo.Tabelle, (this.cb_Regel_Typ.SelectedValue?.ToString() + ExceptionsType), this._ctimeout, this.DefinitionsInfo.ClientField);
-                Exceptions_.ShowDialog();
+                Exceptions exceptions = new SYNEDOR.Exceptions(this.Owner, felderstring, this.DefinitionsInfo.Id, this.DefinitionsInfo.Tabelle, (this.cb_Regel_Typ.SelectedValue?.ToString() + ExceptionsType), this._ctimeout, this.DefinitionsInfo.ClientField);
+                exceptions.ShowDialog();
             }
         }
 
