@@ -512,8 +512,7 @@ namespace SYNEDOR {
         private bool test_decimal_100(string zahl) {
             decimal i;
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            string teststring = zahl.Replace(",", NumberDecimalSeparator);
-            return decimal.TryParse(teststring, out i);
+            return decimal.TryParse(zahl.Replace(",", NumberDecimalSeparator), out i);
         }
     }
 }
