@@ -3,7 +3,7 @@
 namespace SYNEDOR {
     partial class Rules {
         private void cb_Rule_Export_Type_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e) {
-            if (Rules.Aktiv2 == "Ja") {
+            if (Rules.Geladen == "Ja") {
                 this.tb_Regel_SQL_Zieldatei.Text = "";
             }
             this.tb_Rules_Export_Format_Sep.MaxLength = 20;
@@ -81,7 +81,7 @@ namespace SYNEDOR {
                                 this.bu_Regel_SQL_Zieldatei.Visibility = System.Windows.Visibility.Hidden;
                                 this.cb_Rules_Append.Visibility = System.Windows.Visibility.Hidden;
                                 this.cb_Rules_Header.Visibility = System.Windows.Visibility.Hidden;
-                                if (Rules.Aktiv2 == "Ja") {
+                                if (Rules.Geladen == "Ja") {
                                     this.tb_Regel_SQL_Zieldatei.Text = "";
                                 }
                                 this.tb_Regel_SQL_Zieldatei.IsReadOnly = false;
@@ -382,15 +382,14 @@ namespace SYNEDOR {
                         for (int k = 0; k < j.CountAttributes; k++) {
                             if (j.GetAttributeAtIndex(k) is AxTable.IAttribute leaf && leaf.BaseType.ToString() == "attrLeaf") {
                                 felder1 = felder1 + 1;
-                                AxTable.IAttribute attribut = (AxTable.IAttribute)j.GetAttributeAtIndex(k);
-                                felderstring[felder1] = attribut.Name;
-                                bool test = false;
+                                felderstring[felder1] = leaf.Name;
+                                bool doppelt = false;
                                 for (int i = 0; i <= felder1 - 1; i++) {
                                     if (felderstring[felder1] == felderstring[i]) {
-                                        test = true;
+                                        doppelt = true;
                                     }
                                 }
-                                if (test) {
+                                if (doppelt) {
                                     felderstring[felder1] = felderstring[felder1] + "_DQ_" + a.ToString();
                                     a = a + 1;
                                 }
@@ -406,8 +405,8 @@ namespace SYNEDOR {
                 }
             }
             if (fox_error == 0) {
-                Exceptions Exceptions_ = new SYNEDOR.Exceptions(this.Owner, felderstring, this.DefinitionsInfo.Id, this.DefinitionsInfo.Tabelle, (this.cb_Regel_Typ.SelectedValue?.ToString() + ExceptionsType), this._ctimeout, this.DefinitionsInfo.ClientField);
-                Exceptions_.ShowDialog();
+                Exceptions exceptions = new SYNEDOR.Exceptions(this.Owner, felderstring, this.DefinitionsInfo.Id, this.DefinitionsInfo.Tabelle, (this.cb_Regel_Typ.SelectedValue?.ToString() + ExceptionsType), this._ctimeout, this.DefinitionsInfo.ClientField);
+                exceptions.ShowDialog();
             }
         }
 
@@ -513,8 +512,7 @@ namespace SYNEDOR {
         private bool test_decimal_100(string zahl) {
             decimal i;
             string NumberDecimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            string teststring = zahl.Replace(",", NumberDecimalSeparator);
-            return decimal.TryParse(teststring, out i);
+            return decimal.TryParse(zahl.Replace(",", NumberDecimalSeparator), out i);
         }
     }
 }
