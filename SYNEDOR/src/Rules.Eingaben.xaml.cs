@@ -376,9 +376,9 @@ namespace SYNEDOR
         private void bu_Rules_List_Up_Click(object sender, RoutedEventArgs e)
         {
             //Metadaten-Tabellenspalten anpassen (per Klick: eins hoch)
-            var selectygridy = lv_Rules_Metadata.SelectedItems;
+            var selectedItems = lv_Rules_Metadata.SelectedItems;
             string selectrow = ""; // markiert Zeile
-            foreach (string s in selectygridy) selectrow = s;
+            foreach (string s in selectedItems) selectrow = s;
             string[] work1 = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
             string work2 = "";
             for (int i = 0; i < work1.Count(); i++)
@@ -400,9 +400,9 @@ namespace SYNEDOR
         private void bu_Rules_List_Down_Click(object sender, RoutedEventArgs e)
         {
             //Metadaten-Tabellenspalten anpassen (per Klick: eins runter)
-            var selectygridy = lv_Rules_Metadata.SelectedItems;
+            var selectedItems = lv_Rules_Metadata.SelectedItems;
             string selectrow = ""; // markiert Zeile
-            foreach (string s in selectygridy) selectrow = s;
+            foreach (string s in selectedItems) selectrow = s;
             string[] work1 = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
             string work2 = "";
             bool moved = false;
