@@ -379,20 +379,20 @@ namespace SYNEDOR
             var selectedItems = lv_Rules_Metadata.SelectedItems;
             string selectrow = ""; // markiert Zeile
             foreach (string s in selectedItems) selectrow = s;
-            string[] work1 = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
-            string work2 = "";
-            for (int i = 0; i < work1.Count(); i++)
+            string[] columns = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
+            string columnList = "";
+            for (int i = 0; i < columns.Count(); i++)
             {
-                if (work1[i] == selectrow && i > 0)
+                if (columns[i] == selectrow && i > 0)
                 {
-                    string buffer = work1[i];
-                    work1[i] = work1[i - 1];
-                    work1[i - 1] = buffer;
+                    string buffer = columns[i];
+                    columns[i] = columns[i - 1];
+                    columns[i - 1] = buffer;
                 }
             }
-            for (int i = 0; i < work1.Count(); i++)
-                work2 += work1[i] + ";";
-            gb_Rules_Metadata_fill(work2, ";");
+            for (int i = 0; i < columns.Count(); i++)
+                columnList += columns[i] + ";";
+            gb_Rules_Metadata_fill(columnList, ";");
             lv_Rules_Metadata.SelectedValue = selectrow;
         }
 
@@ -403,22 +403,22 @@ namespace SYNEDOR
             var selectedItems = lv_Rules_Metadata.SelectedItems;
             string selectrow = ""; // markiert Zeile
             foreach (string s in selectedItems) selectrow = s;
-            string[] work1 = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
-            string work2 = "";
+            string[] columns = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
+            string columnList = "";
             bool moved = false;
-            for (int i = 0; i < work1.Count(); i++)
+            for (int i = 0; i < columns.Count(); i++)
             {
-                if (work1[i] == selectrow && i < work1.Count() - 1 && moved == false)
+                if (columns[i] == selectrow && i < columns.Count() - 1 && moved == false)
                 {
-                    string buffer = work1[i];
-                    work1[i] = work1[i + 1];
-                    work1[i + 1] = buffer;
+                    string buffer = columns[i];
+                    columns[i] = columns[i + 1];
+                    columns[i + 1] = buffer;
                     moved = true;
                 }
             }
-            for (int i = 0; i < work1.Count(); i++)
-                work2 += work1[i] + ";";
-            gb_Rules_Metadata_fill(work2, ";");
+            for (int i = 0; i < columns.Count(); i++)
+                columnList += columns[i] + ";";
+            gb_Rules_Metadata_fill(columnList, ";");
             lv_Rules_Metadata.SelectedValue = selectrow;
         }
 
