@@ -264,8 +264,8 @@ namespace SYNEDOR {
       try {
         myConnection.Open();
         SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
-        myCommand.Parameters.AddWithValue("@feld", (object)feld ?? string.Empty);
-        myCommand.Parameters.AddWithValue("@id", (object)DefinitionsInfoCat.Id ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@feld", feld ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@id", DefinitionsInfoCat.Id ?? string.Empty);
         myCommand.CommandTimeout = Convert.ToInt32(_ctimeout);
         using (SqlDataReader sdr = myCommand.ExecuteReader()) {
           if (sdr.HasRows) {
@@ -295,9 +295,9 @@ namespace SYNEDOR {
       try {
         myConnection.Open();
         SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
-        myCommand.Parameters.AddWithValue("@feld", (object)feld ?? string.Empty);
-        myCommand.Parameters.AddWithValue("@tabelle", (object)tabelle ?? string.Empty);
-        myCommand.Parameters.AddWithValue("@id", (object)DefinitionsInfoCat.Id ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@feld", feld ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@tabelle", tabelle ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@id", DefinitionsInfoCat.Id ?? string.Empty);
         myCommand.CommandTimeout = Convert.ToInt32(_ctimeout);
         using (SqlDataReader sdr = myCommand.ExecuteReader()) {
           if (sdr.HasRows) {
@@ -326,8 +326,8 @@ namespace SYNEDOR {
       try {
         myConnection.Open();
         SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
-        myCommand.Parameters.AddWithValue("@feld", (object)feld ?? string.Empty);
-        myCommand.Parameters.AddWithValue("@id", (object)id ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@feld", feld ?? string.Empty);
+        myCommand.Parameters.AddWithValue("@id", id ?? string.Empty);
         myCommand.CommandTimeout = Convert.ToInt32(_ctimeout);
         using (SqlDataReader sdr = myCommand.ExecuteReader()) {
           if (sdr.HasRows) {

@@ -520,7 +520,7 @@ namespace SYNEDOR
                 myConnection.Open();
                 SqlCommand myCommand = new SqlCommand(query, myConnection)
                 {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                myCommand.Parameters.AddWithValue("@profile", (object)ConnectionString.Profile ?? "");
+                myCommand.Parameters.AddWithValue("@profile", ConnectionString.Profile ?? "");
                 using (SqlDataReader myReader = myCommand.ExecuteReader())
                 {
                     while (myReader.Read())
