@@ -259,11 +259,11 @@ namespace SYNEDOR {
 
       SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-      string myInsertQuery = "SELECT Name FROM Categories WHERE Name = @feld and Cat_Id <> @id";
+      string query = "SELECT Name FROM Categories WHERE Name = @feld and Cat_Id <> @id";
 
       try {
         myConnection.Open();
-        SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
+        SqlCommand myCommand = new SqlCommand(query, myConnection);
         myCommand.Parameters.AddWithValue("@feld", feld ?? string.Empty);
         myCommand.Parameters.AddWithValue("@id", DefinitionsInfoCat.Id ?? string.Empty);
         myCommand.CommandTimeout = Convert.ToInt32(_ctimeout);
@@ -290,11 +290,11 @@ namespace SYNEDOR {
 
       SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-      string myInsertQuery = "SELECT Name FROM Attributes WHERE Name = @feld and Table_Name = @tabelle and Attribute_Id <> @id";
+      string query = "SELECT Name FROM Attributes WHERE Name = @feld and Table_Name = @tabelle and Attribute_Id <> @id";
 
       try {
         myConnection.Open();
-        SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
+        SqlCommand myCommand = new SqlCommand(query, myConnection);
         myCommand.Parameters.AddWithValue("@feld", feld ?? string.Empty);
         myCommand.Parameters.AddWithValue("@tabelle", tabelle ?? string.Empty);
         myCommand.Parameters.AddWithValue("@id", DefinitionsInfoCat.Id ?? string.Empty);
@@ -321,11 +321,11 @@ namespace SYNEDOR {
 
       SqlConnection myConnection = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-      string myInsertQuery = "SELECT Name FROM Features WHERE Name = @feld and Attribute_Id = @id";
+      string query = "SELECT Name FROM Features WHERE Name = @feld and Attribute_Id = @id";
 
       try {
         myConnection.Open();
-        SqlCommand myCommand = new SqlCommand(myInsertQuery, myConnection);
+        SqlCommand myCommand = new SqlCommand(query, myConnection);
         myCommand.Parameters.AddWithValue("@feld", feld ?? string.Empty);
         myCommand.Parameters.AddWithValue("@id", id ?? string.Empty);
         myCommand.CommandTimeout = Convert.ToInt32(_ctimeout);
