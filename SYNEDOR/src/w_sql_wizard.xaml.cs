@@ -7,7 +7,7 @@ namespace SYNEDOR
 {
     public partial class w_sql_wizard
     {
-        public string add;
+        public string modus;
         public DefinitionsInfo DefinitionsInfo { get; private set; }
 
         public w_sql_wizard(Window owner)
@@ -81,7 +81,7 @@ namespace SYNEDOR
 
         private void bu_sqlw_cancel_Click(object sender, RoutedEventArgs e)
         {
-            switch (add)
+            switch (modus)
             {
                 case "New":
                     tb_sqlw_statement.Text = "<Statement>";
@@ -91,14 +91,14 @@ namespace SYNEDOR
                     tb_sqlw_name.IsReadOnly = true;
                     tb_sqlw_statement.IsReadOnly = true;
                     tb_sqlw_description.IsReadOnly = true;
-                    add = "";
+                    modus = "";
                     break;
                 case "Edit":
                     bu_sqlw_create.IsEnabled = false;
                     tb_sqlw_name.IsReadOnly = true;
                     tb_sqlw_statement.IsReadOnly = true;
                     tb_sqlw_description.IsReadOnly = true;
-                    add = "";
+                    modus = "";
                     break;
                 default:
                     DefinitionsInfo.Definition = "";
@@ -117,7 +117,7 @@ namespace SYNEDOR
 
             var sqlConn = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-            switch (add)
+            switch (modus)
             {
                 case "New":
                     {
@@ -173,7 +173,7 @@ namespace SYNEDOR
                             bu_sqlw_create.IsEnabled = false;
                             tb_sqlw_description.IsReadOnly = true;
                             Tabelle_Aktualisieren();
-                            add = "";
+                            modus = "";
                         }
                     }
                     break;
@@ -212,7 +212,7 @@ namespace SYNEDOR
                     bu_sqlw_create.IsEnabled = false;
                     tb_sqlw_description.IsReadOnly = true;
                     Tabelle_Aktualisieren();
-                    add = "";
+                    modus = "";
                     return;
                 default:
                     var resultMb = System.Windows.Forms.DialogResult.Yes;
@@ -239,7 +239,7 @@ namespace SYNEDOR
             tb_sqlw_statement.IsReadOnly = false;
             bu_sqlw_create.IsEnabled = true;
             tb_sqlw_description.IsReadOnly = false;
-            add = "New";
+            modus = "New";
         }
 
         private void bu_sqlw_edit_Click(object sender, RoutedEventArgs e)
@@ -248,7 +248,7 @@ namespace SYNEDOR
             tb_sqlw_statement.IsReadOnly = false;
             bu_sqlw_create.IsEnabled = true;
             tb_sqlw_description.IsReadOnly = false;
-            add = "Edit";
+            modus = "Edit";
         }
 
         private void lb_sqlw_templates_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -287,7 +287,7 @@ namespace SYNEDOR
                 cb_sqlw_table.IsEnabled = true;
                 bu_sqlw_create.IsEnabled = true;
                 bu_sqlw_delete.IsEnabled = true;
-                add = "";
+                modus = "";
             }
         }
 
