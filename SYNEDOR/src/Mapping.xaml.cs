@@ -189,38 +189,38 @@ namespace SYNEDOR
             if (lb_Mapping_Mapping.SelectedIndex > -1)
             {
                 // Mapping an Quelle zurueck geben
-                string tmpElement = lb_Mapping_Mapping.SelectedValue.ToString();
+                string zuordnung = lb_Mapping_Mapping.SelectedValue.ToString();
 
-                if (tmpElement.Contains("Fehler: "))
+                if (zuordnung.Contains("Fehler: "))
                 {
-                    tmpElement = tmpElement.Substring(8, tmpElement.Length - 8);
+                    zuordnung = zuordnung.Substring(8, zuordnung.Length - 8);
                 }
 
                 bool insert = false;
                 for (int j = 0; j <= S.GetUpperBound(0); j++)
                 {
-                    if (S[j] == tmpElement.Substring(0, tmpElement.IndexOf(" --> ", 0, StringComparison.Ordinal)))
+                    if (S[j] == zuordnung.Substring(0, zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal)))
                     {
                         insert = true;
                     } // if
                 } // for
                 if (insert)
                 {
-                    lb_Mapping_Source.Items.Add(tmpElement.Substring(0, tmpElement.IndexOf(" --> ", 0, StringComparison.Ordinal)));
+                    lb_Mapping_Source.Items.Add(zuordnung.Substring(0, zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal)));
                 } // if
 
                 // Mapping an das Ziel zurueck geben
                 insert = false;
                 for (int j = 0; j <= T.GetUpperBound(0); j++)
                 {
-                    if (T[j] == tmpElement.Substring(tmpElement.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, tmpElement.Length - tmpElement.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5))
+                    if (T[j] == zuordnung.Substring(zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, zuordnung.Length - zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5))
                     {
                         insert = true;
                     } // if
                 } // for
                 if (insert)
                 {
-                    lb_Mapping_Target.Items.Add(tmpElement.Substring(tmpElement.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, tmpElement.Length - tmpElement.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5));
+                    lb_Mapping_Target.Items.Add(zuordnung.Substring(zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, zuordnung.Length - zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5));
                 } // if
                 lb_Mapping_Mapping.Items.Remove(lb_Mapping_Mapping.SelectedValue);
                 _mappings--;
@@ -276,14 +276,14 @@ namespace SYNEDOR
             _mappings = lb_Mapping_Mapping.Items.Count;
             for (int m = 0; m <= _mappings - 1; m++)
             {
-                string tmp = lb_Mapping_Mapping.Items[m].ToString();
+                string zuordnung = lb_Mapping_Mapping.Items[m].ToString();
                 query = "INSERT INTO Mapping ([Rule_Id],[Source],[Target]) VALUES (@ruleId, @source, @target)";
                 try
                 {
                     SqlCommand oCmd = new SqlCommand(query, conn, tran);
                     oCmd.Parameters.AddWithValue("@ruleId", (object)_ruleId ?? DBNull.Value);
-                    oCmd.Parameters.AddWithValue("@source", tmp.Substring(0, tmp.IndexOf(" --> ", 0, StringComparison.Ordinal)));
-                    oCmd.Parameters.AddWithValue("@target", tmp.Substring(tmp.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, tmp.Length - tmp.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5));
+                    oCmd.Parameters.AddWithValue("@source", zuordnung.Substring(0, zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal)));
+                    oCmd.Parameters.AddWithValue("@target", zuordnung.Substring(zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal) + 5, zuordnung.Length - zuordnung.IndexOf(" --> ", 0, StringComparison.Ordinal) - 5));
                     oCmd.ExecuteNonQuery();
                 }
                 catch (Exception ex)
