@@ -376,23 +376,23 @@ namespace SYNEDOR
         private void bu_Rules_List_Up_Click(object sender, RoutedEventArgs e)
         {
             //Metadaten-Tabellenspalten anpassen (per Klick: eins hoch)
-            var selectygridy = lv_Rules_Metadata.SelectedItems;
+            var selectedItems = lv_Rules_Metadata.SelectedItems;
             string selectrow = ""; // markiert Zeile
-            foreach (string s in selectygridy) selectrow = s;
-            string[] work1 = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
-            string work2 = "";
-            for (int i = 0; i < work1.Count(); i++)
+            foreach (string s in selectedItems) selectrow = s;
+            string[] columns = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
+            string columnList = "";
+            for (int i = 0; i < columns.Count(); i++)
             {
-                if (work1[i] == selectrow && i > 0)
+                if (columns[i] == selectrow && i > 0)
                 {
-                    string buffer = work1[i];
-                    work1[i] = work1[i - 1];
-                    work1[i - 1] = buffer;
+                    string buffer = columns[i];
+                    columns[i] = columns[i - 1];
+                    columns[i - 1] = buffer;
                 }
             }
-            for (int i = 0; i < work1.Count(); i++)
-                work2 += work1[i] + ";";
-            gb_Rules_Metadata_fill(work2, ";");
+            for (int i = 0; i < columns.Count(); i++)
+                columnList += columns[i] + ";";
+            gb_Rules_Metadata_fill(columnList, ";");
             lv_Rules_Metadata.SelectedValue = selectrow;
         }
 
@@ -400,25 +400,25 @@ namespace SYNEDOR
         private void bu_Rules_List_Down_Click(object sender, RoutedEventArgs e)
         {
             //Metadaten-Tabellenspalten anpassen (per Klick: eins runter)
-            var selectygridy = lv_Rules_Metadata.SelectedItems;
+            var selectedItems = lv_Rules_Metadata.SelectedItems;
             string selectrow = ""; // markiert Zeile
-            foreach (string s in selectygridy) selectrow = s;
-            string[] work1 = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
-            string work2 = "";
+            foreach (string s in selectedItems) selectrow = s;
+            string[] columns = get_lv_Rules_Metadata(";").Split(Convert.ToChar(";"));
+            string columnList = "";
             bool moved = false;
-            for (int i = 0; i < work1.Count(); i++)
+            for (int i = 0; i < columns.Count(); i++)
             {
-                if (work1[i] == selectrow && i < work1.Count() - 1 && moved == false)
+                if (columns[i] == selectrow && i < columns.Count() - 1 && moved == false)
                 {
-                    string buffer = work1[i];
-                    work1[i] = work1[i + 1];
-                    work1[i + 1] = buffer;
+                    string buffer = columns[i];
+                    columns[i] = columns[i + 1];
+                    columns[i + 1] = buffer;
                     moved = true;
                 }
             }
-            for (int i = 0; i < work1.Count(); i++)
-                work2 += work1[i] + ";";
-            gb_Rules_Metadata_fill(work2, ";");
+            for (int i = 0; i < columns.Count(); i++)
+                columnList += columns[i] + ";";
+            gb_Rules_Metadata_fill(columnList, ";");
             lv_Rules_Metadata.SelectedValue = selectrow;
         }
 
@@ -520,7 +520,7 @@ namespace SYNEDOR
                 myConnection.Open();
                 SqlCommand myCommand = new SqlCommand(query, myConnection)
                 {CommandTimeout = Convert.ToInt32(_ctimeout)};
-                myCommand.Parameters.AddWithValue("@profile", (object)ConnectionString.Profile ?? "");
+                myCommand.Parameters.AddWithValue("@profile", ConnectionString.Profile ?? "");
                 using (SqlDataReader myReader = myCommand.ExecuteReader())
                 {
                     while (myReader.Read())
