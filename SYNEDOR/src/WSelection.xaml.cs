@@ -128,15 +128,15 @@ namespace SYNEDOR
 
                         cb_Daten_loeschen.Visibility = Visibility.Hidden;
 
-                        var conStrSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                        var conSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                                 
-                        conStrSynedor.Open();
-                        var trn = conStrSynedor.BeginTransaction();
+                        conSynedor.Open();
+                        var trn = conSynedor.BeginTransaction();
 
                         var strSql = "SELECT [File].PathName(), GET_FILESTREAM_TRANSACTION_CONTEXT(), [Filename], [Template_Id], [Filename_Long] FROM Templates WHERE [Type]='TableTemplate' and [Table_Name]=@TableName";
                         try
                         {
-                            using (var cmd2 = new SqlCommand(strSql, conStrSynedor, trn))
+                            using (var cmd2 = new SqlCommand(strSql, conSynedor, trn))
                             {
                                 cmd2.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = definitionsInfoCat.Name ?? "";
                                 using (var reader = cmd2.ExecuteReader())
@@ -176,8 +176,8 @@ namespace SYNEDOR
                         {
                             Logging.Log_DB("Can not open connection: " + ex, "SELECT", "TEMPLATE", "ERROR", 1, strSql);
                         }
-                        conStrSynedor.Close();
-                        conStrSynedor.Dispose();
+                        conSynedor.Close();
+                        conSynedor.Dispose();
 
                         break;
                     //
@@ -369,9 +369,9 @@ namespace SYNEDOR
                                 string strSql = null;
                                 FileInfo myFileInfo = null;
                                 string blobWholeFilePath;
-                                var conStrSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                var conSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-                                conStrSynedor.Open();
+                                conSynedor.Open();
 
                                 var date = DateTime.Today.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
 
@@ -421,7 +421,7 @@ namespace SYNEDOR
 
                                 try
                                 {
-                                    var sqlCmd = new SqlCommand(strSql, conStrSynedor) { CommandTimeout = 0 };
+                                    var sqlCmd = new SqlCommand(strSql, conSynedor) { CommandTimeout = 0 };
                                     sqlCmd.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = DefinitionsInfoCat.Name ?? "";
                                     sqlCmd.Parameters.Add("@UserName", SqlDbType.NVarChar).Value = Environment.UserName;
                                     if (blobWholeFilePath != "")
@@ -451,8 +451,8 @@ namespace SYNEDOR
                                     Logging.Log_DB("Vorlage konnte nicht bearbeitet werden.", "INSERT", "TEMPLATE", "ERROR", 1, strSql);
                                     MessageBox.Show("Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
-                                conStrSynedor.Close();
-                                conStrSynedor.Dispose();
+                                conSynedor.Close();
+                                conSynedor.Dispose();
 
                                 Close();
                             }
