@@ -383,9 +383,9 @@ namespace SYNEDOR
                                 {
                                     myFileInfo = new FileInfo(tb_template.Text);
                                     fileStream = new FileStream(myFileInfo.FullName, FileMode.Open, FileAccess.Read);
-                                    var blob2 = new BinaryReader(fileStream);
-                                    myLocalByteArray = blob2.ReadBytes((int)fileStream.Length);
-                                    blob2.Close();
+                                    var binaryReader = new BinaryReader(fileStream);
+                                    myLocalByteArray = binaryReader.ReadBytes((int)fileStream.Length);
+                                    binaryReader.Close();
                                     fileStream.Close();
                                 }
 
