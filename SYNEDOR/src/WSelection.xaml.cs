@@ -136,10 +136,10 @@ namespace SYNEDOR
                         var strSql = "SELECT [File].PathName(), GET_FILESTREAM_TRANSACTION_CONTEXT(), [Filename], [Template_Id], [Filename_Long] FROM Templates WHERE [Type]='TableTemplate' and [Table_Name]=@TableName";
                         try
                         {
-                            using (var cmd2 = new SqlCommand(strSql, conSynedor, trn))
+                            using (var cmd = new SqlCommand(strSql, conSynedor, trn))
                             {
-                                cmd2.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = definitionsInfoCat.Name ?? "";
-                                using (var reader = cmd2.ExecuteReader())
+                                cmd.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = definitionsInfoCat.Name ?? "";
+                                using (var reader = cmd.ExecuteReader())
                                 {
                                     if (reader.HasRows)
                                     {
