@@ -195,8 +195,7 @@ namespace SYNEDOR
                             var valueNames = key.GetValueNames();
                             for (var i = 0; i < valueNames.Length; i++)
                             {
-                                var valueName = valueNames[i];
-                                lb_selection.Items.Add(valueName);
+                                lb_selection.Items.Add(valueNames[i]);
                             }
                         }
 
@@ -208,8 +207,7 @@ namespace SYNEDOR
                             var valueNames = key.GetValueNames();
                             for (var i = 0; i < valueNames.Length; i++)
                             {
-                                var valueName = valueNames[i];
-                                lb_selection.Items.Add(valueName);
+                                lb_selection.Items.Add(valueNames[i]);
                             }
                         }
 
