@@ -128,18 +128,18 @@ namespace SYNEDOR
 
                         cb_Daten_loeschen.Visibility = Visibility.Hidden;
 
-                        var conStrSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                        var conSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
                                                 
-                        conStrSynedor.Open();
-                        var trn = conStrSynedor.BeginTransaction();
+                        conSynedor.Open();
+                        var trn = conSynedor.BeginTransaction();
 
                         var strSql = "SELECT [File].PathName(), GET_FILESTREAM_TRANSACTION_CONTEXT(), [Filename], [Template_Id], [Filename_Long] FROM Templates WHERE [Type]='TableTemplate' and [Table_Name]=@TableName";
                         try
                         {
-                            using (var cmd2 = new SqlCommand(strSql, conStrSynedor, trn))
+                            using (var cmd = new SqlCommand(strSql, conSynedor, trn))
                             {
-                                cmd2.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = definitionsInfoCat.Name ?? "";
-                                using (var reader = cmd2.ExecuteReader())
+                                cmd.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = definitionsInfoCat.Name ?? "";
+                                using (var reader = cmd.ExecuteReader())
                                 {
                                     if (reader.HasRows)
                                     {
@@ -176,8 +176,8 @@ namespace SYNEDOR
                         {
                             Logging.Log_DB("Can not open connection: " + ex, "SELECT", "TEMPLATE", "ERROR", 1, strSql);
                         }
-                        conStrSynedor.Close();
-                        conStrSynedor.Dispose();
+                        conSynedor.Close();
+                        conSynedor.Dispose();
 
                         break;
                     //
@@ -195,8 +195,7 @@ namespace SYNEDOR
                             var valueNames = key.GetValueNames();
                             for (var i = 0; i < valueNames.Length; i++)
                             {
-                                var valueName = valueNames[i];
-                                lb_selection.Items.Add(valueName);
+                                lb_selection.Items.Add(valueNames[i]);
                             }
                         }
 
@@ -208,8 +207,7 @@ namespace SYNEDOR
                             var valueNames = key.GetValueNames();
                             for (var i = 0; i < valueNames.Length; i++)
                             {
-                                var valueName = valueNames[i];
-                                lb_selection.Items.Add(valueName);
+                                lb_selection.Items.Add(valueNames[i]);
                             }
                         }
 
@@ -369,9 +367,9 @@ namespace SYNEDOR
                                 string strSql = null;
                                 FileInfo myFileInfo = null;
                                 string blobWholeFilePath;
-                                var conStrSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
+                                var conSynedor = new SqlConnection(ConnectionString.ConnectionStringSynedor);
 
-                                conStrSynedor.Open();
+                                conSynedor.Open();
 
                                 var date = DateTime.Today.ToShortDateString() + " " + DateTime.Now.ToLongTimeString();
 
@@ -383,9 +381,9 @@ namespace SYNEDOR
                                 {
                                     myFileInfo = new FileInfo(tb_template.Text);
                                     fileStream = new FileStream(myFileInfo.FullName, FileMode.Open, FileAccess.Read);
-                                    var blob2 = new BinaryReader(fileStream);
-                                    myLocalByteArray = blob2.ReadBytes((int)fileStream.Length);
-                                    blob2.Close();
+                                    var binaryReader = new BinaryReader(fileStream);
+                                    myLocalByteArray = binaryReader.ReadBytes((int)fileStream.Length);
+                                    binaryReader.Close();
                                     fileStream.Close();
                                 }
 
@@ -421,7 +419,7 @@ namespace SYNEDOR
 
                                 try
                                 {
-                                    var sqlCmd = new SqlCommand(strSql, conStrSynedor) { CommandTimeout = 0 };
+                                    var sqlCmd = new SqlCommand(strSql, conSynedor) { CommandTimeout = 0 };
                                     sqlCmd.Parameters.Add("@TableName", SqlDbType.NVarChar).Value = DefinitionsInfoCat.Name ?? "";
                                     sqlCmd.Parameters.Add("@UserName", SqlDbType.NVarChar).Value = Environment.UserName;
                                     if (blobWholeFilePath != "")
@@ -451,8 +449,8 @@ namespace SYNEDOR
                                     Logging.Log_DB("Vorlage konnte nicht bearbeitet werden.", "INSERT", "TEMPLATE", "ERROR", 1, strSql);
                                     MessageBox.Show("Can not open connection: " + ex, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
-                                conStrSynedor.Close();
-                                conStrSynedor.Dispose();
+                                conSynedor.Close();
+                                conSynedor.Dispose();
 
                                 Close();
                             }
